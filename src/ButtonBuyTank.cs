@@ -1,0 +1,103 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ButtonBuyTank : MonoBehaviour
+{
+    public Sprite activeSprite;
+    public Sprite passiveSprite;
+    public Text text1; //for 0 cards
+    public Text textBuyPrice;
+    public Text textUnlock;
+    public GameObject shineGO;
+
+    private Button btn;
+
+    private string selectedTankId;
+
+    private int countCardsForUpgrade;
+    private int countCardsInInventory;
+    private int priceCardInGems;
+
+    // Use this for initialization
+    private void Start()
+    {
+    }
+
+    public void SetIsActive(bool value)
+    {
+        if (!btn)
+        {
+            btn = GetComponent<Button>();
+        }
+        if (value)
+        {
+            btn.image.sprite = activeSprite;
+            text1.color = new Color(246 / 255.0f, 238 / 255.0f, 111 / 255.0f);
+            textBuyPrice.color = Color.white;
+            shineGO.SetActive(true);
+        }
+        else
+        {
+            btn.image.sprite = passiveSprite;
+            Color c = new Color(97 / 255.0f, 115 / 255.0f, 129 / 255.0f);
+            text1.color = c;
+            textBuyPrice.color = Color.red;
+            shineGO.SetActive(false);
+        }
+        btn.interactable = value;
+    }
+
+    public void RefreshBuyPrice(TankSavedData tankData, TankInfo tankInfo)
+    {
+        selectedTankId = tankData.id;
+        //сколько необходимо карт для покупки танка
+        countCardsForUpgrade = tankInfo.countCardsForBuy;
+        //сколько карт есть в инвентаре для выбранного танка
+        countCardsInInventory = PlayerManager.instance.GetCountCardsForTank(selectedTankId);
+
+        priceCardInGems = HeroTanksManager.instance.GetPriceCardInGems(tankInfo.rarity);
+
+        text1.text = "for " + (countCardsForUpgrade - countCardsInInventory) + " cards";
+        textBuyPrice.text = "" + (priceCardInGems * (countCardsForUpgrade - countCardsInInventory));
+
+        bool b1 = countCardsInInventory >= countCardsForUpgrade;
+        bool b2 = PlayerManager.instance.inventory.gems >= (countCardsForUpgrade - countCardsInInventory) * priceCardInGems;
+        text1.gameObject.SetActive(!b1);
+        textBuyPrice.gameObject.SetActive(!b1);
+        textUnlock.gameObject.SetActive(b1);
+
+        SetIsActive(b1 || b2);
+    }
+
+    public void Click()
+    {
+        //если есть все карты
+        if (countCardsInInventory >= countCardsForUpgrade)
+        {
+            PlayerManager.instance.IncCountCards(selectedTankId, -countCardsForUpgrade);
+            PlayerManager.instance.IncreaseTankLevel(PlayerManager.instance.garage.selectedGarageTankId);
+            GarageTanksScroll garageTanksScroll = FindObjectOfType<GarageTanksScroll>();
+            if (garageTanksScroll)
+            {
+                garageTanksScroll.RefreshSelectedCell();
+            }
+        }
+        //если не достает карт и хватает гемов
+        else if (PlayerManager.instance.inventory.gems >= (countCardsForUpgrade - countCardsInInventory) * priceCardInGems)
+        {
+            //обнуляем количество карт.
+            PlayerManager.instance.IncCountCards(selectedTankId, -countCardsInInventory);
+
+            //списываем гемы необходимое для открытия танка
+            PlayerManager.instance.IncGems(-(countCardsForUpgrade - countCardsInInventory) * priceCardInGems);
+
+            //открываем танк
+            PlayerManager.instance.IncreaseTankLevel(PlayerManager.instance.garage.selectedGarageTankId);
+            GarageTanksScroll garageTanksScroll = FindObjectOfType<GarageTanksScroll>();
+            if (garageTanksScroll)
+            {
+                garageTanksScroll.RefreshSelectedCell();
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FireBulletsDropBonus : BaseDropBonus
+{
+    public override void Activate()
+    {
+        typeBonus = DropBonusesManager.TypeDropBonus.FireBullets;
+    }
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class LootGenerator : MonoBehaviour {
+
+    [System.Serializable]
+    public class LootList {
+        public Transform item;
+        [Range(0, 1)]
+        public float probability;
+    }
+
+    public LootList[] lootList;
+    
+    public void DropLoot() {
+        foreach (LootList l in lootList) {
+            if (l.probability != 0 && l.probability >= Random.value) {
+                Vector2 dir = new Vector2(Random.Range(-1f, 1f), Random.Range(-1f, 1f)).normalized;
+                Instantiate(l.item, new Vector3(transform.position.x + dir.x, transform.position.y, transform.position.z + dir.y), Quaternion.identity);
+            }
+        }
+    }
+}

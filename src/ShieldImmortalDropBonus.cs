@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class ShieldImmortalDropBonus : BaseDropBonus
+{
+    public GameObject fxPrefab;
+    private GameObject fx;
+
+    public virtual void Start()
+    {
+        base.Start();
+
+        typeBonus = DropBonusesManager.TypeDropBonus.ShieldImmortal;
+    }
+
+    public override void Activate()
+    {
+        GameManager.instance.hero.heroParams.isImmortal = true;
+
+        fx = Instantiate(fxPrefab);
+        fx.GetComponent<StickToTarget>().target = GameManager.instance.hero.transform;
+    }
+
+    public override void Deactivate()
+    {
+        GameManager.instance.hero.heroParams.isImmortal = false;
+
+        Destroy(fx);
+    }
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class SlowTimeDropBonus : BaseDropBonus
+{
+    public float koefSlowTime = 0.7f;
+
+    public virtual void Start()
+    {
+        base.Start();
+
+        typeBonus = DropBonusesManager.TypeDropBonus.SlowTime;
+        duration = duration * koefSlowTime;
+    }
+
+    public override void Activate()
+    {
+        Time.timeScale = koefSlowTime;
+    }
+
+    public override void Deactivate()
+    {
+        Time.timeScale = 1;
+    }
+}
