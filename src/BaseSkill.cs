@@ -72,8 +72,3 @@ public class BaseSkill : MonoBehaviour
 		isReady = true;
 	}
 }
-
-public enum TypeActivateSkill
-{
-	afterClick, AfterDrag
-}

@@ -41,7 +41,7 @@ public class ChestLoot : MonoBehaviour
     {
         Dictionary<string, int> loot = new Dictionary<string, int>();
 
-        List<ChestInfo> chests = HeroTanksManager.instance.chests;
+        ChestInfo[] chests = HeroTanksManager.instance.chests;
         foreach(ChestInfo tmpInfo in chests)
         {
             if(tmpInfo.typeChest == typeChest)
@@ -166,7 +166,7 @@ public class ChestLoot : MonoBehaviour
     {
         List<TankInfo> tmpTanks = new List<TankInfo>();
 
-        List<TankInfo> tanks = HeroTanksManager.instance.tanks;
+        TankInfo[] tanks = HeroTanksManager.instance.tanks;
         foreach(TankInfo info in tanks)
         {
             if(info.rarity == rarity)

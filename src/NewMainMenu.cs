@@ -1,4 +1,3 @@
-using Assets.scripts;
 using System.Collections.Generic;
 using UnityEngine;
 

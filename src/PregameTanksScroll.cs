@@ -72,7 +72,7 @@ public class PregameTanksScroll : MonoBehaviour
 			ButtonPregameTankCell component = cell.GetComponent<ButtonPregameTankCell>();
 			if (component == selectedCell)
 			{
-				component.SetSelected(newValue: true);
+				component.SetSelected(value: true);
 				if (!viewTankContainer)
 				{
 					continue;
@@ -92,7 +92,7 @@ public class PregameTanksScroll : MonoBehaviour
 			}
 			else
 			{
-				component.SetSelected(newValue: false);
+				component.SetSelected(value: false);
 			}
 		}
 	}
