@@ -53,6 +53,7 @@ static class Build
     public static Button Button(string name, Transform parent, UnityAction onClick, string caption = null)
     {
         Button button = Image(name, parent).gameObject.AddComponent<Button>();
+        button.gameObject.AddComponent<UIButtonSound>();
         if (onClick != null)
             button.onClick.AddListener(onClick);
         if (caption != null)

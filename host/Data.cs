@@ -21,22 +21,28 @@ static class Data
     {
         return new[]
         {
-            Tank("Tank1", "Bulldog", Rarity.Common, 50, 100, 5f),
-            Tank("Tank2", "Wasp", Rarity.Common, 40, 110, 6f),
-            Tank("Tank3", "Falcon", Rarity.Rare, 60, 120, 5.5f),
-            Tank("Tank4", "Mammoth", Rarity.Epic, 90, 130, 4f),
-            Tank("Tank5", "Dragon", Rarity.Legendary, 80, 160, 5f),
+            Tank("Tank1", "Bulldog", Rarity.Common, 50, 100, 5f, typeof(RepairSkill), typeof(AbsorbShieldSkill)),
+            Tank("Tank2", "Wasp", Rarity.Common, 40, 110, 6f, typeof(DamageX2Skill), typeof(MineSkill)),
+            Tank("Tank3", "Falcon", Rarity.Rare, 60, 120, 5.5f, typeof(TeleportSkill), typeof(AirDropSkill)),
+            Tank("Tank4", "Hornet", Rarity.Rare, 55, 125, 6f, typeof(EMPSkill), typeof(BlindnessSkill)),
+            Tank("Tank5", "Mammoth", Rarity.Epic, 90, 130, 4f, typeof(PowerChargeSkill), typeof(PowerWaveSkill)),
+            Tank("Tank6", "Raven", Rarity.Epic, 70, 140, 5f, typeof(LaserDronesSkill), typeof(EnrageSkill)),
+            Tank("Tank7", "Dragon", Rarity.Legendary, 80, 160, 5f, typeof(AirSupportSkill), typeof(TurretSkill)),
+            Tank("Tank8", "Titan", Rarity.Legendary, 100, 150, 4.5f, typeof(InvisibilitySkill), typeof(RepairSkill)),
         };
     }
 
-    static TankInfo Tank(string id, string name, Rarity rarity, int health, int power, float speed)
+    static TankInfo Tank(string id, string name, Rarity rarity, int health, int power, float speed, System.Type skill1, System.Type skill2)
     {
+        GameObject prefab = Scenes.TankPrefab(id);
         return new TankInfo
         {
             id = id,
             name = name,
             rarity = rarity,
-            prefab = Scenes.TankPrefab(id),
+            prefab = prefab,
+            skill1 = Skill(prefab, skill1),
+            skill2 = Skill(prefab, skill2),
             icon = new Sprite(),
             iconLocked = new Sprite(),
             passiveSkills = new[]
@@ -52,6 +58,18 @@ static class Data
             moveSpeed = speed,
             maxLevel = 10,
         };
+    }
+
+    /// <summary>A skill on the tank's own object, as the hero tank carries it.</summary>
+    static BaseSkill Skill(GameObject tank, System.Type type)
+    {
+        BaseSkill skill = (BaseSkill)tank.AddComponent(type);
+        skill.title = type.Name.Replace("Skill", string.Empty);
+        skill.description = skill.title + ": an active skill of the " + tank.name;
+        skill.icon = new Sprite();
+        skill.iconLarge = new Sprite();
+        skill.cooldown = 10;
+        return skill;
     }
 
     public static readonly int[] countCardsForUpgrade = { 0, 2, 4, 10, 20, 50, 100, 200, 400, 800 };

@@ -177,7 +177,8 @@ public static class GameHost
         Text text = go.GetComponent<Text>();
         if (button && button.enabled)
         {
-            output.WriteLine(pad + "[" + go.name + "]" + (button.interactable ? string.Empty : " (not available)"));
+            string tint = button.colors.Equals(ColorBlock.defaultColorBlock) ? string.Empty : " tint " + Mathf.RoundToInt(button.colors.normalColor.a * 100) + "%";
+            output.WriteLine(pad + "[" + go.name + "]" + tint + (button.interactable ? string.Empty : " (not available)"));
             depth++;
         }
         else if (image && image.enabled && Visible(image))

@@ -13,15 +13,6 @@ static partial class Scenes
         Garage garage = Build.Ui<Garage>("Garage", null, 1080, 1600);
         Transform root = garage.transform;
 
-        GarageTanksScroll scroll = Build.Scroll("GarageTanksScroll", root).gameObject.AddComponent<GarageTanksScroll>();
-        scroll.cells = new List<RectTransform>();
-        scroll.prefabTankCell = GarageCellPrefab();
-        RectTransform view = Build.Ui("TankViewArea", root, 600, 600);
-        view.gameObject.AddComponent<EventTrigger>();
-        Rotate3DObject rotate = view.gameObject.AddComponent<Rotate3DObject>();
-        scroll.viewTankContainer = Build.Obj("TankView", view);
-        rotate.rotateObject = scroll.viewTankContainer.transform;
-
         garage.textTitleRarity = Build.Text("Rarity", root);
         garage.textLevel = Build.Text("Level", root);
         garage.imageBarHealth = Build.Image("HealthBar", root);
@@ -64,6 +55,16 @@ static partial class Scenes
         garage.textType = Build.Text("SkillType", popup);
         garage.textDescription = Build.Text("SkillDescription", popup);
         garage.textLevelOpened = Build.Text("SkillLevelOpened", popup);
+
+        // The tank list comes after the panels it fills, so theirs is the first Start.
+        GarageTanksScroll scroll = Build.Scroll("GarageTanksScroll", root).gameObject.AddComponent<GarageTanksScroll>();
+        scroll.cells = new List<RectTransform>();
+        scroll.prefabTankCell = GarageCellPrefab();
+        RectTransform view = Build.Ui("TankViewArea", root, 600, 600);
+        view.gameObject.AddComponent<EventTrigger>();
+        Rotate3DObject rotate = view.gameObject.AddComponent<Rotate3DObject>();
+        scroll.viewTankContainer = Build.Obj("TankView", view);
+        rotate.rotateObject = scroll.viewTankContainer.transform;
 
         TankParts(root);
         Build.Button("GarageBackButton", root, garage.ClickBack, "Back");
@@ -152,6 +153,8 @@ static partial class Scenes
         shop.buttonDiamonds1 = Build.Button("GemsPageTab", root, shop.ClickPageDiamonds, "Gems").gameObject;
         shop.buttonDiamonds2 = Build.Image("GemsPageTabSelected", root).gameObject;
         shop.selectedRect = Build.Image("SelectedOffer", root).rectTransform;
+        Build.Text("ShopGold", root).gameObject.AddComponent<GoldText>();
+        Build.Text("ShopGems", root).gameObject.AddComponent<GemsText>();
 
         Transform money = Build.Ui("GoldPage", root, 1080, 1200);
         shop.panelPageMoney = money.gameObject;
@@ -203,6 +206,7 @@ static partial class Scenes
         inventory.buttonInventoryCellPrefab = cell;
 
         inventory.chestLoot = ChestLootPanel(root, inventory.HideChestLoot);
+        inventory.chestLoot.gameObject.SetActive(false);
         Build.Button("InventoryBackButton", root, inventory.ClickBack, "Back");
     }
 

@@ -20,6 +20,9 @@ static partial class Scenes
         Add("Loading", Loading);
         Add("MainScene", MainScene);
         Add("MainMenu", MainMenu);
+        Add("Garage", Garage);
+        Add("Shop", Shop);
+        Add("Inventory", Inventory);
     }
 
     static void Add(string name, Action build)
@@ -82,7 +85,7 @@ static partial class Scenes
         Sound sound = settings.gameObject.AddComponent<Sound>();
         Build.Field(settings, "_sound", sound);
         foreach (string clip in new[] { "_button", "_NewSound", "_MusicMenu", "_MusicCombat" })
-            Build.Field(sound, clip, new AudioClip());
+            Build.Field(sound, clip, new AudioClip { name = clip.TrimStart('_') });
 
         Build.Obj<AdsManager>("AdsManager");
         Build.Obj<AnalyticsManager>("AnalyticsManager");
@@ -105,16 +108,40 @@ static partial class Scenes
         RectTransform bottom = Build.Ui("BottomPanel", root, 1080, 160);
         menu.bottomPanel = bottom.gameObject;
         menu.mapImage = Build.Button("MapTab", bottom, menu.OpenMainMenu, "Map");
-        menu.garageImage = Build.Button("GarageTab", bottom, LeadsTo(() => "Garage", menu.OpenGarage), "Garage");
-        menu.shopImage = Build.Button("ShopTab", bottom, LeadsTo(() => "Shop", menu.OpenShop), "Shop");
-        menu.inventoryImage = Build.Button("InventoryTab", bottom, LeadsTo(() => "Inventory", menu.OpenInventory), "Inventory");
+        menu.garageImage = Build.Button("GarageTab", bottom, menu.OpenGarage, "Garage");
+        menu.shopImage = Build.Button("ShopTab", bottom, menu.OpenShop, "Shop");
+        menu.inventoryImage = Build.Button("InventoryTab", bottom, menu.OpenInventory, "Inventory");
+        Badge(menu.garageImage).checkUpgradeTank = true;
+        Badge(menu.shopImage).checkBuyChest = true;
+        Badge(menu.inventoryImage).checkInventory = true;
 
         RectTransform settingsPanel = Build.Ui("SettingsPanel", root, 800, 1000);
         menu.settingsPanel = settingsPanel.gameObject;
+        foreach (SwitchSettingsType type in new[] { SwitchSettingsType.Music, SwitchSettingsType.Sound, SwitchSettingsType.Graphic, SwitchSettingsType.ControlMirror })
+        {
+            SwitchSettingsElement element = Build.Image(type + "Switch", settingsPanel).gameObject.AddComponent<SwitchSettingsElement>();
+            element.gameObject.AddComponent<UIButtonSound>();
+            element.switchType = type;
+            element.filledArea = Build.Image(type + "On", element.transform);
+            element.handle = Build.Ui(type + "Handle", element.transform, 50, 50);
+            element.onClick.AddListener(element.ChangeValue);
+        }
+        Build.Button("ResetDataButton", settingsPanel, player.ClickResetData, "Reset data");
         Build.Button("SettingsBackButton", settingsPanel, menu.ClickBackSettings, "Back");
 
         menu.fadeOverlay = Build.Image("FadeOverlay", root);
         menu.fadeOverlay.rectTransform.sizeDelta = new Vector2(1080, 1920);
+    }
+
+    /// <summary>The badges on a tab button, shown by what AvailableSomething checks.</summary>
+    static AvailableSomething Badge(Button tab)
+    {
+        AvailableSomething badge = tab.gameObject.AddComponent<AvailableSomething>();
+        badge.viewAvailableUpgradeTank = Build.Image(tab.name + "UpgradeBadge", tab.transform).gameObject;
+        badge.viewAvailableBuyChest = Build.Image(tab.name + "ChestBadge", tab.transform).gameObject;
+        badge.viewAvailableInventory = Build.Image(tab.name + "InventoryBadge", tab.transform).gameObject;
+        badge.textInventoryCount = Build.Text(tab.name + "InventoryCount", badge.viewAvailableInventory.transform);
+        return badge;
     }
 
     static void MainMenu()
@@ -172,6 +199,7 @@ static partial class Scenes
         debugWaves.levelDropdown = DebugDropdown("LevelDropdown", "level", debugWaves.transform);
         debugWaves.waveDropdown = DebugDropdown("WaveDropdown", "wave", debugWaves.transform);
         Build.Button("DebugWavesCloseButton", debugWaves.transform, menu.CloseDebugWaves, "Close");
+        Build.Button("CompleteLevelButton", debugWaves.transform, () => PlayerManager.instance.TestCompleteCurrentLevel(), "Complete level");
 
         menu.chestLoot = ChestLootPanel(root, menu.HideChestLoot);
     }

@@ -58,6 +58,7 @@ public class BaseMainMenu : MonoBehaviour
 
         settingsPanel.SetActive(false);
         OpenMainMenu();
+        SettingsManager.Sound.PlayMenuMusic();
     }
 
     IEnumerator LoadAsync(string loadScene)

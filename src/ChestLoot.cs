@@ -49,7 +49,7 @@ public class ChestLoot : MonoBehaviour
                 if(level == -1)
                 {
                     if(tmpInfo.typeChest == TypeChest.Drop) level = PlayerManager.instance.CurrentLevelIndex;
-                    else level = PlayerManager.instance.GetCurrentLevel();
+                    else level = PlayerManager.instance.GetCurrentLevel() - 1;
                 }
 
                 if(level >= 0 && level < tmpInfo.lootFromLevels.Length)

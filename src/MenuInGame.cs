@@ -32,6 +32,7 @@ public class MenuInGame : MonoBehaviour {
             buttonSkill1.SetActive(levelInfo.isShowButtonSkill1);
             buttonSkill2.SetActive(levelInfo.isShowButtonSkill2);
             buttonPerkUpgrade.SetActive(levelInfo.isShowButtonPerk);
+            SettingsManager.Sound.PlayCombatMusic();
         } else {
             Debug.LogError("PlayerManager instance has no attribute, MenuInGame", this);
         }

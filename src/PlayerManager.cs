@@ -436,6 +436,7 @@ public class PlayerManager : MonoBehaviour
         RefreshGarage();
         SortTanks();
         SaveGarage();
+        RefreshAllAvailablesBadges();
 
         return data.level;
     }

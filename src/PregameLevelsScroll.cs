@@ -40,7 +40,7 @@ public class PregameLevelsScroll : MonoBehaviour
 		NewMainMenu newMainMenu = Object.FindObjectOfType<NewMainMenu>();
 		if ((bool)newMainMenu)
 		{
-			for (int i = 0; i < PlayerManager.instance.GetCountCompleteLevels() + 1; i++)
+			for (int i = 0; i < Mathf.Min(PlayerManager.instance.GetCountCompleteLevels() + 1, PlayerManager.instance.GetCountLevels()); i++)
 			{
 				if ((bool)prefabLevelCell)
 				{

@@ -126,6 +126,7 @@ namespace UnityEngine
         public static bool pause { get; set; }
     }
 
+    /// <summary>Plays nothing: it keeps the clip, playing and mute state, and logs each clip it starts.</summary>
     public sealed class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
@@ -135,23 +136,22 @@ namespace UnityEngine
         public bool mute { get; set; }
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
-        public bool playOnAwake { get; set; } = true;
-        public float time { get; set; }
-        public float spatialBlend { get; set; }
-        public void Play() { if (clip != null) { isPlaying = true; time = 0f; } }
-        public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) => Play();
-        public void PlayOneShot(AudioClip clip) => lastOneShot = clip;
-        public void PlayOneShot(AudioClip clip, float volumeScale) => lastOneShot = clip;
+        public void Play()
+        {
+            if (clip == null) return;
+            isPlaying = true;
+            Log(clip);
+        }
+        public void PlayOneShot(AudioClip clip)
+        {
+            lastOneShot = clip;
+            Log(clip);
+        }
         public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
-        public void UnPause() { if (clip != null) isPlaying = true; }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
+        void Log(AudioClip played) => Debug.Log("Audio: " + played.name + (mute ? " (muted)" : string.Empty));
         internal override void OnLive(bool live)
         {
-            if (live && playOnAwake) Play();
-            else if (!live) isPlaying = false;
+            if (!live) isPlaying = false;
         }
     }
 }
