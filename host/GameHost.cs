@@ -131,7 +131,7 @@ public static class GameHost
         if (button && button.enabled)
         {
             if (button.interactable)
-                button.onClick.Invoke();
+                Catch(button.onClick.Invoke, output);
             else
                 output.WriteLine(name + " is not available");
             return;
@@ -162,7 +162,20 @@ public static class GameHost
         PointerEventData data = new PointerEventData(null);
         data.position = position;
         data.delta = delta;
-        EventTrigger.Execute(go, type, data);
+        Catch(() => EventTrigger.Execute(go, type, data), output);
+    }
+
+    /// <summary>As the engine does: what a handler throws is logged, and the run goes on.</summary>
+    static void Catch(Action handler, TextWriter output)
+    {
+        try
+        {
+            handler();
+        }
+        catch (Exception e)
+        {
+            output.WriteLine("Exception: " + e.GetType().Name + ": " + e.Message + " [" + e.TargetSite?.DeclaringType?.Name + "." + e.TargetSite?.Name + "]");
+        }
     }
 
     static void PrintUi(Transform t, int depth, TextWriter output)

@@ -16,6 +16,28 @@ static class Play
         return folder;
     }
 
+    /// <summary>Sets PlayerPrefs keys in the save folder by hand, as a user may before a launch.</summary>
+    public static void Prefs(string folder, string lines)
+    {
+        File.AppendAllText(Path.Combine(folder, "PlayerPrefs.txt"), lines + "\n");
+    }
+
+    /// <summary>The last screen printed in a run's output.</summary>
+    public static string LastScreen(string output)
+    {
+        return output.Substring(output.LastIndexOf("> screen"));
+    }
+
+    /// <summary>Goes on with the running game: more commands, the output of just these.</summary>
+    public static string More(params string[] commands)
+    {
+        StringWriter output = new StringWriter();
+        UnityEngine.Engine.log = output;
+        foreach (string command in commands)
+            GameHost.Execute(command, output);
+        return output.ToString();
+    }
+
     public static string Run(params string[] commands)
     {
         StringWriter output = new StringWriter();
