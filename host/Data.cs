@@ -21,28 +21,29 @@ static class Data
     {
         return new[]
         {
-            Tank("Tank1", "Bulldog", Rarity.Common, 50, 100, 5f, typeof(RepairSkill), typeof(AbsorbShieldSkill)),
-            Tank("Tank2", "Wasp", Rarity.Common, 40, 110, 6f, typeof(DamageX2Skill), typeof(MineSkill)),
-            Tank("Tank3", "Falcon", Rarity.Rare, 60, 120, 5.5f, typeof(TeleportSkill), typeof(AirDropSkill)),
-            Tank("Tank4", "Hornet", Rarity.Rare, 55, 125, 6f, typeof(EMPSkill), typeof(BlindnessSkill)),
-            Tank("Tank5", "Mammoth", Rarity.Epic, 90, 130, 4f, typeof(PowerChargeSkill), typeof(PowerWaveSkill)),
-            Tank("Tank6", "Raven", Rarity.Epic, 70, 140, 5f, typeof(LaserDronesSkill), typeof(EnrageSkill)),
-            Tank("Tank7", "Dragon", Rarity.Legendary, 80, 160, 5f, typeof(AirSupportSkill), typeof(TurretSkill)),
-            Tank("Tank8", "Titan", Rarity.Legendary, 100, 150, 4.5f, typeof(InvisibilitySkill), typeof(RepairSkill)),
+            Tank("Tank1", "Bulldog", Rarity.Common, 50, 100, 5f, typeof(RepairSkill), typeof(AbsorbShieldSkill), typeof(OneGun)),
+            Tank("Tank2", "Wasp", Rarity.Common, 40, 110, 6f, typeof(DamageX2Skill), typeof(MineSkill), typeof(DoubleGun)),
+            Tank("Tank3", "Falcon", Rarity.Rare, 60, 120, 5.5f, typeof(TeleportSkill), typeof(AirDropSkill), typeof(TripleGun)),
+            Tank("Tank4", "Hornet", Rarity.Rare, 55, 125, 6f, typeof(EMPSkill), typeof(BlindnessSkill), typeof(ShotGun)),
+            Tank("Tank5", "Mammoth", Rarity.Epic, 90, 130, 4f, typeof(PowerChargeSkill), typeof(PowerWaveSkill), typeof(ExplosiveGun)),
+            Tank("Tank6", "Raven", Rarity.Epic, 70, 140, 5f, typeof(LaserDronesSkill), typeof(EnrageSkill), typeof(GaussCannonGun)),
+            Tank("Tank7", "Dragon", Rarity.Legendary, 80, 160, 5f, typeof(AirSupportSkill), typeof(TurretSkill), typeof(GrenadeLaucher)),
+            Tank("Tank8", "Titan", Rarity.Legendary, 100, 150, 4.5f, typeof(InvisibilitySkill), typeof(RepairSkill), typeof(BrowningGun)),
         };
     }
 
-    static TankInfo Tank(string id, string name, Rarity rarity, int health, int power, float speed, System.Type skill1, System.Type skill2)
+    static TankInfo Tank(string id, string name, Rarity rarity, int health, int power, float speed, System.Type skill1, System.Type skill2, System.Type gun)
     {
-        GameObject prefab = Scenes.TankPrefab(id);
+        GameObject prefab = Scenes.TankPrefab(id, speed, gun);
+        HeroTank hero = prefab.GetComponentInChildren<HeroTank>(true);
         return new TankInfo
         {
             id = id,
             name = name,
             rarity = rarity,
             prefab = prefab,
-            skill1 = Skill(prefab, skill1),
-            skill2 = Skill(prefab, skill2),
+            skill1 = Skill(hero, skill1),
+            skill2 = Skill(hero, skill2),
             icon = new Sprite(),
             iconLocked = new Sprite(),
             passiveSkills = new[]
@@ -60,12 +61,14 @@ static class Data
         };
     }
 
-    /// <summary>A skill on the tank's own object, as the hero tank carries it.</summary>
-    static BaseSkill Skill(GameObject tank, System.Type type)
+    /// <summary>A skill on the tank's own object, as the hero tank carries it in its next skill slot.</summary>
+    static BaseSkill Skill(HeroTank tank, System.Type type)
     {
-        BaseSkill skill = (BaseSkill)tank.AddComponent(type);
+        BaseSkill skill = (BaseSkill)tank.gameObject.AddComponent(type);
+        tank.skillSlots = new List<BaseSkill>(tank.skillSlots) { skill }.ToArray();
+        Scenes.SkillParts(skill);
         skill.title = type.Name.Replace("Skill", string.Empty);
-        skill.description = skill.title + ": an active skill of the " + tank.name;
+        skill.description = skill.title + ": an active skill of the " + tank.transform.parent.name;
         skill.icon = new Sprite();
         skill.iconLarge = new Sprite();
         skill.cooldown = 10;

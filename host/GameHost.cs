@@ -17,7 +17,12 @@ using UnityEngine.UI;
 public static class GameHost
 {
     static readonly string[] layers = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null,
-        "Hero", "Enemies", "EnemyBullets", "BulletHero", "Invisible", "FakeHero" };
+        "Hero", "Enemies", "EnemyBullets", "BulletHero", "Invisible", "FakeHero", "Bonus" };
+
+    /// <summary>The layer collision matrix: pairs of layers that don't collide.</summary>
+    static readonly string[,] ignored = { { "Hero", "BulletHero" }, { "Invisible", "BulletHero" }, { "Enemies", "EnemyBullets" },
+        { "BulletHero", "BulletHero" }, { "EnemyBullets", "EnemyBullets" }, { "BulletHero", "EnemyBullets" },
+        { "Ignore Raycast", "BulletHero" }, { "Ignore Raycast", "EnemyBullets" } };
 
     static readonly Dictionary<GameObject, Vector2> pointers = new Dictionary<GameObject, Vector2>();
 
@@ -30,6 +35,16 @@ public static class GameHost
         {
             if (layers[i] != null)
                 LayerMask.SetLayerName(i, layers[i]);
+        }
+        for (int i = 0; i < ignored.GetLength(0); i++)
+            Physics.IgnoreLayerCollision(LayerMask.NameToLayer(ignored[i, 0]), LayerMask.NameToLayer(ignored[i, 1]));
+        // Drop bonuses are taken by the hero only; wrecks (moved to Water) touch nothing but the ground.
+        for (int i = 0; i < 32; i++)
+        {
+            if (layers.Length <= i || (layers[i] != "Hero" && layers[i] != "Invisible"))
+                Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Bonus"), i);
+            if (i != 0)
+                Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Water"), i);
         }
         Scenes.Register();
         SceneManager.LoadScene("Splash");
@@ -196,7 +211,8 @@ public static class GameHost
         }
         else if (image && image.enabled && Visible(image))
         {
-            output.WriteLine(pad + go.name + " " + Mathf.RoundToInt(image.fillAmount * 100) + "%");
+            // A bar drawn by its width shows as the share of it: the fill times the x scale.
+            output.WriteLine(pad + go.name + " " + Mathf.RoundToInt(image.fillAmount * t.localScale.x * 100) + "%");
             depth++;
         }
         if (text && text.enabled)
@@ -229,7 +245,11 @@ public static class GameHost
                 + ", " + p.z.ToString("0.0", CultureInfo.InvariantCulture) + ")";
             BaseTank tank = t.GetComponent<BaseTank>();
             if (tank)
-                line += " health " + tank.currentHealth;
+                line += " health " + tank.currentHealth + " facing " + Mathf.RoundToInt(t.eulerAngles.y);
+            WavesManager waves = t.GetComponent<WavesManager>();
+            if (waves)
+                line += waves.waveNumber > waves.maxWaves ? " all " + waves.maxWaves + " waves out"
+                    : " wave " + waves.waveNumber + " of " + waves.maxWaves + " budget " + Mathf.RoundToInt(waves.GetLevelPower() * Mathf.Pow(waves.constUpPowerWave, waves.waveNumber - 1));
             output.WriteLine(line);
         }
         foreach (Transform child in t)

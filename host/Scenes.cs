@@ -23,6 +23,7 @@ static partial class Scenes
         Add("Garage", Garage);
         Add("Shop", Shop);
         Add("Inventory", Inventory);
+        RegisterBattle();
     }
 
     static void Add(string name, Action build)
@@ -247,13 +248,5 @@ static partial class Scenes
         cell.imageStar3 = Build.Image("Star3", cell.transform);
         cell.imageStar4 = Build.Image("Star4", cell.transform);
         return cell.GetComponent<RectTransform>();
-    }
-
-    /// <summary>A hero tank prefab as the garage and the pre-game panel show it.</summary>
-    public static GameObject TankPrefab(string id)
-    {
-        GameObject tank = Engine.Prefab(Build.Obj(id));
-        tank.AddComponent<PreviewGarageTank>().hideObjects = new GameObject[0];
-        return tank;
     }
 }

@@ -214,7 +214,8 @@ public class ChargeBoss : EnemyTank
                 Debug.Log("ActivateSkill");
                 StopMovement();
                 yield return new WaitForSeconds(1f);
-                chargeSkill.Activate(GameManager.instance.hero.transform.position - transform.position);
+                Vector3 toHero = GameManager.instance.hero.transform.position - transform.position;
+                chargeSkill.Activate(new Vector2(toHero.x, toHero.z));
                 StartCoroutine(SkillCooldown());
                 StartCoroutine(Mine());
                 yield return new WaitForSeconds(.1f);

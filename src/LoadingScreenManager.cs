@@ -1,8 +1,10 @@
 /*
  * Goes from one scene to the next through the "Loading" scene. LoadScene and LoadScenes keep the
  * target scene(s) and the fade colour, then load "Loading" alone. Its manager fades in the colour,
- * loads the targets additively, makes the first one the active scene and unloads "Loading". While
- * a level loads, "Loading" is still the active scene: GameManager.OnSceneLoaded relies on that.
+ * loads the targets additively, all requested at once so that they come in on the same frame (a
+ * level's Start finds the menu scene's objects), makes the first one the active scene and unloads
+ * "Loading". While a level loads, "Loading" is still the active scene: GameManager.OnSceneLoaded
+ * relies on that.
  */
 using System.Collections;
 using UnityEngine;
@@ -43,9 +45,13 @@ public class LoadingScreenManager : MonoBehaviour
         }
         yield return new WaitForSecondsRealtime(fadeDuration);
 
-        foreach (string sceneName in scenesToLoad)
+        AsyncOperation[] operations = new AsyncOperation[scenesToLoad.Length];
+        for (int i = 0; i < scenesToLoad.Length; i++)
         {
-            AsyncOperation operation = SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
+            operations[i] = SceneManager.LoadSceneAsync(scenesToLoad[i], LoadSceneMode.Additive);
+        }
+        foreach (AsyncOperation operation in operations)
+        {
             yield return operation;
         }
 

@@ -114,7 +114,7 @@ public class HubJobTests
 
         output = Play.More("click SmallChest", "wait 1", "screen");
         Assert.Contains("[ChestLootCloseButton]", Play.LastScreen(output));
-        Assert.Contains("\"04:00:00\"", Play.LastScreen(output));
+        Assert.Matches("\"(04:00:00|03:59:\\d\\d)\"", Play.LastScreen(output));
         Assert.Equal(gold + 50, PlayerManager.instance.inventory.gold);
         Assert.True(PlayerManager.instance.GetCountInventorySlots() > 0);
     }

@@ -156,11 +156,12 @@ namespace UnityEngine.SceneManagement
         }
         static string NameOf(int buildIndex) => buildIndex >= 0 && buildIndex < s_Order.Count ? s_Order[buildIndex] : "#" + buildIndex;
 
-        /// <summary>Loads at the end of the current frame, or at once when no frame (and no other load) is running.</summary>
+        /// <summary>Loads at the end of the current frame (of the next one when asked between frames: as in Unity, the
+        /// caller's frame goes on in the old scene); only the first scene, with none loaded yet, loads at once.</summary>
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
             if (!Check(sceneName)) return;
-            if (!Engine.inFrame && s_LoadDepth == 0) DoLoad(sceneName, mode, null);
+            if (!Engine.inFrame && s_LoadDepth == 0 && s_Loaded.Count == 0) DoLoad(sceneName, mode, null);
             else s_Pending.Add(new Pending { name = sceneName, mode = mode });
         }
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => LoadScene(NameOf(sceneBuildIndex), mode);
