@@ -6,15 +6,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine.AI
 {
-    public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
-
     public struct NavMeshHit
     {
         public Vector3 position { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
-        public int mask { get; set; }
-        public bool hit { get; set; }
     }
 
     public struct NavMeshTriangulation
@@ -27,20 +21,10 @@ namespace UnityEngine.AI
     public class NavMeshPath
     {
         internal Vector3[] m_Corners = new Vector3[0];
-        internal NavMeshPathStatus m_Status = NavMeshPathStatus.PathInvalid;
 
         public Vector3[] corners => (Vector3[])m_Corners.Clone();
-        public NavMeshPathStatus status => m_Status;
 
-        public int GetCornersNonAlloc(Vector3[] results)
-        {
-            if (results == null) return 0;
-            int n = System.Math.Min(results.Length, m_Corners.Length);
-            System.Array.Copy(m_Corners, results, n);
-            return n;
-        }
-
-        public void ClearCorners() { m_Corners = new Vector3[0]; m_Status = NavMeshPathStatus.PathInvalid; }
+        public void ClearCorners() { m_Corners = new Vector3[0]; }
     }
 
     public static class NavMesh
@@ -93,13 +77,13 @@ namespace UnityEngine.AI
         /// <summary>The nearest point of the triangles whose area is in areaMask, if within maxDistance.</summary>
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            if (Nearest(sourcePosition, areaMask, out var p, out var n, out int area) && (p - sourcePosition).magnitude <= maxDistance)
+            if (Nearest(sourcePosition, areaMask, out var p, out _, out _) && (p - sourcePosition).magnitude <= maxDistance)
             {
-                hit = new NavMeshHit { position = p, normal = n, distance = (p - sourcePosition).magnitude, mask = 1 << area, hit = true };
+                hit = new NavMeshHit { position = p };
                 return true;
             }
             var inf = float.PositiveInfinity;
-            hit = new NavMeshHit { position = new Vector3(inf, inf, inf), normal = Vector3.zero, distance = inf, mask = 0, hit = false };
+            hit = new NavMeshHit { position = new Vector3(inf, inf, inf) };
             return false;
         }
 
@@ -112,7 +96,6 @@ namespace UnityEngine.AI
             if (!SamplePosition(sourcePosition, out var a, PathSampleDistance, areaMask) ||
                 !SamplePosition(targetPosition, out var b, PathSampleDistance, areaMask)) return false;
             path.m_Corners = new[] { a.position, b.position };
-            path.m_Status = NavMeshPathStatus.PathComplete;
             return true;
         }
 
@@ -191,50 +174,24 @@ namespace UnityEngine.AI
         public int areaMask { get; set; } = NavMesh.AllAreas;
         public bool updateRotation { get; set; } = true;
         public bool isStopped { get; set; }
-        public bool autoRepath { get; set; } = true;
-        public bool pathPending => false;
 
         public Vector3 velocity { get => m_Velocity; set => m_Velocity = value; }
         public bool hasPath => m_HasPath;
-        public NavMeshPathStatus pathStatus => m_HasPath ? NavMeshPathStatus.PathComplete : NavMeshPathStatus.PathInvalid;
-        public Vector3 nextPosition => transform.position;
 
         Vector3 Offset => Vector3.up * baseOffset;
         Vector3 MeshPosition => transform.position - Offset;
 
-        public Vector3 destination
-        {
-            get => m_HasPath ? m_Destination : MeshPosition;
-            set => SetDestination(value);
-        }
-
         /// <summary>Straight-line distance left to the destination; 0 without a path.</summary>
         public float remainingDistance => m_HasPath ? (m_Destination - MeshPosition).magnitude : 0f;
-
-        public Vector3 desiredVelocity
-        {
-            get
-            {
-                if (!m_HasPath || isStopped) return Vector3.zero;
-                var to = m_Destination - MeshPosition; float d = to.magnitude;
-                return d <= System.MathF.Max(stoppingDistance, 1e-4f) ? Vector3.zero : to * (speed / d);
-            }
-        }
-
-        public bool isOnNavMesh =>
-            isActiveAndEnabled && NavMesh.SamplePosition(MeshPosition, out _, System.MathF.Max(radius, height * 0.5f), areaMask);
-
-        public Vector3 steeringTarget => m_HasPath ? m_Destination : MeshPosition;
 
         public NavMeshPath path
         {
             get
             {
                 var p = new NavMeshPath();
-                if (m_HasPath) { p.m_Corners = new[] { MeshPosition, m_Destination }; p.m_Status = NavMeshPathStatus.PathComplete; }
+                if (m_HasPath) { p.m_Corners = new[] { MeshPosition, m_Destination }; }
                 return p;
             }
-            set => SetPath(value);
         }
 
         /// <summary>Heads for the point of the mesh (in areaMask) nearest target. False when the agent is disabled
@@ -246,17 +203,6 @@ namespace UnityEngine.AI
             m_HasPath = true;
             return true;
         }
-
-        public bool SetPath(NavMeshPath path)
-        {
-            if (path == null || path.m_Corners.Length == 0 || path.m_Status == NavMeshPathStatus.PathInvalid) { ResetPath(); return false; }
-            m_Destination = path.m_Corners[path.m_Corners.Length - 1];
-            m_HasPath = true;
-            return true;
-        }
-
-        public bool CalculatePath(Vector3 targetPosition, NavMeshPath path) =>
-            NavMesh.CalculatePath(MeshPosition, targetPosition, areaMask, path);
 
         public void ResetPath() { m_HasPath = false; }
 
@@ -272,9 +218,6 @@ namespace UnityEngine.AI
             transform.position = hit.position + Offset;
             return true;
         }
-
-        /// <summary>Moves the agent by offset at once.</summary>
-        public void Move(Vector3 offset) => transform.position = transform.position + offset;
 
         /// <summary>An agent that is disabled or whose object goes inactive loses its path, as in Unity.</summary>
         internal override void OnLive(bool live) { if (!live) { m_HasPath = false; m_Velocity = Vector3.zero; } }

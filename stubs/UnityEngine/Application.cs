@@ -8,8 +8,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
-    public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum ThreadPriority { BelowNormal = 1, High = 4 }
 
     public class Application
     {
@@ -26,26 +25,17 @@ namespace UnityEngine
                 return p;
             }
         }
-        public static string dataPath => Directory.GetCurrentDirectory();
-        public static string temporaryCachePath => Path.GetTempPath();
         public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static bool isMobilePlatform => false;
-        public static RuntimePlatform platform => OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer :
-            OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
         /// <summary>Ends the host's run: sets Engine.quitRequested.</summary>
         public static void Quit() => Engine.quitRequested = true;
-        public static void Quit(int exitCode) => Quit();
         /// <summary>There is no advertising identifier here: returns false and never calls back.</summary>
         public static bool RequestAdvertisingIdentifierAsync(AdvertisingIdentifierCallback delegateMethod) => false;
-        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
         internal static void Reset()
         {
             targetFrameRate = -1;
-            runInBackground = false;
             backgroundLoadingPriority = ThreadPriority.BelowNormal;
         }
     }
@@ -97,19 +87,10 @@ namespace UnityEngine
         static void Set(string key, string value) { Data[key] = value; Save(); }
 
         public static void SetInt(string key, int value) => Set(key, value.ToString(CultureInfo.InvariantCulture));
-        public static void SetFloat(string key, float value) => Set(key, value.ToString("R", CultureInfo.InvariantCulture));
-        public static void SetString(string key, string value) => Set(key, value ?? "");
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) =>
             Data.TryGetValue(key, out string v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) =>
-            Data.TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
-        public static string GetString(string key) => GetString(key, "");
-        public static string GetString(string key, string defaultValue) => Data.TryGetValue(key, out string v) ? v : defaultValue;
         public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
-        public static void DeleteAll() { Data.Clear(); Save(); }
         internal static void Reset() => s_Data = null;
     }
 }

@@ -2,8 +2,6 @@
 // scene membership, SendMessage) and Component.
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Reflection;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -42,11 +40,8 @@ namespace UnityEngine
         public bool activeSelf => m_ActiveSelf;
         /// <summary>Active itself and all its parents, and part of a scene (a prefab is never active in a hierarchy).</summary>
         public bool activeInHierarchy => !m_Destroyed && ActiveChain && SceneOfRoot != null;
-        [Obsolete("use activeSelf / activeInHierarchy")] public bool active { get => activeInHierarchy; set => SetActive(value); }
         public int layer { get => m_Layer; set => m_Layer = value; }
         public string tag { get => m_Tag; set => m_Tag = value ?? "Untagged"; }
-        public bool isStatic { get; set; }
-        public Scene scene => SceneOfRoot is SceneData sd ? new Scene(sd.handle) : default;
         public bool CompareTag(string t) => m_Tag == t;
 
         internal bool ActiveChain
@@ -75,7 +70,7 @@ namespace UnityEngine
             if (type == typeof(Transform)) return m_Transform;
             if (type == typeof(RectTransform)) return MakeRectTransform();
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1 })
                     if (req != null && GetComponent(req) == null) AddComponent(req);
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
@@ -111,15 +106,7 @@ namespace UnityEngine
             foreach (Component c in m_Components) if (type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components) if (c.GetType().Name == type) return c;
-            return null;
-        }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => Collect<T>(false, false, true).ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(Collect<T>(false, false, true)); }
-        public Component[] GetComponents(Type type) => Collect<Component>(false, false, true, type).ToArray();
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive)
@@ -127,17 +114,8 @@ namespace UnityEngine
             List<T> all = Collect<T>(includeInactive, true, false);
             return all.Count > 0 ? all[0] : default;
         }
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            List<Component> all = Collect<Component>(includeInactive, true, false, type);
-            return all.Count > 0 ? all[0] : null;
-        }
-        public T[] GetComponentsInChildren<T>() => Collect<T>(false, true, true).ToArray();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Collect<T>(includeInactive, true, true).ToArray();
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(Collect<T>(includeInactive, true, true)); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Collect<Component>(includeInactive, true, true, type).ToArray();
 
-        public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
         public T GetComponentInParent<T>(bool includeInactive)
         {
             for (Transform t = m_Transform; t != null; t = t.m_Parent)
@@ -147,13 +125,6 @@ namespace UnityEngine
                     if (found != null) return found;
                 }
             return default;
-        }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-                if (includeInactive || t.m_GameObject.ActiveChain) list.AddRange(t.m_GameObject.GetComponents<T>());
-            return list.ToArray();
         }
 
         // Self first, then the children depth first; inactive objects are skipped unless includeInactive.
@@ -179,23 +150,8 @@ namespace UnityEngine
         // ---- messages -----------------------------------------------------------------------------
         // Sent to every MonoBehaviour (enabled or not) of an active object; with RequireReceiver (the default)
         // a message nobody takes is logged as an error, as Unity does.
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options) =>
             Require(Deliver(methodName, value), methodName, options);
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            foreach (GameObject go in GetComponentsInChildren<Transform>().Select(t => t.m_GameObject).ToArray()) received |= go.Deliver(methodName, parameter);
-            Require(received, methodName, options);
-        }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            for (Transform t = m_Transform; t != null; t = t.m_Parent) received |= t.m_GameObject.Deliver(methodName, value);
-            Require(received, methodName, options);
-        }
         bool Deliver(string methodName, object value)
         {
             if (!activeInHierarchy) return false;
@@ -207,37 +163,6 @@ namespace UnityEngine
         static void Require(bool received, string methodName, SendMessageOptions options)
         {
             if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        // ---- find ---------------------------------------------------------------------------------
-        /// <summary>An active scene object by name, or by path "a/b/c" from a root.</summary>
-        public static GameObject Find(string name)
-        {
-            if (name.Contains("/"))
-            {
-                string[] parts = name.Trim('/').Split(new[] { '/' }, 2);
-                foreach (GameObject root in Engine.RootObjects())
-                    if (root.m_Name == parts[0] && root.activeInHierarchy)
-                    {
-                        Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
-                        if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                    }
-                return null;
-            }
-            foreach (Object o in Engine.FindAll(typeof(GameObject))) if (o.name == name) return (GameObject)o;
-            return null;
-        }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (Object o in Engine.FindAll(typeof(GameObject))) if (((GameObject)o).m_Tag == tag) return (GameObject)o;
-            return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var list = new List<GameObject>();
-            foreach (Object o in Engine.FindAll(typeof(GameObject))) if (((GameObject)o).m_Tag == tag) list.Add((GameObject)o);
-            return list.ToArray();
         }
     }
 
@@ -252,31 +177,11 @@ namespace UnityEngine
         public bool CompareTag(string t) => m_GameObject.CompareTag(t);
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-        public Component GetComponent(string type) => m_GameObject.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-        public void GetComponents<T>(List<T> results) => m_GameObject.GetComponents(results);
-        public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
         public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => m_GameObject.GetComponentInChildren(type, includeInactive);
         public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => m_GameObject.GetComponentsInChildren(includeInactive, results);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => m_GameObject.GetComponentsInChildren(type, includeInactive);
         public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>(false);
-        public T GetComponentInParent<T>(bool includeInactive) => m_GameObject.GetComponentInParent<T>(includeInactive);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_GameObject.GetComponentsInParent<T>(includeInactive);
-
-        public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
-        public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, options);
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-            m_GameObject.BroadcastMessage(methodName, parameter, options);
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-            m_GameObject.SendMessageUpwards(methodName, value, options);
 
         internal virtual bool EnabledFlag => true;
 

@@ -24,7 +24,6 @@ namespace UnityEngine
         [NonSerialized] internal bool m_Awoken, m_Started, m_EnabledSent;
         [NonSerialized] internal List<Coroutine> m_Coroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; } = true;
         public static void print(object message) => Debug.Log(message);
 
         // Awake the first time the object is live, then OnEnable/OnDisable as it goes live and back.
@@ -59,7 +58,6 @@ namespace UnityEngine
         }
         public void CancelInvoke() => Engine.CancelInvokes(this, null);
         public void CancelInvoke(string methodName) => Engine.CancelInvokes(this, methodName);
-        public bool IsInvoking() => IsInvoking(null);
         public bool IsInvoking(string methodName)
         {
             foreach (Engine.InvokeEntry e in Engine.invokes)
@@ -98,10 +96,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine)
         {
             foreach (Coroutine c in m_Coroutines.ToArray()) if (ReferenceEquals(c.routine, routine)) c.Stop();
-        }
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && ReferenceEquals(routine.owner, this)) routine.Stop();
         }
         /// <summary>Stops this behaviour's coroutines of that method, whether started by name or by enumerator.</summary>
         public void StopCoroutine(string methodName)
@@ -147,41 +141,17 @@ namespace UnityEngine
             }
         }
     }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => !m_Predicate();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => m_Predicate();
-    }
 
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_Done;
         internal float m_Progress;
-        Action<AsyncOperation> m_Completed;
         public bool isDone => m_Done;
         public float progress => m_Progress;
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
-        /// <summary>Called when the operation ends; at once if it already has.</summary>
-        public event Action<AsyncOperation> completed
-        {
-            add { if (m_Done) value?.Invoke(this); else m_Completed += value; }
-            remove => m_Completed -= value;
-        }
         internal void Complete()
         {
             m_Done = true;
             m_Progress = 1f;
-            Action<AsyncOperation> c = m_Completed;
-            m_Completed = null;
-            c?.Invoke(this);
         }
     }
 

@@ -21,7 +21,6 @@ namespace UnityEngine
             get => this is Component c ? c.gameObject.m_Name : m_Name;
             set { if (this is Component c) c.gameObject.m_Name = value ?? ""; else m_Name = value ?? ""; }
         }
-        public HideFlags hideFlags { get; set; }
         public int GetInstanceID() => m_InstanceID;
         public override int GetHashCode() => m_InstanceID;
         public override bool Equals(object other) => (other == null || other is Object) && Same(this, other as Object);
@@ -41,8 +40,6 @@ namespace UnityEngine
             Engine.pendingDestroys.Add((obj, Time.s_Time + Mathf.Max(0f, t)));
         }
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.DestroyNow(obj);
-        public static void DestroyObject(Object obj, float t = 0f) => Destroy(obj, t);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -65,11 +62,6 @@ namespace UnityEngine
             foreach (Object o in Engine.FindAll(typeof(T))) return (T)o;
             return null;
         }
-        public static Object FindObjectOfType(Type type)
-        {
-            foreach (Object o in Engine.FindAll(type)) return o;
-            return null;
-        }
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             var list = new List<T>();
@@ -88,19 +80,10 @@ namespace UnityEngine
         // ---- Instantiate ---------------------------------------------------------------------------
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, true, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object =>
-            (T)Clone(original, parent, instantiateInWorldSpace, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)Clone(original, null, true, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
             (T)Clone(original, parent, true, position, rotation);
-        public static Object Instantiate(Object original) => Clone(original, null, true, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) =>
-            Clone(original, parent, instantiateInWorldSpace, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, true, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) =>
-            Clone(original, parent, true, position, rotation);
 
         static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
         {
@@ -221,17 +204,7 @@ namespace UnityEngine
         }
     }
 
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            var so = (ScriptableObject)Activator.CreateInstance(type, true);
-            Messages.Send(so, "Awake");
-            Messages.Send(so, "OnEnable");
-            return so;
-        }
     }
 }

@@ -12,13 +12,13 @@ namespace UnityEngine
     [System.Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
+        FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
         FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        FreezeRotation = 112
     }
 
-    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2, ContinuousSpeculative = 3 }
-    public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
+    public enum CollisionDetectionMode { Continuous = 1 }
+    public enum RigidbodyInterpolation { Interpolate = 1 }
     public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
 
     /// <summary>A collider's world shape: a sphere, or an oriented box (centre, unit axes, half extents).</summary>
@@ -155,25 +155,7 @@ namespace UnityEngine
             }
         }
 
-        public Bounds bounds
-        {
-            get
-            {
-                if (!GetShape(out var s)) return new Bounds(transform.position, Vector3.zero);
-                return new Bounds(s.c, s.HalfSize * 2f);
-            }
-        }
-
         public Vector3 ClosestPoint(Vector3 position) => GetShape(out var s) ? s.Closest(position) : transform.position;
-
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            hitInfo = default;
-            var d = ray.direction.normalized;
-            if (d == Vector3.zero || !GetShape(out var s) || !s.Ray(ray.origin, d, maxDistance, 0f, out float t, out var n)) return false;
-            hitInfo = new RaycastHit { m_Collider = this, point = ray.origin + d * t, normal = n, distance = t };
-            return true;
-        }
 
         internal virtual bool GetShape(out PhysicsShape shape) { shape = default; return false; }
 
@@ -233,7 +215,6 @@ namespace UnityEngine
         public Vector3 angularVelocity { get; set; }   // radians per second
         public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
-        public float mass { get => m_Mass; set => m_Mass = value > 1e-7f ? value : 1e-7f; }
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
         public bool detectCollisions { get; set; } = true;
@@ -242,13 +223,7 @@ namespace UnityEngine
         public RigidbodyInterpolation interpolation { get; set; }
         public CollisionDetectionMode collisionDetectionMode { get; set; }
 
-        public bool freezeRotation
-        {
-            get => (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation;
-            set => constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation;
-        }
-
-        public Vector3 position { get => transform.position; set => transform.position = value; }
+        public Vector3 position { get => transform.position; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
         public void MovePosition(Vector3 position) { m_MovePos = position; m_HasMovePos = true; }
@@ -256,11 +231,8 @@ namespace UnityEngine
 
         public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
         public void AddForce(Vector3 force, ForceMode mode) => Add(ref m_Accel, ref m_DeltaV, force, mode);
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.rotation * force, mode);
         public void AddTorque(Vector3 torque) => AddTorque(torque, ForceMode.Force);
         public void AddTorque(Vector3 torque, ForceMode mode) => Add(ref m_AngAccel, ref m_DeltaW, torque, mode);   // inertia taken as mass
-        public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => AddTorque(transform.rotation * torque, mode);
 
         void Add(ref Vector3 accel, ref Vector3 deltaV, Vector3 f, ForceMode mode)
         {
@@ -341,9 +313,7 @@ namespace UnityEngine
         internal Collider m_Collider;
         public Collider collider => m_Collider;
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
-        public Rigidbody rigidbody => m_Collider != null ? m_Collider.attachedRigidbody : null;
 
         /// <summary>The transform of the Rigidbody that was hit, else of the collider.</summary>
         public Transform transform
@@ -362,13 +332,8 @@ namespace UnityEngine
     {
         internal Collider m_Collider;
         internal Rigidbody m_Rigidbody;
-        internal Vector3 m_RelativeVelocity;
 
-        public Collider collider => m_Collider;
-        public Rigidbody rigidbody => m_Rigidbody;
-        public Vector3 relativeVelocity => m_RelativeVelocity;
         public GameObject gameObject => m_Rigidbody != null ? m_Rigidbody.gameObject : (m_Collider != null ? m_Collider.gameObject : null);
-        public Transform transform => m_Rigidbody != null ? m_Rigidbody.transform : (m_Collider != null ? m_Collider.transform : null);
     }
 
     public static class Physics
@@ -396,73 +361,26 @@ namespace UnityEngine
 
         // ---- queries ----
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            Nearest(origin, direction, 0f, maxDistance, layerMask, queryTriggerInteraction, out _);
-
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
             Nearest(origin, direction, 0f, maxDistance, layerMask, queryTriggerInteraction, out hitInfo);
 
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            Nearest(ray.origin, ray.direction, 0f, maxDistance, layerMask, queryTriggerInteraction, out _);
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            Nearest(ray.origin, ray.direction, 0f, maxDistance, layerMask, queryTriggerInteraction, out hitInfo);
-
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            Nearest(start, end - start, 0f, (end - start).magnitude, layerMask, queryTriggerInteraction, out _);
-
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            Nearest(start, end - start, 0f, (end - start).magnitude, layerMask, queryTriggerInteraction, out hitInfo);
-
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
             Cast(origin, direction, 0f, maxDistance, layerMask, queryTriggerInteraction).ToArray();
-
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            Cast(ray.origin, ray.direction, 0f, maxDistance, layerMask, queryTriggerInteraction).ToArray();
 
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo,
             float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers,
             QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
             Nearest(origin, direction, radius, maxDistance, layerMask, queryTriggerInteraction, out hitInfo);
 
-        public static bool SphereCast(Ray ray, float radius, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            Nearest(ray.origin, ray.direction, radius, maxDistance, layerMask, queryTriggerInteraction, out _);
-
-        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            Nearest(ray.origin, ray.direction, radius, maxDistance, layerMask, queryTriggerInteraction, out hitInfo);
-
-        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            Cast(origin, direction, radius, maxDistance, layerMask, queryTriggerInteraction).ToArray();
-
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers,
             QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
             Overlap(PhysicsShape.Sphere(position, radius), layerMask, queryTriggerInteraction);
 
-        public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            Overlap(PhysicsShape.Sphere(position, radius), layerMask, queryTriggerInteraction).Length > 0;
-
-        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents) =>
-            OverlapBox(center, halfExtents, Quaternion.identity, AllLayers, QueryTriggerInteraction.UseGlobal);
-
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = AllLayers,
             QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
             Overlap(PhysicsShape.Box(center, orientation, halfExtents), layerMask, queryTriggerInteraction);
-
-        public static bool CheckBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            Overlap(PhysicsShape.Box(center, orientation, halfExtents), layerMask, queryTriggerInteraction).Length > 0;
 
         /// <summary>Enabled colliders on active objects of loaded scenes (never prefabs), with their shapes.</summary>
         static List<(Collider col, PhysicsShape shape)> Live()
@@ -503,15 +421,13 @@ namespace UnityEngine
             {
                 if (!Passes(c, layerMask, q)) continue;
                 if (radius > 0f && s.Overlaps(start)) continue;
-                if (!s.Ray(origin, d, maxDistance, radius, out float t, out var n)) continue;
+                if (!s.Ray(origin, d, maxDistance, radius, out float t, out _)) continue;
                 var point = origin + d * t;
                 if (radius > 0f)
                 {
                     point = s.Closest(point);
-                    var toCentre = origin + d * t - point;
-                    if (toCentre.sqrMagnitude > 1e-12f) n = toCentre.normalized;
                 }
-                hits.Add(new RaycastHit { m_Collider = c, point = point, normal = n, distance = t });
+                hits.Add(new RaycastHit { m_Collider = c, point = point, distance = t });
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             return hits;
@@ -582,8 +498,8 @@ namespace UnityEngine
                     Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     var va = ra != null ? ra.velocity : Vector3.zero;
                     var vb = rb != null ? rb.velocity : Vector3.zero;
-                    Deliver(a, "OnCollisionEnter", new Collision { m_Collider = b, m_Rigidbody = rb, m_RelativeVelocity = vb - va });
-                    Deliver(b, "OnCollisionEnter", new Collision { m_Collider = a, m_Rigidbody = ra, m_RelativeVelocity = va - vb });
+                    Deliver(a, "OnCollisionEnter", new Collision { m_Collider = b, m_Rigidbody = rb });
+                    Deliver(b, "OnCollisionEnter", new Collision { m_Collider = a, m_Rigidbody = ra });
                 }
             }
         }

@@ -13,7 +13,6 @@ namespace UnityEngine.SceneManagement
     {
         public int handle;
         public string name;
-        public int buildIndex = -1;
         public bool loaded = true, building;
         public readonly List<GameObject> roots = new List<GameObject>();
     }
@@ -26,15 +25,8 @@ namespace UnityEngine.SceneManagement
 
         public int handle => m_Handle;
         public string name => Data?.name;
-        public int buildIndex => Data?.buildIndex ?? -1;
         public bool isLoaded => Data != null && Data.loaded && !Data.building;
-        public bool IsValid() => Data != null && Data.loaded;
-        public int rootCount => Data?.roots.Count ?? 0;
-        public GameObject[] GetRootGameObjects() => Data?.roots.ToArray() ?? new GameObject[0];
-        public void GetRootGameObjects(List<GameObject> rootGameObjects) { rootGameObjects.Clear(); rootGameObjects.AddRange(GetRootGameObjects()); }
 
-        public static bool operator ==(Scene a, Scene b) => a.m_Handle == b.m_Handle;
-        public static bool operator !=(Scene a, Scene b) => a.m_Handle != b.m_Handle;
         public bool Equals(Scene other) => m_Handle == other.m_Handle;
         public override bool Equals(object o) => o is Scene s && Equals(s);
         public override int GetHashCode() => m_Handle;
@@ -54,7 +46,6 @@ namespace UnityEngine.SceneManagement
         }
 
         static readonly Dictionary<string, Action> s_Registered = new Dictionary<string, Action>();
-        static readonly List<string> s_Order = new List<string>();
         static readonly List<SceneData> s_Loaded = new List<SceneData>();
         static readonly Dictionary<int, SceneData> s_ByHandle = new Dictionary<int, SceneData>();
         static readonly List<Pending> s_Pending = new List<Pending>();
@@ -62,20 +53,17 @@ namespace UnityEngine.SceneManagement
         static int s_NextHandle, s_LoadDepth;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         /// <summary>Host: build() creates the objects of the scene named name (its scene file's part).</summary>
         public static void RegisterScene(string name, Action build)
         {
-            if (!s_Registered.ContainsKey(name)) s_Order.Add(name);
             s_Registered[name] = build;
         }
 
         internal static SceneData ByHandle(int handle) => s_ByHandle.TryGetValue(handle, out SceneData sd) ? sd : null;
         /// <summary>Where a new object goes: the scene being built, else the active one.</summary>
-        internal static SceneData CreationScene => s_Building ?? s_Active ?? (s_Loose ??= New("", -1));
-        internal static SceneData DontDestroyScene => s_DontDestroy ??= New("DontDestroyOnLoad", -1);
+        internal static SceneData CreationScene => s_Building ?? s_Active ?? (s_Loose ??= New(""));
+        internal static SceneData DontDestroyScene => s_DontDestroy ??= New("DontDestroyOnLoad");
         /// <summary>Scenes whose objects live: objects made before any scene, the loaded scenes, DontDestroyOnLoad.</summary>
         internal static IEnumerable<SceneData> LiveScenes
         {
@@ -87,15 +75,14 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        static SceneData New(string name, int buildIndex)
+        static SceneData New(string name)
         {
-            var sd = new SceneData { handle = ++s_NextHandle, name = name, buildIndex = buildIndex };
+            var sd = new SceneData { handle = ++s_NextHandle, name = name };
             s_ByHandle[sd.handle] = sd;
             return sd;
         }
 
         public static int sceneCount => s_Loaded.Count;
-        public static int sceneCountInBuildSettings => s_Order.Count;
         public static Scene GetActiveScene() => s_Active != null ? new Scene(s_Active.handle) : default;
         public static bool SetActiveScene(Scene scene)
         {
@@ -111,40 +98,17 @@ namespace UnityEngine.SceneManagement
         static void SetActive(SceneData sd)
         {
             if (sd == s_Active) return;
-            Scene old = GetActiveScene();
             s_Active = sd;
-            Fire(activeSceneChanged, h => h(old, GetActiveScene()));
         }
         public static Scene GetSceneByName(string name)
         {
             SceneData sd = s_Loaded.FirstOrDefault(s => s.name == name);
             return sd != null ? new Scene(sd.handle) : default;
         }
-        public static Scene GetSceneByBuildIndex(int buildIndex)
-        {
-            SceneData sd = s_Loaded.FirstOrDefault(s => s.buildIndex == buildIndex);
-            return sd != null ? new Scene(sd.handle) : default;
-        }
         public static Scene GetSceneAt(int index)
         {
             if (index < 0 || index >= s_Loaded.Count) throw new ArgumentException("Invalid scene index " + index);
             return new Scene(s_Loaded[index].handle);
-        }
-        public static Scene CreateScene(string sceneName)
-        {
-            SceneData sd = New(sceneName, -1);
-            s_Loaded.Add(sd);
-            if (s_Active == null) SetActive(sd);
-            return new Scene(sd.handle);
-        }
-        public static void MoveGameObjectToScene(GameObject go, Scene scene)
-        {
-            SceneData to = ByHandle(scene.handle);
-            if (go.transform.parent != null || to == null || !to.loaded) { Debug.LogError("MoveGameObjectToScene: needs a root object and a loaded scene"); return; }
-            go.m_Scene?.roots.Remove(go);
-            go.m_Scene = to;
-            to.roots.Add(go);
-            Engine.structureVersion++;
         }
 
         // ---- loading ------------------------------------------------------------------------------
@@ -154,7 +118,6 @@ namespace UnityEngine.SceneManagement
             Debug.LogError("Scene '" + name + "' is not registered");
             return false;
         }
-        static string NameOf(int buildIndex) => buildIndex >= 0 && buildIndex < s_Order.Count ? s_Order[buildIndex] : "#" + buildIndex;
 
         /// <summary>Loads at the end of the current frame (of the next one when asked between frames: as in Unity, the
         /// caller's frame goes on in the old scene); only the first scene, with none loaded yet, loads at once.</summary>
@@ -164,7 +127,6 @@ namespace UnityEngine.SceneManagement
             if (!Engine.inFrame && s_LoadDepth == 0 && s_Loaded.Count == 0) DoLoad(sceneName, mode, null);
             else s_Pending.Add(new Pending { name = sceneName, mode = mode });
         }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => LoadScene(NameOf(sceneBuildIndex), mode);
 
         /// <summary>Loads at the end of the frame after the one it is asked in (the next frame when asked between frames).</summary>
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
@@ -174,13 +136,9 @@ namespace UnityEngine.SceneManagement
             else s_Pending.Add(new Pending { name = sceneName, mode = mode, async = true, requestedAt = Engine.stepsStarted, op = op });
             return op;
         }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) =>
-            LoadSceneAsync(NameOf(sceneBuildIndex), mode);
 
         /// <summary>Unloads at the end of the current frame (the next one when asked between frames).</summary>
         public static AsyncOperation UnloadSceneAsync(string sceneName) => Unload(s_Loaded.FirstOrDefault(s => s.name == sceneName), sceneName);
-        public static AsyncOperation UnloadSceneAsync(Scene scene) => Unload(s_Loaded.FirstOrDefault(s => s.handle == scene.handle), scene.name);
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadSceneAsync(NameOf(sceneBuildIndex));
         static AsyncOperation Unload(SceneData sd, string name)
         {
             var op = new AsyncOperation();
@@ -198,7 +156,6 @@ namespace UnityEngine.SceneManagement
             foreach (Pending p in batch.Where(p => !p.async && !p.unload)) { s_Pending.Remove(p); DoLoad(p.name, p.mode, null); }
             foreach (Pending p in batch.Where(p => p.async && p.requestedAt < frame))
             {
-                if (!p.op.allowSceneActivation) { p.op.m_Progress = 0.9f; continue; }
                 s_Pending.Remove(p);
                 DoLoad(p.name, p.mode, p.op);
             }
@@ -221,7 +178,7 @@ namespace UnityEngine.SceneManagement
                     foreach (SceneData s in s_Loaded.ToList()) UnloadNow(s);
                     if (s_Loose != null) foreach (GameObject root in s_Loose.roots.ToList()) Engine.DestroyNow(root);
                 }
-                SceneData sd = New(name, s_Order.IndexOf(name));
+                SceneData sd = New(name);
                 s_Loaded.Add(sd);
                 if (s_Active == null || mode == LoadSceneMode.Single) SetActive(sd);
                 SceneData outer = s_Building;
@@ -232,7 +189,6 @@ namespace UnityEngine.SceneManagement
                 finally { sd.building = false; s_Building = outer; }
                 Engine.structureVersion++;
                 foreach (GameObject root in sd.roots.ToList()) Engine.Refresh(root);
-                if (mode == LoadSceneMode.Single) Time.s_LevelLoadTime = Time.s_Time;
                 var scene = new Scene(sd.handle);
                 Fire(sceneLoaded, h => h(scene, mode));
                 op?.Complete();
@@ -246,8 +202,6 @@ namespace UnityEngine.SceneManagement
             sd.loaded = false;
             s_Loaded.Remove(sd);
             if (s_Active == sd) { s_Active = null; if (s_Loaded.Count > 0) SetActive(s_Loaded[0]); }
-            var scene = new Scene(sd.handle);
-            Fire(sceneUnloaded, h => h(scene));
         }
 
         // Each handler runs on its own: one that throws is logged and the others still run.
@@ -261,10 +215,10 @@ namespace UnityEngine.SceneManagement
 
         internal static void Reset()
         {
-            s_Registered.Clear(); s_Order.Clear(); s_Loaded.Clear(); s_ByHandle.Clear(); s_Pending.Clear();
+            s_Registered.Clear(); s_Loaded.Clear(); s_ByHandle.Clear(); s_Pending.Clear();
             s_Active = s_DontDestroy = s_Loose = s_Building = null;
             s_LoadDepth = 0;
-            sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null;
+            sceneLoaded = null;
         }
     }
 }

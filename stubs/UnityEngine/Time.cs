@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public class Time
     {
-        internal static double s_Time, s_UnscaledTime, s_Realtime, s_FixedTime, s_LevelLoadTime;
+        internal static double s_Time, s_UnscaledTime, s_Realtime, s_FixedTime;
         internal static float s_DeltaTime, s_UnscaledDeltaTime, s_TimeScale = 1f, s_FixedDeltaTime = 0.02f;
         internal static int s_FrameCount;
         internal static bool s_InFixedStep;
@@ -16,17 +16,10 @@ namespace UnityEngine
         public static float time => (float)(s_InFixedStep ? s_FixedTime : s_Time);
         /// <summary>The frame's scaled length; inside a fixed step, fixedDeltaTime (as Unity).</summary>
         public static float deltaTime => s_InFixedStep ? s_FixedDeltaTime : s_DeltaTime;
-        public static float unscaledTime => (float)s_UnscaledTime;
         public static float unscaledDeltaTime => s_UnscaledDeltaTime;
-        public static float fixedTime => (float)s_FixedTime;
-        public static float fixedDeltaTime { get => s_FixedDeltaTime; set => s_FixedDeltaTime = Mathf.Max(0.0001f, value); }
-        public static float fixedUnscaledDeltaTime => s_FixedDeltaTime;
-        public static float smoothDeltaTime => deltaTime;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
+        public static float fixedDeltaTime { get => s_FixedDeltaTime; }
         public static float realtimeSinceStartup => (float)s_Realtime;
-        public static float timeSinceLevelLoad => (float)(s_Time - s_LevelLoadTime);
         public static int frameCount => s_FrameCount;
-        public static bool inFixedTimeStep => s_InFixedStep;
         public static float timeScale
         {
             get => s_TimeScale;
@@ -44,7 +37,7 @@ namespace UnityEngine
         }
         internal static void Reset()
         {
-            s_Time = s_UnscaledTime = s_Realtime = s_FixedTime = s_LevelLoadTime = 0;
+            s_Time = s_UnscaledTime = s_Realtime = s_FixedTime = 0;
             s_DeltaTime = s_UnscaledDeltaTime = 0f;
             s_TimeScale = 1f;
             s_FixedDeltaTime = 0.02f;
@@ -60,12 +53,6 @@ namespace UnityEngine
         /// <summary>Host: the key goes down for the next frame (GetKeyDown/GetKey true), up the frame after.</summary>
         public static void Press(KeyCode key) => s_Down.Add(key);
         public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
-        public static bool GetKey(KeyCode key) => s_Down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
-        public static bool GetKeyDown(string name) => Enum.TryParse(name, true, out KeyCode k) && GetKeyDown(k);
-        public static bool GetKey(string name) => Enum.TryParse(name, true, out KeyCode k) && GetKey(k);
-        public static bool anyKey => s_Down.Count > 0;
-        public static bool anyKeyDown => s_Down.Count > 0;
 
         internal static void EndFrame()
         {
@@ -93,7 +80,6 @@ namespace UnityEngine
         static string[] s_Names = Builtins();
         int m_Mask;
 
-        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int mask) => new LayerMask { m_Mask = mask };
 
@@ -123,8 +109,6 @@ namespace UnityEngine
         const int DefaultWidth = 1920, DefaultHeight = 1080;
         public static int width { get; private set; } = DefaultWidth;
         public static int height { get; private set; } = DefaultHeight;
-        public static bool fullScreen { get; set; } = true;
-        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; fullScreen = fullscreen; }
         internal static void Reset() { width = DefaultWidth; height = DefaultHeight; }
     }
 }
