@@ -191,7 +191,12 @@ static partial class Scenes
         Rigidbody rb = go.AddComponent<Rigidbody>();
         rb.drag = 5;
         rb.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ;
-        go.AddComponent<HeroParams>().startMoveSpeed = speed;
+        HeroParams heroParams = go.AddComponent<HeroParams>();
+        heroParams.startMoveSpeed = speed;
+        heroParams.droneHeroPrefab = Model("PerkDrone", null, new Vector3(0, 2, 0)).AddComponent<DroneHero>();
+        Engine.Prefab(heroParams.droneHeroPrefab.gameObject);
+        heroParams.droneHeroPrefab.gameObject.AddComponent<NavMeshAgent>().speed = 5;
+        heroParams.droneHeroPrefab.shootFX = Child<ParticleSystem>("PerkDroneFX", heroParams.droneHeroPrefab.transform, Vector3.zero);
         HeroTank hero = go.AddComponent<HeroTank>();
         hero.isHero = true;
         hero.rigidBody = rb;
@@ -446,8 +451,9 @@ static partial class Scenes
 
     // ---- levels ----
 
-    /// <summary>The level's HUD canvas, while its scene is built.</summary>
+    /// <summary>The level's HUD canvas and drop tables, while its scene is built.</summary>
     static Transform levelHud;
+    static DropBonusesManager levelDrops;
 
     /// <summary>
     /// What every level holds: the walkable area (a square field in a band of area "Spawn"), the
@@ -469,18 +475,40 @@ static partial class Scenes
         game.invisibilityMat = new Material { name = "Invisibility" };
         game.weaponsMat = new Material { name = "Weapons" };
 
-        DropBonusesManager drops = Build.Obj<DropBonusesManager>("DropBonusesManager");
+        DropBonusesManager drops = levelDrops = Build.Obj<DropBonusesManager>("DropBonusesManager");
         ShieldImmortalDropBonus shield = Bonus<ShieldImmortalDropBonus>("ShieldBonus", 5);
         shield.fxPrefab = Sticky("ImmortalFX");
         ExpirienceDropBonus exp = Bonus<ExpirienceDropBonus>("ExpBonus", 0);
         exp.countExp = 50;
         exp.expirienceFX = Fx("ExpFX");
+        FreezeDropBonus freeze = Bonus<FreezeDropBonus>("FreezeBonus", 4);
+        freeze.fxPrefab = Fx("FreezeFX").gameObject;
+        freeze.frostbitPrefab = Fx("FrostbitFX").gameObject;
+        ReturnBulletsDropBonus mirror = Bonus<ReturnBulletsDropBonus>("ReturnBulletsBonus", 5);
+        mirror.fxPrefab = Sticky("ReflectFX");
+        FireRainDropBonus rain = Bonus<FireRainDropBonus>("FireRainBonus", 3);
+        rain.fxSpawner = Prefab("FireRain");
+        rain.fxSpawner.AddComponent<FireRainFXSpawner>().prefab = Fx("FireRainFX").transform;
+        rain.fxSpawner.AddComponent<AutoDestroy>().time = 5;
+        rain.damage = 2;
+        rain.dotDuration = 2;
+        rain.dotInterval = 0.5f;
+        DoubleDamageDropBonus twice = Bonus<DoubleDamageDropBonus>("DoubleDamageBonus", 5);
+        twice.doubleDamageMat = new Material { name = "DoubleDamage" };
+        twice.doubleDamageAura = Fx("DoubleDamageAuraFX");
+        twice.doubleDamageGunFX = Fx("DoubleDamageGunFX");
         drops.dropBonuses = new[]
         {
             new BonusInfo { weight = 3, bonus = Repair() },
             new BonusInfo { weight = 2, bonus = Bonus<AttackSpeedDropBonus>("AttackSpeedBonus", 5) },
             new BonusInfo { weight = 1, bonus = shield },
             new BonusInfo { weight = 2, bonus = exp },
+            new BonusInfo { weight = 1, bonus = freeze },
+            new BonusInfo { weight = 1, bonus = Bonus<FireBulletsDropBonus>("FireBulletsBonus", 5) },
+            new BonusInfo { weight = 1, bonus = Bonus<SlowTimeDropBonus>("SlowTimeBonus", 5) },
+            new BonusInfo { weight = 1, bonus = mirror },
+            new BonusInfo { weight = 1, bonus = rain },
+            new BonusInfo { weight = 1, bonus = twice },
         };
         ((AttackSpeedDropBonus)drops.dropBonuses[1].bonus).rapidFireFX = Fx("RapidFireFX");
         drops.gunBoxPrefab = GunBox(null);
@@ -636,21 +664,43 @@ static partial class Scenes
         Build.Field(wall, "meshes", new[] { new Mesh { name = "Cracked" }, new Mesh { name = "Broken" }, new Mesh { name = "Ruined" } });
     }
 
-    /// <summary>Level 2: WavesManager waves from EnemiesManager's power table, spawned at NewRespawnEnemies points.</summary>
+    /// <summary>Level 2: WavesManager waves from EnemiesManager's power table, spawned at NewRespawnEnemies points; a row of bonuses.</summary>
     static void Level2()
     {
-        var enemies = Enemies();
         SuperWaveSpawner spawner = Level(false);
         // Here it only counts the kills and drops the chests: its waves never start.
         Build.Field(spawner, "startOnTrigger", true);
+        Level2Waves(levelHud);
 
+        for (int i = 0; i < 3; i++)
+        {
+            float angle = i * 120 * Mathf.Deg2Rad;
+            NewRespawnEnemies respawn = Build.Obj<NewRespawnEnemies>("Respawn" + (i + 1));
+            respawn.transform.position = new Vector3(Mathf.Sin(angle), 0, Mathf.Cos(angle)) * 20;
+            respawn.moveToPosition = Build.Obj("MoveTo", respawn.transform).transform;
+            respawn.moveToPosition.position = respawn.transform.position * 0.5f;
+        }
+
+        // A row of every drop bonus and a gun box south of the start, to drive over one by one.
+        BonusInfo[] bonuses = levelDrops.dropBonuses;
+        for (int i = 0; i <= bonuses.Length; i++)
+        {
+            BaseDropBonus bonus = i < bonuses.Length ? UnityEngine.Object.Instantiate(bonuses[i].bonus) : GunBox(DropGun(typeof(GaussCannonGun)), true);
+            bonus.transform.position = new Vector3(-18 + i * 3.6f, 0, -5);
+        }
+    }
+
+    /// <summary>Level 2's WavesManager with its EnemiesManager and power tables, its wave label under hud.</summary>
+    static WavesManager Level2Waves(Transform hud)
+    {
+        var enemies = Enemies();
         WavesManager waves = Build.Obj<WavesManager>("WavesManager");
         waves.powerLevels = new float[] { 200, 300, 400 };
         waves.constUpPowerWave = 1.2f;
         waves.delayNextWaveAfterLastEnemySpawn = 30;
         waves.delayNextWaveAfterLastEnemyDead = 3;
         waves.intervalBetweenTanks = 0.5f;
-        Text label = Build.Text("WaveText", levelHud);
+        Text label = Build.Text("WaveText", hud);
         waves.currentWaveText = label;
         waves.currentWaveAnimator = label.gameObject.AddComponent<Animator>();
 
@@ -672,15 +722,7 @@ static partial class Scenes
                 weightForSample = 10, accessOnLevel = (float)table[i, 4], accessOnWaveInLevel = (float)table[i, 5], weightLimit = 1,
             };
         }
-
-        for (int i = 0; i < 3; i++)
-        {
-            float angle = i * 120 * Mathf.Deg2Rad;
-            NewRespawnEnemies respawn = Build.Obj<NewRespawnEnemies>("Respawn" + (i + 1));
-            respawn.transform.position = new Vector3(Mathf.Sin(angle), 0, Mathf.Cos(angle)) * 20;
-            respawn.moveToPosition = Build.Obj("MoveTo", respawn.transform).transform;
-            respawn.moveToPosition.position = respawn.transform.position * 0.5f;
-        }
+        return waves;
     }
 
     /// <summary>The arena: the fixed-script spawners, a respawn point for the boss, a bonus that refills, a gun box.</summary>
@@ -818,8 +860,10 @@ static partial class Scenes
             PerkOf("Armor", "Takes {0} less damage", 0.1f, 0.2f), PerkOf("MoveSpeed", "Moves {0}% faster", 10, 20),
             PerkOf("AttackSpeed", "Shoots {0}% faster", 10, 20), PerkOf("Regeneration", "Heals {0} of health a second", 0.01f, 0.02f),
             PerkOf("MoreHealth", "{0} more health", 0.2f, 0.4f), PerkOf("MoreDamage", "{0} more damage", 0.2f, 0.4f),
+            PerkOf("Drone", "A drone that shoots enemies", 1),
         };
 
+        Build.Obj<FPSManager>("FPSManager");
         CameraFollow rig = Build.Obj<CameraFollow>("CameraRig");
         Camera camera = Build.Obj<Camera>("MainCamera", rig.transform);
         camera.tag = "MainCamera";

@@ -88,6 +88,7 @@ static partial class Scenes
         foreach (string clip in new[] { "_button", "_NewSound", "_MusicMenu", "_MusicCombat" })
             Build.Field(sound, clip, new AudioClip { name = clip.TrimStart('_') });
 
+        Build.Obj<TestScript>("TestScript");
         Build.Obj<AdsManager>("AdsManager");
         Build.Obj<AnalyticsManager>("AnalyticsManager");
         Build.Obj<HeroManager>("HeroManager");
@@ -201,6 +202,9 @@ static partial class Scenes
         debugWaves.waveDropdown = DebugDropdown("WaveDropdown", "wave", debugWaves.transform);
         Build.Button("DebugWavesCloseButton", debugWaves.transform, menu.CloseDebugWaves, "Close");
         Build.Button("CompleteLevelButton", debugWaves.transform, () => PlayerManager.instance.TestCompleteCurrentLevel(), "Complete level");
+        Build.Button("GenerateWavesButton", debugWaves.transform, debugWaves.GenerateWaves, "Generate");
+        // The waves' tables the panel reads: Level 2's, with a WavesManager that starts no waves here.
+        Level2Waves(debugWaves.transform).enabled = false;
 
         menu.chestLoot = ChestLootPanel(root, menu.HideChestLoot);
     }

@@ -15,7 +15,7 @@ public class ActiveBonus : BaseGameElement {
     /// Обновить функцию.
     /// </summary>
     public override void UpdateFrame() {
-        if (bonus && bonus.timeActive <= 0) {
+        if (!bonus || bonus.timeActive <= 0) {
             if (DropBonusesManager.instance.panelActiveBonuses) {
                 DropBonusesManager.instance.panelActiveBonuses.DelBonus(this);
             }

@@ -30,6 +30,8 @@ public abstract class BaseDropBonus : MonoBehaviour
         coll.enabled = false;
         Activate();
         HideVisual();
+        timeActive = duration;
+        StartCoroutine(ActiveState());
         Invoke("Deactivate", duration);
         if (DropBonusesManager.instance)
         {
@@ -49,7 +51,7 @@ public abstract class BaseDropBonus : MonoBehaviour
     {
         while(isActivate)
         {
-            timeActive += Time.deltaTime;
+            timeActive -= Time.deltaTime;
             yield return null;
         }
     }

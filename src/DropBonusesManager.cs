@@ -127,9 +127,9 @@ public class DropBonusesManager : MonoBehaviour
 
     /// <summary>
     /// Weighted pick in two passes. Entries with weight 0 or less are skipped in both. For weights
-    /// 2 and 3 the total is 5 and r falls in 0..4. With r=4 the running sum 2 is below r, then 5 is
-    /// at least r, so the second gun is returned. With no positive weight the total is 0 and the
-    /// method returns null.
+    /// 2 and 3 the total is 5 and r falls in 0..4. r 0 and 1 stay below the running sum 2 and pick
+    /// the first gun; r 2 to 4 reach 2 and stay below 5, so the second gun is returned. With no
+    /// positive weight the total is 0 and the method returns null.
     /// </summary>
     public BaseGun GetRandomGun()
     {
@@ -149,7 +149,7 @@ public class DropBonusesManager : MonoBehaviour
                 continue;
 
             countTotalWeight += w.weight;
-            if (countTotalWeight >= r)
+            if (countTotalWeight > r)
             {
                 return w.gun;
             }
@@ -179,7 +179,7 @@ public class DropBonusesManager : MonoBehaviour
                 continue;
 
             countTotalWeight += b.weight;
-            if (countTotalWeight >= r)
+            if (countTotalWeight > r)
             {
                 return b.bonus;
             }

@@ -7,9 +7,9 @@ public class ExpirienceDropBonus : BaseDropBonus
 
     public virtual void Start()
     {
-        base.Start();
-
         typeBonus = DropBonusesManager.TypeDropBonus.Expirience;
+
+        base.Start();
     }
 
     public override void Activate()

@@ -7,9 +7,9 @@ public class FreezeDropBonus : BaseDropBonus
 
     public virtual void Start()
     {
-        base.Start();
-
         typeBonus = DropBonusesManager.TypeDropBonus.Freeze;
+
+        base.Start();
     }
 
     public override void Activate()
@@ -26,5 +26,6 @@ public class FreezeDropBonus : BaseDropBonus
 
     public override void Deactivate()
     {
+        base.Deactivate();
     }
 }

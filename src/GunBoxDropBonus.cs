@@ -8,9 +8,9 @@ public class GunBoxDropBonus : BaseDropBonus
 
     public virtual void Start()
     {
-        base.Start();
-
         typeBonus = DropBonusesManager.TypeDropBonus.Gun;
+
+        base.Start();
         if (gun == null)
         {
             SetGun(DropBonusesManager.instance.GetRandomGun());

@@ -7,9 +7,9 @@ public class RepairDropBonus : BaseDropBonus
 
     public override void Start()
     {
-        base.Start();
-
         typeBonus = DropBonusesManager.TypeDropBonus.Repair;
+
+        base.Start();
     }
 
     public override void Activate()

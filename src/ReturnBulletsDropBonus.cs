@@ -7,9 +7,9 @@ public class ReturnBulletsDropBonus : BaseDropBonus
 
     public virtual void Start()
     {
-        base.Start();
-
         typeBonus = DropBonusesManager.TypeDropBonus.ReturnBullets;
+
+        base.Start();
     }
 
     public override void Activate()
@@ -29,5 +29,6 @@ public class ReturnBulletsDropBonus : BaseDropBonus
         Destroy(fx);
 
         Debug.Log("ReturnBulletsDropBonus Deactivate");
+        base.Deactivate();
     }
 }

@@ -7,9 +7,9 @@ public class ShieldImmortalDropBonus : BaseDropBonus
 
     public virtual void Start()
     {
-        base.Start();
-
         typeBonus = DropBonusesManager.TypeDropBonus.ShieldImmortal;
+
+        base.Start();
     }
 
     public override void Activate()
@@ -25,5 +25,6 @@ public class ShieldImmortalDropBonus : BaseDropBonus
         GameManager.instance.hero.heroParams.isImmortal = false;
 
         Destroy(fx);
+        base.Deactivate();
     }
 }

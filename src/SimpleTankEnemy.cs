@@ -122,6 +122,7 @@ public class SimpleTankEnemy : EnemyTank {
             StartCoroutine(RandomDisorientMovement());
             StartCoroutine(RandomDisorientShooting());
         } else {
+            battleState = false;
             StartCoroutine(MainState());
         }
     }

@@ -6,9 +6,9 @@ public class SlowTimeDropBonus : BaseDropBonus
 
     public virtual void Start()
     {
-        base.Start();
-
         typeBonus = DropBonusesManager.TypeDropBonus.SlowTime;
+
+        base.Start();
         duration = duration * koefSlowTime;
     }
 
@@ -20,5 +20,6 @@ public class SlowTimeDropBonus : BaseDropBonus
     public override void Deactivate()
     {
         Time.timeScale = 1;
+        base.Deactivate();
     }
 }
