@@ -40,6 +40,8 @@ static class Play
 
     public static string Run(params string[] commands)
     {
+        // The same random draws every time, so a run's chances come out alike.
+        UnityEngine.Random.InitState(7);
         StringWriter output = new StringWriter();
         GameHost.Run(new StringReader(string.Join("\n", commands)), output);
         return output.ToString();

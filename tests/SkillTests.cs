@@ -65,6 +65,22 @@ public class SkillTests
     }
 
     [Fact]
+    public void EnrageWearsOffAndAirDropDropsBoxesNearTheHero()
+    {
+        Battle("Tank6", "click Skill2Button", "wait 0.1");
+        Assert.Equal(1.25f, Hero.koefIncomeDamage, 3);
+        Play.More("wait 10");
+        Assert.Equal(1f, Hero.koefIncomeDamage, 3);
+
+        Battle("Tank3");
+        int boxes = Object.FindObjectsOfType<RepairDropBonus>().Length;
+        Play.More("click Skill2Button", "wait 0.1");
+        RepairDropBonus[] dropped = Object.FindObjectsOfType<RepairDropBonus>();
+        Assert.Equal(boxes + 2, dropped.Length);
+        Assert.All(dropped.Skip(boxes), box => Assert.True((box.transform.position - Hero.transform.position).magnitude <= 20));
+    }
+
+    [Fact]
     public void DirectionSkillsGoWhereTheyAreDragged()
     {
         Battle("Tank3", "drag Skill1Button 0 100", "release Skill1Button", "wait 0.5");

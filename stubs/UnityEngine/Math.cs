@@ -355,6 +355,7 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random();
+        public static void InitState(int seed) => rng = new System.Random(seed);
         /// <summary>A float in [0, 1], both ends included.</summary>
         public static float value => (float)(rng.Next(0, int.MaxValue) / (double)(int.MaxValue - 1));
         public static float Range(float min, float max) => min + (max - min) * value;
