@@ -15,14 +15,6 @@ using UnityEngine.UI;
 
 static partial class Scenes
 {
-    static void RegisterBattle()
-    {
-        Add("InGameMenu", InGameMenu);
-        Add("Level1", Level1);
-        Add("Level2", Level2);
-        Add("Arena1", Arena1);
-    }
-
     static int L(string layer) => LayerMask.NameToLayer(layer);
 
     static GameObject Prefab(string name, string layer = "Default")

@@ -2,50 +2,26 @@
  * The scene files' part: each registered scene's code creates the objects the scene holds, with
  * the components from src/ and their fields wired as in the Inspector.
  */
-using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 static partial class Scenes
 {
-    static readonly HashSet<string> registered = new HashSet<string>();
-
     public static void Register()
     {
-        registered.Clear();
-        Add("Splash", Splash);
-        Add("Loading", Loading);
-        Add("MainScene", MainScene);
-        Add("MainMenu", MainMenu);
-        Add("Garage", Garage);
-        Add("Shop", Shop);
-        Add("Inventory", Inventory);
-        RegisterBattle();
-    }
-
-    static void Add(string name, Action build)
-    {
-        registered.Add(name);
-        SceneManager.RegisterScene(name, build);
-    }
-
-    /// <summary>
-    /// A button that leads to a scene: while no scene is registered for it, a press says so in
-    /// the log and changes nothing.
-    /// </summary>
-    static UnityAction LeadsTo(Func<string> scene, UnityAction handler)
-    {
-        return () =>
-        {
-            string name = scene();
-            if (registered.Contains(name))
-                handler();
-            else
-                Debug.Log("No scene is registered for " + name + " yet");
-        };
+        SceneManager.RegisterScene("Splash", Splash);
+        SceneManager.RegisterScene("Loading", Loading);
+        SceneManager.RegisterScene("MainScene", MainScene);
+        SceneManager.RegisterScene("MainMenu", MainMenu);
+        SceneManager.RegisterScene("Garage", Garage);
+        SceneManager.RegisterScene("Shop", Shop);
+        SceneManager.RegisterScene("Inventory", Inventory);
+        SceneManager.RegisterScene("InGameMenu", InGameMenu);
+        SceneManager.RegisterScene("Level1", Level1);
+        SceneManager.RegisterScene("Level2", Level2);
+        SceneManager.RegisterScene("Arena1", Arena1);
     }
 
     static void Splash()
@@ -160,7 +136,6 @@ static partial class Scenes
 
         PreGameMenu preGame = Build.Ui<PreGameMenu>("PreGamePanel", root, 1080, 1600);
         menu.preGamePanel = preGame;
-        UnityAction battle = LeadsTo(() => PlayerManager.instance.GetCurrentLevelInfo().nameScene, menu.ClickBattle);
 
         ScrollRect levelsScroll = Build.Scroll("LevelsScroll", preGame.transform);
         PregameLevelsScroll levels = levelsScroll.gameObject.AddComponent<PregameLevelsScroll>();
@@ -175,7 +150,7 @@ static partial class Scenes
         tanks.prefabTankCell = TankCellPrefab();
         tanks.viewTankContainer = Build.Obj("TankView", preGame.transform);
 
-        Build.Button("BattleButton", preGame.transform, battle, "BATTLE");
+        Build.Button("BattleButton", preGame.transform, menu.ClickBattle, "BATTLE");
         Build.Button("BoostersButton", preGame.transform, menu.ClickShowBusters, "Boosters");
         Build.Button("PreGameBackButton", preGame.transform, menu.ClosePreGame, "Back");
 
@@ -193,7 +168,7 @@ static partial class Scenes
             Build.Button("Buy" + type, booster.transform, booster.Click, "Buy");
         }
         Build.Button("BoostersBackButton", boosters, menu.BackToSelectLevelAndTank, "Back");
-        Build.Button("BoostersBattleButton", boosters, battle, "BATTLE");
+        Build.Button("BoostersBattleButton", boosters, menu.ClickBattle, "BATTLE");
 
         DebugWavesPanel debugWaves = Build.Ui<DebugWavesPanel>("DebugWavesPanel", root, 1080, 1600);
         menu.debugWavesPanel = debugWaves.gameObject;
