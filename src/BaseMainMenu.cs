@@ -176,6 +176,7 @@ public class BaseMainMenu : MonoBehaviour
     {
         topPanel.SetActive(true);
         bottomPanel.SetActive(true);
+        PlayerManager.instance.RefreshView();
     }
 
     public void HidePanels()

@@ -76,6 +76,7 @@ public class ButtonUpgradeTank : MonoBehaviour
 
     public void Click()
     {
+        int paidPrice = price, paidCards = countCardsForUpgrade;
         PlayerManager.instance.IncGold(-price);
         PlayerManager.instance.IncCountCards(selectedTankId, -countCardsForUpgrade);
         int newTankLevel = PlayerManager.instance.IncreaseTankLevel(PlayerManager.instance.garage.selectedGarageTankId);
@@ -91,8 +92,8 @@ public class ButtonUpgradeTank : MonoBehaviour
         Dictionary<string, string> eventValues = new Dictionary<string, string>();
         eventValues.Add("TankID", PlayerManager.instance.garage.selectedGarageTankId);
         eventValues.Add("Level", "" + newTankLevel);
-        eventValues.Add("PriceCards", "" + countCardsForUpgrade);
-        eventValues.Add("PriceGold", "" + price);
+        eventValues.Add("PriceCards", "" + paidCards);
+        eventValues.Add("PriceGold", "" + paidPrice);
 
         AnalyticsManager.LogEvent(eventName, eventValues);
         #endregion

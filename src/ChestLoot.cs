@@ -117,7 +117,7 @@ public class ChestLoot : MonoBehaviour
                         {
                             sum += weights[j];
 
-                            if(sum >= rnd)
+                            if(sum > rnd)
                             {
                                 selectedTank = cards.ElementAt(j);
                                 break;

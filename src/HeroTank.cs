@@ -261,7 +261,7 @@ public class HeroTank : AutoAim
 
 	public override void TakeDamage(int damage, BaseBullet bullet = null)
 	{
-		if (heroParams.isImmortal)
+		if (heroParams.isImmortal || currentHealth <= 0)
 			return;
 
 		// The multiplier is koefIncomeDamage minus armor, and the result is truncated and floored

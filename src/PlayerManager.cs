@@ -593,6 +593,8 @@ public class PlayerManager : MonoBehaviour
         }
 
         SaveInventory();
+
+        RefreshView();
     }
 
     public void IncCountCards(string tankId, int count)

@@ -15,6 +15,7 @@ public class WavesProgressBar : MonoBehaviour {
     private static MenuInGame menuInGame;
 
     private void Awake() {
+        stopped = true;
         menuInGame = FindObjectOfType<MenuInGame>();
         menuInGame.waveProgressBarImage.fillAmount = 0f;
         progressBarWavePointsAnimations.Clear();

@@ -84,5 +84,6 @@ public class WinUI : MonoBehaviour
     {
         string nameScene = PlayerManager.instance.GetCurrentLevelInfo().nameScene;
         LoadingScreenManager.LoadScenes(nameScene, NewMainMenu.GetNameMenuInGameScene(nameScene), Color.black);
+        SuperWaveSpawner.ResetValues();
     }
 }

@@ -213,8 +213,11 @@ public class BattleTests
     [Fact]
     public void WavesManagerWavesShowTheirNumberAndKeepToTheirPowerBudget()
     {
-        string output = Battle(2, "Tank1", "screen", "objects");
+        Battle(1, "Tank1", "wait 5", "click PauseButton", "click PauseMenuButton", "wait 3");
+        PlayerManager.instance.SetCurrentLevel(2);
+        string output = Play.More("click PlayButton", "wait 1", "click BattleButton", "wait 1", "screen", "objects");
         Assert.Contains("\"WAVE 1\"", Play.LastScreen(output));
+        Assert.Equal(0, All<MenuInGame>().Single().waveProgressBarImage.fillAmount);
         var wave = System.Text.RegularExpressions.Regex.Match(output, @"WavesManager \[WavesManager, EnemiesManager\] at \(0.0, 0.0, 0.0\) wave (\d) of 5 budget (\d+)");
         Assert.Equal(Mathf.RoundToInt(300 * Mathf.Pow(1.2f, int.Parse(wave.Groups[1].Value) - 1)), int.Parse(wave.Groups[2].Value));
         Assert.True(All<EnemyTank>().Length > 0);
@@ -252,6 +255,7 @@ public class BattleTests
 
         Play.More("click NextLevelButton", "wait 2");
         Assert.True(SceneManager.GetSceneByName("Level2").isLoaded);
+        Assert.False(SuperWaveSpawner.isGenerateFirstChest);
     }
 
     [Fact]
@@ -261,6 +265,8 @@ public class BattleTests
         WaitUntil(() => SuperWaveSpawner.currentWaveIndex == 1, 60);
         int gems = PlayerManager.instance.inventory.gems;
         Hero.TakeDamage(1000);
+        Hero.TakeDamage(1000);
+        Assert.Single(All<FakeHeroTank>());
         string output = Play.More("wait 1", "screen", "wait 1.5", "screen");
         Assert.DoesNotContain("RepairButton", output.Split("> screen")[1]);
         Assert.Contains("[RepairButton]", Play.LastScreen(output));

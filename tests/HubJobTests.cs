@@ -83,7 +83,8 @@ public class HubJobTests
         Assert.Equal(1, player.GetTankData("Tank1").level);
 
         player.AddLootToInventory(Cards("Tank1", 6));
-        Play.More("click GarageCell(Clone) 1", "wait 1", "click UpgradeButton", "wait 1", "click UpgradeButton", "wait 1");
+        output = Play.More("click GarageCell(Clone) 1", "wait 1", "click UpgradeButton", "wait 1", "click UpgradeButton", "wait 1");
+        Assert.Contains("UpgradeTank TankID=Tank1, Level=2, PriceCards=2, PriceGold=50", output);
         Assert.Equal(3, player.GetTankData("Tank1").level);
         Assert.Equal(0, player.GetCountCardsForTank("Tank1"));
         Assert.Equal(gold - 50 - 100, player.inventory.gold);
@@ -219,11 +220,11 @@ public class HubJobTests
         Assert.DoesNotContain("GarageTabUpgradeBadge", Play.LastScreen(output));
 
         PlayerManager.instance.AddLootToInventory(Cards("Tank1", 2));
-        PlayerManager.instance.IncGold(-7);
         output = Play.More("screen");
         Assert.Contains("GarageTabUpgradeBadge", output);
-        Assert.Contains("\"" + PlayerManager.instance.inventory.gold + "\"", output);
         Assert.Contains("InventoryTabInventoryBadge", output);
+        PlayerManager.instance.IncGold(-7);
+        Assert.Contains("\"" + PlayerManager.instance.inventory.gold + "\"", Play.More("screen"));
 
         output = Play.More("click GarageTab", "wait 2", "click UpgradeButton", "wait 1", "screen");
         Assert.DoesNotContain("GarageTabUpgradeBadge", Play.LastScreen(output));
@@ -261,13 +262,14 @@ public class HubJobTests
         Play.NewSaveFolder();
         Play.Run("wait 5", "click ShopTab", "wait 2");
         LootChestInfo loot = HeroTanksManager.instance.chests.Single(c => c.typeChest == TypeChest.Buy).lootFromLevels[0];
-        loot.guaranteedRarityCards.Clear();
+        loot.guaranteedRarityCards[0] = Rarity.Common;
         loot.weightCommon = loot.weightRare = loot.weightEpic = 0;
 
         Play.More("click BuyChest", "wait 1");
         Dictionary<string, int> cards = PlayerManager.instance.inventory.cards;
-        Assert.Equal(new[] { "Tank7", "Tank8" }, cards.Keys.OrderBy(k => k));
-        Assert.Equal(loot.countCard, cards.Values.Sum());
+        // The common card, of weight 0, is only the one every picked type gets.
+        Assert.Equal(1, cards.Where(c => c.Key == "Tank1" || c.Key == "Tank2").Sum(c => c.Value));
+        Assert.Equal(loot.countCard - 1, cards.Where(c => c.Key == "Tank7" || c.Key == "Tank8").Sum(c => c.Value));
     }
 
     [Fact]

@@ -24,7 +24,8 @@ public class HubTests
     public void SavesAreReadBackOnTheNextLaunch()
     {
         string save = Play.NewSaveFolder();
-        Play.Run("wait 5", "click PlayButton", "wait 1", "click BoostersButton", "wait 1", "click BuyExtraCash", "click BuyExtraCash");
+        string output = Play.Run("wait 5", "click PlayButton", "wait 1", "click BoostersButton", "wait 1", "click BuyExtraCash", "click BuyExtraCash", "click BoostersBackButton", "click PreGameBackButton", "screen");
+        Assert.Contains("\"" + PlayerManager.instance.inventory.gems + "\"", Play.LastScreen(output));
         string timer = File.ReadAllText(Path.Combine(save, "PlayerPrefs.txt"));
 
         Play.Run("wait 5", "click PlayButton", "wait 1");
