@@ -229,6 +229,7 @@ static partial class Scenes
                 s.ejectorPrefab.gameObject.AddComponent<Rigidbody>().useGravity = false;
                 s.ejectorPrefab.col = s.ejectorPrefab.gameObject.AddComponent<CapsuleCollider>();
                 s.ejectorPrefab.col.isTrigger = true;
+                s.ejectorPrefab.col.direction = 0; // the growing height runs across the wave's front
                 s.ejectorPrefab.fxContainer = Child<ParticleSystem>("PowerWaveFX", s.ejectorPrefab.transform, Vector3.zero).transform;
                 s.ejectorPrefab.obstaclesForEnemy = LayerMask.GetMask("Default");
                 break;
@@ -241,6 +242,7 @@ static partial class Scenes
                 Engine.Prefab(drone.gameObject);
                 drone.rb = drone.gameObject.AddComponent<Rigidbody>();
                 drone.rb.useGravity = false;
+                drone.rb.drag = 2;
                 drone.weapon = Child<Transform>("DroneWeapon", drone.transform, Vector3.zero);
                 drone.trigger = Laser("DroneLaser", drone.weapon, "Enemies");
                 s.scriptPrefab.dronePrefab = drone;
@@ -478,6 +480,13 @@ static partial class Scenes
         freeze.frostbitPrefab = Fx("FrostbitFX").gameObject;
         ReturnBulletsDropBonus mirror = Bonus<ReturnBulletsDropBonus>("ReturnBulletsBonus", 5);
         mirror.fxPrefab = Sticky("ReflectFX");
+        // The barrier round the hero: enemy bullets that reach it come back as the hero's.
+        mirror.fxPrefab.tag = "ReflectBarrier";
+        mirror.fxPrefab.layer = L("ReflectBarrier");
+        SphereCollider barrier = mirror.fxPrefab.AddComponent<SphereCollider>();
+        barrier.radius = 2.5f;
+        barrier.isTrigger = true;
+        mirror.fxPrefab.AddComponent<ReflectBarrier>().reflectedBulletPrefab = Bullet<BaseBullet>("ReflectedBullet", true, 25, 10, 20);
         FireRainDropBonus rain = Bonus<FireRainDropBonus>("FireRainBonus", 3);
         rain.fxSpawner = Prefab("FireRain");
         rain.fxSpawner.AddComponent<FireRainFXSpawner>().prefab = Fx("FireRainFX").transform;
@@ -660,8 +669,10 @@ static partial class Scenes
     static void Level2()
     {
         SuperWaveSpawner spawner = Level(false);
-        // Here it only counts the kills and drops the chests: its waves never start.
+        // Here it only counts the kills and drops the chests: its waves never start, so the first
+        // chest is let in from the first wave.
         Build.Field(spawner, "startOnTrigger", true);
+        spawner.numberWaveAccessDropChest1 = 1;
         Level2Waves(levelHud);
 
         for (int i = 0; i < 3; i++)
@@ -723,6 +734,7 @@ static partial class Scenes
         var enemies = Enemies();
         SuperWaveSpawner waves = Level(true);
         Build.Field(waves, "startOnTrigger", true);
+        waves.numberWaveAccessDropChest1 = 1;
 
         tankSpawner spawner = Build.Obj<tankSpawner>("TankSpawner");
         spawner.spawnFX = Fx("SpawnFX");
@@ -850,7 +862,7 @@ static partial class Scenes
         perksManager.perks = new[]
         {
             PerkOf("Armor", "Takes {0} less damage", 0.1f, 0.2f), PerkOf("MoveSpeed", "Moves {0}% faster", 10, 20),
-            PerkOf("AttackSpeed", "Shoots {0}% faster", 10, 20), PerkOf("Regeneration", "Heals {0} of health a second", 0.01f, 0.02f),
+            PerkOf("AttackSpeed", "Shoots {0}% faster", 10, 20), PerkOf("Regeneration", "Heals {0} of health a second", 0.03f, 0.06f),
             PerkOf("MoreHealth", "{0} more health", 0.2f, 0.4f), PerkOf("MoreDamage", "{0} more damage", 0.2f, 0.4f),
             PerkOf("Drone", "A drone that shoots enemies", 1),
         };

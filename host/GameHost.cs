@@ -2,7 +2,8 @@
  * The start: plays the engine player's part and no more. It names the layers, registers every
  * scene (Scenes.cs builds them as the scene files would), loads Splash and steps frames, reading
  * one command a line: wait S, click NAME [N], hold NAME, release NAME, drag NAME DX DY, key K,
- * screen, objects, quit.
+ * pick NAME N, screen, objects, quit. A press (click, hold, release, drag, key) is followed by one
+ * frame, as a player's presses come in frames of their own.
  */
 using System;
 using System.Collections.Generic;
@@ -17,7 +18,7 @@ using UnityEngine.UI;
 public static class GameHost
 {
     static readonly string[] layers = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null,
-        "Hero", "Enemies", "EnemyBullets", "BulletHero", "Invisible", "FakeHero", "Bonus" };
+        "Hero", "Enemies", "EnemyBullets", "BulletHero", "Invisible", "FakeHero", "Bonus", "ReflectBarrier" };
 
     /// <summary>The layer collision matrix: pairs of layers that don't collide.</summary>
     static readonly string[,] ignored = { { "Hero", "BulletHero" }, { "Invisible", "BulletHero" }, { "Enemies", "EnemyBullets" },
@@ -38,9 +39,12 @@ public static class GameHost
         }
         for (int i = 0; i < ignored.GetLength(0); i++)
             Physics.IgnoreLayerCollision(LayerMask.NameToLayer(ignored[i, 0]), LayerMask.NameToLayer(ignored[i, 1]));
-        // Drop bonuses are taken by the hero only; wrecks (moved to Water) touch nothing but the ground.
+        // Drop bonuses are taken by the hero only; wrecks (moved to Water) touch nothing but the ground;
+        // the reflect barrier meets enemy bullets only.
         for (int i = 0; i < 32; i++)
         {
+            if (layers.Length <= i || layers[i] != "EnemyBullets")
+                Physics.IgnoreLayerCollision(LayerMask.NameToLayer("ReflectBarrier"), i);
             if (layers.Length <= i || (layers[i] != "Hero" && layers[i] != "Invisible"))
                 Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Bonus"), i);
             if (i != 0)
@@ -90,6 +94,9 @@ public static class GameHost
             case "key":
                 Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), name, true));
                 break;
+            case "pick":
+                Pick(name, (int)Number(words, 2), output);
+                break;
             case "screen":
                 foreach (GameObject root in Engine.RootObjects())
                     PrintUi(root.transform, 0, output);
@@ -106,6 +113,8 @@ public static class GameHost
                 output.WriteLine("Unknown command: " + command);
                 break;
         }
+        if (command == "click" || command == "hold" || command == "release" || command == "drag" || command == "key")
+            Engine.Step();
         return !Engine.quitRequested;
     }
 
@@ -153,6 +162,18 @@ public static class GameHost
         }
         Pointer(name, EventTriggerType.PointerDown, Vector2.zero, output);
         Pointer(name, EventTriggerType.PointerUp, Vector2.zero, output);
+    }
+
+    /// <summary>Chooses option number (from 1) of the active dropdown named name.</summary>
+    static void Pick(string name, int number, TextWriter output)
+    {
+        Dropdown dropdown = Find(name).Select(go => go.GetComponent<Dropdown>()).FirstOrDefault(d => d);
+        if (dropdown == null || number < 1 || number > dropdown.options.Count)
+        {
+            output.WriteLine("No option " + number + " of a dropdown named " + name);
+            return;
+        }
+        Catch(() => dropdown.value = number - 1, output);
     }
 
     static void Pointer(string name, EventTriggerType type, Vector2 delta, TextWriter output)
@@ -203,6 +224,9 @@ public static class GameHost
         Button button = go.GetComponent<Button>();
         Image image = go.GetComponent<Image>();
         Text text = go.GetComponent<Text>();
+        Dropdown dropdown = go.GetComponent<Dropdown>();
+        if (dropdown && dropdown.options.Count > dropdown.value)
+            output.WriteLine(pad + "<" + go.name + "> \"" + dropdown.options[dropdown.value].text + "\"");
         if (button && button.enabled)
         {
             string tint = button.colors.Equals(ColorBlock.defaultColorBlock) ? string.Empty : " tint " + Mathf.RoundToInt(button.colors.normalColor.a * 100) + "%";
@@ -247,9 +271,11 @@ public static class GameHost
             if (tank)
                 line += " health " + tank.currentHealth + " facing " + Mathf.RoundToInt(t.eulerAngles.y);
             WavesManager waves = t.GetComponent<WavesManager>();
+            // waveNumber is raised once a wave has spawned: the wave fought is the one before, unless it is still spawning.
+            int wave = waves ? waves.waveNumber - (waves.waveNumber == 1 || waves.IsInvoking("AddEnemy") ? 0 : 1) : 0;
             if (waves)
                 line += waves.waveNumber > waves.maxWaves ? " all " + waves.maxWaves + " waves out"
-                    : " wave " + waves.waveNumber + " of " + waves.maxWaves + " budget " + Mathf.RoundToInt(waves.GetLevelPower() * Mathf.Pow(waves.constUpPowerWave, waves.waveNumber - 1));
+                    : " wave " + wave + " of " + waves.maxWaves + " budget " + Mathf.RoundToInt(waves.GetLevelPower() * Mathf.Pow(waves.constUpPowerWave, wave - 1));
             output.WriteLine(line);
         }
         foreach (Transform child in t)

@@ -29,6 +29,9 @@ static partial class Scenes
         RectTransform canvas = Build.Ui("Splash", null, 1080, 1920);
         canvas.gameObject.AddComponent<Splash>();
         Build.Image("Logo", canvas);
+        // Analytics start once: this scene loads once, MainScene on every return from a battle.
+        Build.Obj<TestScript>("TestScript");
+        Build.Obj<AnalyticsManager>("AnalyticsManager");
     }
 
     static void Loading()
@@ -64,9 +67,7 @@ static partial class Scenes
         foreach (string clip in new[] { "_button", "_NewSound", "_MusicMenu", "_MusicCombat" })
             Build.Field(sound, clip, new AudioClip { name = clip.TrimStart('_') });
 
-        Build.Obj<TestScript>("TestScript");
         Build.Obj<AdsManager>("AdsManager");
-        Build.Obj<AnalyticsManager>("AnalyticsManager");
         Build.Obj<HeroManager>("HeroManager");
 
         BaseMainMenu menu = Build.Ui<BaseMainMenu>("BaseMainMenu", null, 1080, 1920);

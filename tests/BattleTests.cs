@@ -96,7 +96,7 @@ public class BattleTests
             Battle(1, "Tank" + System.Math.Min(tank, 8));
             if (tank == 9)
                 Hero.SetGun(DropBonusesManager.instance.dropWeapons[0].gun);
-            Play.More("hold FireButton", "wait 0.14");
+            Play.More("hold FireButton", "wait 0.12");
             BaseBullet[] bullets = All<BaseBullet>();
             volleys[Hero.gun.GetType().Name] = bullets.Length + " " + bullets.Select(b => b.GetType().Name).Distinct().Single();
         }
@@ -228,6 +228,7 @@ public class BattleTests
         Play.More("hold FireButton");
         WaitUntil(() => label.text == "WAVE 2", 60);
         Assert.Equal("WAVE 2", label.text);
+        Assert.Contains(" wave 2 of 5 ", Play.More("wait 3", "objects"));
         Assert.Equal(2, WavesManager.instance.currentWaveAnimator.setTriggers.Count(t => t == "Show"));
     }
 
@@ -256,6 +257,10 @@ public class BattleTests
         Play.More("click NextLevelButton", "wait 2");
         Assert.True(SceneManager.GetSceneByName("Level2").isLoaded);
         Assert.False(SuperWaveSpawner.isGenerateFirstChest);
+        // Level 2's kills can drop a chest too.
+        SuperWaveSpawner.instance.percentageDropChest1 = 100;
+        All<EnemyTank>().First().TakeDamage(1000);
+        Assert.True(SuperWaveSpawner.isGenerateFirstChest);
     }
 
     [Fact]

@@ -187,10 +187,11 @@ public class HubJobTests
     public void SettingsAreSavedReadBackAndMuteTheirSources()
     {
         string save = Play.NewSaveFolder();
-        string output = Play.Run("wait 5", "click SettingsButton", "wait 1", "click SoundSwitch", "click GraphicSwitch");
+        string output = Play.Run("wait 5", "click SettingsButton", "click ControlMirrorSwitch", "click SoundSwitch", "click GraphicSwitch");
         Assert.Contains("Audio: MusicMenu", output);
         Assert.Contains("Audio: button (muted)", output);
         string prefs = File.ReadAllText(Path.Combine(save, "PlayerPrefs.txt"));
+        Assert.Contains("isControlMirror=1", prefs);
         Assert.Contains("sound_enabled=0", prefs);
         Assert.Contains("isLowGraphic=1", prefs);
 

@@ -72,6 +72,12 @@ public class SkillTests
         Play.More("wait 10");
         Assert.Equal(1f, Hero.koefIncomeDamage, 3);
 
+        // The laser drones settle over their target and destroy it within their time.
+        EnemyTank enemy = Enemy<SimpleTankEnemy>(new Vector3(0, 0, 8));
+        enemy.currentHealth = 20;
+        Play.More("click Skill1Button", "wait 8");
+        Assert.True(enemy == null);
+
         Battle("Tank3");
         int boxes = Object.FindObjectsOfType<RepairDropBonus>().Length;
         Play.More("click Skill2Button", "wait 0.1");
@@ -91,6 +97,13 @@ public class SkillTests
         EnemyTank enemy = Enemy<SimpleTankEnemy>(new Vector3(0, 0, 8));
         Play.More("drag Skill1Button 0 100", "release Skill1Button", "wait 3");
         Assert.True(enemy.currentHealth < 1000);
+
+        // PowerWave's front widens as it goes: a tank beside its line is pushed too.
+        Battle("Tank5");
+        enemy = Enemy<SimpleTankEnemy>(new Vector3(1.9f, 0, 6));
+        enemy.AddStatusEffect(1, EnemyTank.StatusEffect.freeze);
+        Play.More("drag Skill2Button 0 100", "release Skill2Button", "wait 1");
+        Assert.True(enemy.transform.position.z > 8);
     }
 
     [Fact]
@@ -149,8 +162,13 @@ public class SkillTests
     [Fact]
     public void PerksAddUpAndTheDronePerkShootsEnemies()
     {
-        Battle("Tank1");
+        Battle("Tank2");
         HeroParams p = Hero.heroParams;
+        p.IncreaseParam("Regeneration", PerksManager.instance.perks.Single(k => k.name == "Regeneration").options[0].value);
+        Hero.currentHealth = 10;
+        Play.More("wait 1.1");
+        Assert.True(Hero.currentHealth > 10);
+
         int health = p.health;
         p.IncreaseParam("MoreHealth", 0.2f);
         p.IncreaseParam("MoreHealth", 0.2f);
@@ -191,7 +209,7 @@ public class SkillTests
     }
 
     [Fact]
-    public void AGunBoxChangesTheGunAndSlowTimeEnds()
+    public void AGunBoxChangesTheGunSlowTimeEndsAndReturnBulletsSendsThemBack()
     {
         Battle("Tank1");
         GunBoxDropBonus box = Object.FindObjectsOfType<GunBoxDropBonus>().Single();
@@ -205,6 +223,15 @@ public class SkillTests
         Assert.Equal(0.7f, Time.timeScale, 3);
         Play.More("wait 5");
         Assert.Equal(1, Time.timeScale);
+
+        ReturnBulletsDropBonus mirror = Object.FindObjectsOfType<ReturnBulletsDropBonus>().Single();
+        Hero.transform.position = mirror.transform.position;
+        EnemyTank enemy = Enemy<SimpleTankEnemy>(mirror.transform.position + new Vector3(0, 0, 8));
+        enemy.AddStatusEffect(3, EnemyTank.StatusEffect.emp);
+        Object.Instantiate(enemy.bulletPrefab, Hero.transform.position + new Vector3(0, 1, 5), Quaternion.Euler(0, 180, 0));
+        Play.More("wait 1");
+        Assert.True(enemy.currentHealth < 1000);
+        Assert.Equal(Hero.heroParams.health, Hero.currentHealth);
     }
 
     [Fact]
@@ -270,14 +297,22 @@ public class SkillTests
         Assert.Contains(Analytics.MonoSingleton<Analytics.Flurry>.Instance.loggedEvents, e => e.Key == "GameStarted" && e.Value["Tank"] == "Tank2");
         Assert.Contains("Flurry: DropedGun Name=GaussCannonGun", output);
         Assert.Contains("Flurry: DropedBonus Name=ShieldImmortal", output);
+
+        // Back to the hub: analytics started once, at the splash.
+        output = Play.More("click PauseButton", "click PauseMenuButton", "wait 3");
+        Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("MainScene").isLoaded);
+        Assert.DoesNotContain("login", output);
+        Assert.DoesNotContain("session started", output);
+        Assert.Single(Object.FindObjectsOfType<AnalyticsManager>());
     }
 
     [Fact]
     public void TheDebugPiecesShowWavesParamsAndFrameRate()
     {
         Play.NewSaveFolder();
-        string output = Play.Run("wait 5", "click DebugWavesButton", "wait 0.1", "click GenerateWavesButton", "screen");
-        Assert.Contains("\"Level = 1    Wave = 1 Level power = 200", Play.LastScreen(output));
+        string output = Play.Run("wait 5", "click DebugWavesButton", "wait 0.1", "pick LevelDropdown 2", "pick WaveDropdown 3", "click GenerateWavesButton", "screen");
+        Assert.Contains("<WaveDropdown> \"3\"", Play.LastScreen(output));
+        Assert.Contains("\"Level = 2    Wave = 3 Level power = 300", Play.LastScreen(output));
         Assert.Contains("WAVE TANKS:", Play.LastScreen(output));
 
         output = Battle("Tank1", "click PauseButton", "click DebugParamsButton", "wait 0.1", "screen");

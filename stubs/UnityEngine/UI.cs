@@ -134,12 +134,23 @@ namespace UnityEngine.UI
             public string text { get; set; }
         }
 
+        [Serializable]
+        public class DropdownEvent : UnityEvent<int> { }
+
         internal List<OptionData> m_Options = new List<OptionData>();
         internal int m_Value;
         public List<OptionData> options { get => m_Options; }
+        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
         public int value
         {
             get => m_Value;
+            set
+            {
+                if (m_Value == value)
+                    return;
+                m_Value = value;
+                onValueChanged.Invoke(value);
+            }
         }
     }
 
