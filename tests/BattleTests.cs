@@ -61,9 +61,13 @@ public class BattleTests
 
         Play.More("release Joystick", "wait 1");
         Vector3 stopped = Hero.transform.position;
-        Play.More("wait 1", "drag Joystick 0 -100", "wait 1", "release Joystick");
+        Play.More("wait 1", "drag Joystick 0 -100", "wait 2", "release Joystick");
         Assert.True(Hero.transform.position.z < stopped.z - 3);
         Assert.Equal(180, Hero.transform.eulerAngles.y, 0);
+
+        // Driven on at the wall east of there (x 9 to 15), it stops in front of it.
+        Play.More("drag Joystick 100 0", "wait 2", "release Joystick");
+        Assert.InRange(Hero.transform.position.x, 7f, 8f);
     }
 
     [Fact]

@@ -1,8 +1,11 @@
 // Stand-in for the Unity engine, not the real one: plain physics for the console host.
 // Sphere and box colliders (a capsule counts as its box) at their transforms; a Rigidbody integrates
-// forces, drag and gravity above a ground plane at y = 0 (the plane holds the Rigidbody's position);
-// OnTriggerEnter / OnCollisionEnter fire once when two colliders begin to overlap; ray, sphere-cast and
-// overlap queries honour layer masks and QueryTriggerInteraction. Colliders do not push each other apart.
+// forces, drag and gravity above a ground plane at y = 0 (the plane holds the Rigidbody's position).
+// A moving (non-kinematic) body whose solid collider comes to overlap a solid collider of a layer it
+// collides with is stopped where it was and loses its velocity into that collider (what is left slides
+// it on); colliders it touched before the move do not hold it. No bounce, friction or spin, and nothing
+// else is pushed. OnTriggerEnter / OnCollisionEnter fire once when two colliders begin to overlap, or a
+// body is stopped at one; ray, sphere-cast and overlap queries honour layer masks and QueryTriggerInteraction.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -268,7 +271,7 @@ namespace UnityEngine
             AddForce(dir * (explosionForce * scale), mode);
         }
 
-        internal void Simulate(float dt)
+        internal void Simulate(float dt, List<Collider> solids)
         {
             var t = transform;
             if (m_HasMovePos) { t.position = m_MovePos; m_HasMovePos = false; }
@@ -291,7 +294,26 @@ namespace UnityEngine
                 if (v.y < 0f) v.y = 0f;
             }
             var was = t.position;
-            if (pos.x != was.x || pos.y != was.y || pos.z != was.z) t.position = pos;
+            if (pos.x != was.x || pos.y != was.y || pos.z != was.z)
+            {
+                var touched = Physics.Touching(this, solids, null);
+                t.position = pos;
+                var hit = Physics.Touching(this, solids, touched);
+                if (hit.Count > 0)
+                {
+                    // Stopped at what it came to touch: back where it was, less the velocity into it; the rest may slide on.
+                    t.position = was;
+                    foreach (var (mine, other) in hit)
+                    {
+                        mine.GetShape(out var s);
+                        var n = (s.c - other.ClosestPoint(s.c)).normalized;
+                        v -= n * System.MathF.Min(0f, Vector3.Dot(v, n));
+                    }
+                    t.position = was + v * dt;
+                    if (Physics.Touching(this, solids, touched).Count > 0) t.position = was;
+                    Physics.s_Stopped.AddRange(hit);
+                }
+            }
             velocity = v;
 
             var w = angularVelocity + aa * dt + dw;
@@ -345,6 +367,7 @@ namespace UnityEngine
         static readonly Vector3 s_DefaultGravity = new Vector3(0f, -9.81f, 0f);
         static readonly uint[] s_Ignore = new uint[32];            // bit j of s_Ignore[i]: layers i and j don't collide
         static HashSet<(int, int)> s_Contacts = new HashSet<(int, int)>();
+        internal static readonly List<(Collider, Collider)> s_Stopped = new List<(Collider, Collider)>();   // this step's (body's, other) stops
 
         public static Vector3 gravity { get; set; } = s_DefaultGravity;
         public static bool queriesHitTriggers { get; set; } = true;
@@ -443,11 +466,26 @@ namespace UnityEngine
 
         // ---- simulation (called by the engine loop) ----
 
+        /// <summary>The body's solid colliders paired with the other solid colliders, on layers they collide with, that
+        /// they overlap where they are now, less the pairs in except.</summary>
+        internal static List<(Collider, Collider)> Touching(Rigidbody body, List<Collider> solids, List<(Collider, Collider)> except)
+        {
+            var pairs = new List<(Collider, Collider)>();
+            foreach (var a in solids)
+                if (a.attachedRigidbody == body && a.GetShape(out var sa))
+                    foreach (var b in solids)
+                        if (b.attachedRigidbody != body && !GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)
+                            && b.GetShape(out var sb) && sa.Overlaps(sb) && (except == null || !except.Contains((a, b)))) pairs.Add((a, b));
+            return pairs;
+        }
+
         /// <summary>One fixed step: move the bodies, then send the enter messages of pairs that began to overlap.</summary>
         internal static void Step(float fixedDeltaTime)
         {
+            s_Stopped.Clear();
+            var solids = Live().FindAll(l => !l.col.isTrigger).ConvertAll(l => l.col);
             foreach (var rb in Object.FindObjectsOfType<Rigidbody>())
-                if (rb != null && rb.gameObject.activeInHierarchy) rb.Simulate(fixedDeltaTime);
+                if (rb != null && rb.gameObject.activeInHierarchy) rb.Simulate(fixedDeltaTime, solids);
 
             var live = Live();
             int n = live.Count;
@@ -475,9 +513,11 @@ namespace UnityEngine
                     bool trigger = a.isTrigger || b.isTrigger;
                     // Contacts need a moving (non-kinematic) body; triggers need any body.
                     if (!trigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
-                    if (min[i].x > max[j].x || min[j].x > max[i].x || min[i].y > max[j].y || min[j].y > max[i].y ||
-                        min[i].z > max[j].z || min[j].z > max[i].z) continue;
-                    if (!live[i].shape.Overlaps(live[j].shape)) continue;
+                    // A body stopped at a collider touches it, though the stop leaves a gap.
+                    bool stopped = s_Stopped.Contains((a, b)) || s_Stopped.Contains((b, a));
+                    if (!stopped && (min[i].x > max[j].x || min[j].x > max[i].x || min[i].y > max[j].y || min[j].y > max[i].y ||
+                        min[i].z > max[j].z || min[j].z > max[i].z)) continue;
+                    if (!stopped && !live[i].shape.Overlaps(live[j].shape)) continue;
                     int ia = a.GetInstanceID(), ib = b.GetInstanceID();
                     var key = ia < ib ? (ia, ib) : (ib, ia);
                     now.Add(key);
