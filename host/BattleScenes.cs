@@ -305,8 +305,9 @@ static partial class Scenes
         return laser;
     }
 
-    /// <summary>An enemy tank prefab: body, turret with its muzzle, agent, its own bullet and wreck.</summary>
-    static T Enemy<T>(string name, int health, float speed, float attackRadius, float reload, int damage, bool body = true) where T : EnemyTank
+    /// <summary>An enemy tank prefab: body, turret with its muzzle, agent, its own bullet and wreck. A Rigidbody only
+    /// when asked: a skill that pushes the tank adds its own, and an object takes one only.</summary>
+    static T Enemy<T>(string name, int health, float speed, float attackRadius, float reload, int damage, bool body = false) where T : EnemyTank
     {
         GameObject go = Prefab(name, "Enemies");
         go.tag = "Enemy";
@@ -402,11 +403,12 @@ static partial class Scenes
         artemis.shellPrefab = Prefab("ShellCase").AddComponent<Rigidbody>();
         enemies["Artemis"] = artemis;
 
-        DynamiteTruckEnemy truck = Enemy<DynamiteTruckEnemy>("DynamiteTruck", 10, 6, 4, 1, 0);
+        // The truck's body sets it rolling when it dies.
+        DynamiteTruckEnemy truck = Enemy<DynamiteTruckEnemy>("DynamiteTruck", 10, 6, 4, 1, 0, true);
         truck.bulletPrefab = Blast("Dynamite", 20, 0.05f, 4);
         enemies["Dynamite"] = truck;
 
-        ChargeBoss boss = Enemy<ChargeBoss>("ChargeBoss", 200, 3, 12, 2, 4, false);
+        ChargeBoss boss = Enemy<ChargeBoss>("ChargeBoss", 200, 3, 12, 2, 4);
         boss.shotgunBulletPrefab = Bullet<GravityBullet>("BossPellet", false, 15, 2, 8);
         boss.chargeSkill = boss.gameObject.AddComponent<PowerChargeSkill>();
         boss.chargeSkill.cooldown = 2.5f;
@@ -640,6 +642,8 @@ static partial class Scenes
         FireTrap trap = Build.Obj<FireTrap>("FireTrap");
         trap.transform.position = new Vector3(7, 0, 0);
         trap.gameObject.layer = L("Ignore Raycast");
+        // A body of its own, so that tanks without one burn in it too.
+        trap.gameObject.AddComponent<Rigidbody>().isKinematic = true;
         Build.Field(trap, "m_col", Box(trap.gameObject, 3, true));
         Build.Field(trap, "firePS", Child<ParticleSystem>("Fire", trap.transform, Vector3.zero));
         Build.Field(trap, "pause", 2f);

@@ -94,6 +94,19 @@ public class SkillTests
     }
 
     [Fact]
+    public void PowerWavePushesAnEnemyIntoAWallThatStunsAndHurtsIt()
+    {
+        Battle("Tank5");
+        Hero.transform.position = new Vector3(0, 0, -10);
+        EnemyTank enemy = Enemy<SimpleTankEnemy>(new Vector3(4, 0, -10));
+        Play.More("drag Skill2Button 100 0", "release Skill2Button", "wait 0.5");
+        // The wall spans x 9 to 15; the tank reaches about 1 out from its centre.
+        Assert.InRange(enemy.transform.position.x, 7f, 8f);
+        Assert.True(Is(enemy, "isSilinced"));
+        Assert.Equal(1000 - Hero.heroParams.CalculateDamage(((PowerWaveSkill)Hero.skillSlots[1]).wallDamage), enemy.currentHealth);
+    }
+
+    [Fact]
     public void BlindedAndEmpStruckEnemiesStopThenFightAgain()
     {
         Battle("Tank4");
