@@ -271,11 +271,13 @@ public static class GameHost
             if (tank)
                 line += " health " + tank.currentHealth + " facing " + Mathf.RoundToInt(t.eulerAngles.y);
             WavesManager waves = t.GetComponent<WavesManager>();
-            // waveNumber is raised once a wave has spawned: the wave fought is the one before, unless it is still spawning.
-            int wave = waves ? waves.waveNumber - (waves.waveNumber == 1 || waves.IsInvoking("AddEnemy") ? 0 : 1) : 0;
             if (waves)
+            {
+                // waveNumber is raised once a wave has spawned: the wave fought is the one before, unless it is still spawning.
+                int wave = waves.waveNumber - (waves.waveNumber == 1 || waves.IsInvoking("AddEnemy") ? 0 : 1);
                 line += waves.waveNumber > waves.maxWaves ? " all " + waves.maxWaves + " waves out"
                     : " wave " + wave + " of " + waves.maxWaves + " budget " + Mathf.RoundToInt(waves.GetLevelPower() * Mathf.Pow(waves.constUpPowerWave, wave - 1));
+            }
             output.WriteLine(line);
         }
         foreach (Transform child in t)
