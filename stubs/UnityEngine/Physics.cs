@@ -296,9 +296,10 @@ namespace UnityEngine
             var was = t.position;
             if (pos.x != was.x || pos.y != was.y || pos.z != was.z)
             {
-                var touched = Physics.Touching(this, solids, null);
+                var own = solids.FindAll(c => c.attachedRigidbody == this);
+                var touched = Physics.Touching(own, solids, null);
                 t.position = pos;
-                var hit = Physics.Touching(this, solids, touched);
+                var hit = Physics.Touching(own, solids, touched);
                 if (hit.Count > 0)
                 {
                     // Stopped at what it came to touch: back where it was, less the velocity into it; the rest may slide on.
@@ -310,7 +311,7 @@ namespace UnityEngine
                         v -= n * System.MathF.Min(0f, Vector3.Dot(v, n));
                     }
                     t.position = was + v * dt;
-                    if (Physics.Touching(this, solids, touched).Count > 0) t.position = was;
+                    if (Physics.Touching(own, solids, touched).Count > 0) t.position = was;
                     Physics.s_Stopped.AddRange(hit);
                 }
             }
@@ -466,15 +467,15 @@ namespace UnityEngine
 
         // ---- simulation (called by the engine loop) ----
 
-        /// <summary>The body's solid colliders paired with the other solid colliders, on layers they collide with, that
+        /// <summary>A body's solid colliders (mine) paired with the other solid colliders, on layers they collide with, that
         /// they overlap where they are now, less the pairs in except.</summary>
-        internal static List<(Collider, Collider)> Touching(Rigidbody body, List<Collider> solids, List<(Collider, Collider)> except)
+        internal static List<(Collider, Collider)> Touching(List<Collider> mine, List<Collider> solids, List<(Collider, Collider)> except)
         {
             var pairs = new List<(Collider, Collider)>();
-            foreach (var a in solids)
-                if (a.attachedRigidbody == body && a.GetShape(out var sa))
+            foreach (var a in mine)
+                if (a.GetShape(out var sa))
                     foreach (var b in solids)
-                        if (b.attachedRigidbody != body && !GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)
+                        if (b.attachedRigidbody != a.attachedRigidbody && !GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)
                             && b.GetShape(out var sb) && sa.Overlaps(sb) && (except == null || !except.Contains((a, b)))) pairs.Add((a, b));
             return pairs;
         }
