@@ -765,6 +765,7 @@ static partial class Scenes
         InfiniteBonusSpawner bonuses = Build.Obj<InfiniteBonusSpawner>("InfiniteBonusSpawner");
         bonuses.gameObject.layer = L("Bonus");
         bonuses.transform.position = new Vector3(-6, 0, 0);
+        bonuses.GetComponent<BoxCollider>().isTrigger = true;
         Build.Field(bonuses, "bonusPrefab", Repair().gameObject);
         Build.Field(bonuses, "spawnDelay", 2f);
 

@@ -68,6 +68,7 @@ public class BattleTests
         // Driven on at the wall east of there (x 9 to 15), it stops in front of it.
         Play.More("drag Joystick 100 0", "wait 2", "release Joystick");
         Assert.InRange(Hero.transform.position.x, 7f, 8f);
+        Assert.Equal(0f, Hero.transform.position.y, 3);
     }
 
     [Fact]
@@ -331,20 +332,19 @@ public class BattleTests
     {
         Battle(3, "Tank1", "wait 3");
         Hero.heroParams.isImmortal = true;
-        Assert.Contains(All<EnemyTank>(), e => e is SimpleTankEnemy);
-        Assert.Contains(All<EnemyTank>(), e => e is DamageDealerEnemyTankArena);
-        Assert.Contains(All<EnemyTank>(), e => e is ChargeBoss);
-        Play.More("wait 14");
-        Assert.Contains(All<EnemyTank>(), e => e is GeneralEnemyTankArena);
-
         InfiniteBonusSpawner spawner = All<InfiniteBonusSpawner>().Single();
         Assert.Equal(1, spawner.transform.childCount);
         BaseDropBonus bonus = spawner.GetComponentInChildren<BaseDropBonus>();
-        Hero.transform.position = spawner.transform.position;
-        Play.More("wait 1");
-        Hero.transform.position = Vector3.zero;
+        // Driven west, the hero goes on over the spawner's box and takes the bonus.
+        Play.More("drag Joystick -100 0", "wait 2", "release Joystick");
+        Assert.True(Hero.transform.position.x < spawner.transform.position.x - 1);
         Assert.True(bonus == null);
-        Play.More("wait 3");
+
+        Assert.Contains(All<EnemyTank>(), e => e is SimpleTankEnemy);
+        Assert.Contains(All<EnemyTank>(), e => e is DamageDealerEnemyTankArena);
+        Assert.Contains(All<EnemyTank>(), e => e is ChargeBoss);
+        Play.More("wait 12");
+        Assert.Contains(All<EnemyTank>(), e => e is GeneralEnemyTankArena);
         Assert.Equal(1, spawner.transform.childCount);
         Assert.NotSame(bonus, spawner.GetComponentInChildren<BaseDropBonus>());
     }

@@ -3,9 +3,10 @@
 // forces, drag and gravity above a ground plane at y = 0 (the plane holds the Rigidbody's position).
 // A moving (non-kinematic) body whose solid collider comes to overlap a solid collider of a layer it
 // collides with is stopped where it was and loses its velocity into that collider (what is left slides
-// it on); colliders it touched before the move do not hold it. No bounce, friction or spin, and nothing
-// else is pushed. OnTriggerEnter / OnCollisionEnter fire once when two colliders begin to overlap, or a
-// body is stopped at one; ray, sphere-cast and overlap queries honour layer masks and QueryTriggerInteraction.
+// it on, along the axes its constraints leave free); colliders it touched before the move do not hold it.
+// No bounce, friction or spin, and nothing else is pushed. OnTriggerEnter / OnCollisionEnter fire once when
+// two colliders begin to overlap, or a body is stopped at one; ray, sphere-cast and overlap queries honour
+// layer masks and QueryTriggerInteraction.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -284,9 +285,10 @@ namespace UnityEngine
             var v = velocity + accel * dt + dv;
             if (useGravity) v += Physics.gravity * dt;
             v *= Damp(drag, dt);
-            v = new Vector3((c & RigidbodyConstraints.FreezePositionX) != 0 ? 0f : v.x,
-                            (c & RigidbodyConstraints.FreezePositionY) != 0 ? 0f : v.y,
-                            (c & RigidbodyConstraints.FreezePositionZ) != 0 ? 0f : v.z);
+            Vector3 Hold(Vector3 u) => new Vector3((c & RigidbodyConstraints.FreezePositionX) != 0 ? 0f : u.x,
+                                                   (c & RigidbodyConstraints.FreezePositionY) != 0 ? 0f : u.y,
+                                                   (c & RigidbodyConstraints.FreezePositionZ) != 0 ? 0f : u.z);
+            v = Hold(v);
             var pos = t.position + v * dt;
             if ((c & RigidbodyConstraints.FreezePositionY) == 0 && pos.y < 0f)
             {
@@ -310,6 +312,7 @@ namespace UnityEngine
                         var n = (s.c - other.ClosestPoint(s.c)).normalized;
                         v -= n * System.MathF.Min(0f, Vector3.Dot(v, n));
                     }
+                    v = Hold(v);
                     t.position = was + v * dt;
                     if (Physics.Touching(own, solids, touched).Count > 0) t.position = was;
                     Physics.s_Stopped.AddRange(hit);
