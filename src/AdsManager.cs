@@ -62,7 +62,7 @@ public class AdsManager : MonoBehaviour {
 
     public static bool InterstitialAdsTimeRestored() {
         if (!PlayerPrefs.HasKey("interyear")) {
-            AdsManager.SetInterstitialAdsRestore(-1);
+            AdsManager.SetInterstitialAdsRestore(0);
         }
 
         System.DateTime time1 = new System.DateTime(PlayerPrefs.GetInt("interyear"), PlayerPrefs.GetInt("intermonth"), PlayerPrefs.GetInt("interday"),

@@ -298,6 +298,7 @@ public class ArtemisTankEnemy : EnemyTank
             if (IsInvoking("GunDeployed"))
             {
                 CancelInvoke("GunDeployed");
+                sqrAttakRadius *= 0.625f;
             }
             if (IsInvoking("InitialActivation"))
             {
@@ -307,6 +308,7 @@ public class ArtemisTankEnemy : EnemyTank
             if (isGunDeployed)
             {
                 isGunDeployed = false;
+                sqrAttakRadius *= 0.625f;
                 animator.SetTrigger("hideGun");
             }
 

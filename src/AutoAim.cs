@@ -25,13 +25,12 @@ public abstract class AutoAim : BaseTank {
 
 		Transform closest = null;
 
-		// The first collider is the starting pick. A nearer one replaces it only when a ray cast
+		// A collider becomes the pick only when it is nearer than the last one and a ray cast
 		// from height 1 along the offset, limited to radius and the raycast mask, hits that
 		// collider first.
 		if(targets.Length > 0)
 		{
-			closest = targets[0].transform; 
-			float dist = (closest.transform.position - transform.position).sqrMagnitude;
+			float dist = Mathf.Infinity;
 			foreach(Collider t in targets)
 			{
 				Vector3 distVec = t.transform.position - transform.position;

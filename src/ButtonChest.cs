@@ -32,7 +32,10 @@ public class ButtonChest : MonoBehaviour
         }
 
         PlayerManager.instance.AddChestToInventory(TypeChest.Drop, -1, PlayerManager.instance.CurrentLevelIndex);
-        winUI.CloseStats();
+        if (winUI)
+        {
+            winUI.CloseStats();
+        }
     }
 
     private IEnumerator ChestHiding()

@@ -41,7 +41,7 @@ public class ButtonPregameTankCell : MonoBehaviour
         {
             selectedObj.SetActive(isSelected);
         }
-        StopCoroutine("Selected");
+        StopAllCoroutines();
         StartCoroutine(Selected(value, 0.1f));
     }
 

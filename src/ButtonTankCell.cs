@@ -47,7 +47,7 @@ public class ButtonTankCell : MonoBehaviour
         {
             selectedObj.SetActive(isSelected);
         }
-        StopCoroutine("Selected");
+        StopAllCoroutines();
         StartCoroutine(Selected(value, 0.1f));
 
         RefreshView();

@@ -145,7 +145,7 @@ public class ChargeBoss : EnemyTank
 
         for ( int i = 0; i < Random.Range( 3, 3 ); i++ )
         {
-            float offset = Random.Range( -7, 7 );
+            float offset = Random.Range( -7f, 7f );
             var bullet = Instantiate( shotgunBulletPrefab, spawnPosition, spawnRotation * Quaternion.Euler( 0, offset, 0 ) );
             bullet.startSpeed = bulletPrefab.startSpeed - Mathf.Abs( Mathf.Clamp( offset, -4, 4 ) ) + Random.Range( -0.2f, 0.2f ) * Mathf.Abs( offset );
             bullet.damage = (int)(bullet.damage * damageMultiplier);
@@ -159,6 +159,14 @@ public class ChargeBoss : EnemyTank
         if ( isDisoriented )
         {
             StopAllCoroutines();
+            if ( inCharge )
+            {
+                inCharge = false;
+                if ( !isRooted )
+                {
+                    ContinueMovement();
+                }
+            }
             if ( agent.hasPath )
             {
                 agent.ResetPath();
@@ -169,6 +177,7 @@ public class ChargeBoss : EnemyTank
         else
         {
             StartCoroutine(MainState());
+            StartCoroutine(Charge());
         }
     }
 
@@ -188,7 +197,7 @@ public class ChargeBoss : EnemyTank
                 }
                 else
                 {
-                    yield return new WaitForSeconds( Time.time - nextShootTime );
+                    yield return new WaitForSeconds( nextShootTime - Time.time );
                 }
             }
             else

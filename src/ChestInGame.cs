@@ -26,7 +26,7 @@ public class ChestInGame : MonoBehaviour
         for (int i = 0; i < 6; i++)
         {
             NavMeshHit hit;
-            if (NavMesh.SamplePosition(transform.position + (Quaternion.AngleAxis(60 * i + Random.Range(-15, 15), Vector3.up) * Vector3.right * Random.Range(2, 3)), out hit, 1, NavMesh.AllAreas))
+            if (NavMesh.SamplePosition(transform.position + (Quaternion.AngleAxis(60 * i + Random.Range(-15, 15), Vector3.up) * Vector3.right * Random.Range(2f, 3f)), out hit, 1, NavMesh.AllAreas))
             {
                 Destroy(Instantiate(goldPilePrefab, hit.position, Quaternion.Euler(0, Random.Range(0, 360), 0)), 6);
             }

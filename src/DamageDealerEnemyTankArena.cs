@@ -128,7 +128,7 @@ public class DamageDealerEnemyTankArena : EnemyTank
 
         for ( int i = 0; i < Random.Range( 3, 3 ); i++ )
         {
-            float offset = Random.Range( -7, 7 );
+            float offset = Random.Range( -7f, 7f );
             var bullet = Instantiate( shotgunBulletPrefab, spawnPosition, spawnRotation * Quaternion.Euler( 0, offset, 0 ) );
             bullet.startSpeed = bulletPrefab.startSpeed - Mathf.Abs( Mathf.Clamp( offset, -4, 4 ) ) + Random.Range( -0.2f, 0.2f ) * Mathf.Abs( offset );
             bullet.damage = (int)(bullet.damage * damageMultiplier);
@@ -171,7 +171,7 @@ public class DamageDealerEnemyTankArena : EnemyTank
                 }
                 else
                 {
-                    yield return new WaitForSeconds( Time.time - nextShootTime );
+                    yield return new WaitForSeconds( nextShootTime - Time.time );
                 }
             }
             else

@@ -10,6 +10,7 @@ public class EnemyHomingMissile : BaseBullet
     public Transform engine;
     public ParticleSystem engineFire;
     public float aoeRadius = 1f;
+    private bool isExploded;
 
     private void Start()
     {
@@ -35,8 +36,9 @@ public class EnemyHomingMissile : BaseBullet
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.tag == "ReflectBarrier")
+        if (other.gameObject.tag == "ReflectBarrier" || isExploded)
             return;
+        isExploded = true;
         var enemies = Physics.OverlapSphere(m_rb.position, aoeRadius, GameManager.heroLayer);
         foreach (var col in enemies)
         {

@@ -101,11 +101,15 @@ public abstract class EnemyTank : BaseTank {
                 break;
         }
         CheckStatusEffects();
-        StartCoroutine(TakeOfStatusEffect(duration, effect));
+        // Run by the GameManager: the AI's StopAllCoroutines (on Disorient) must not cancel it.
+        GameManager.instance.StartCoroutine(TakeOfStatusEffect(duration, effect));
     }
 
     private IEnumerator TakeOfStatusEffect(float duration, StatusEffect effect) {
         yield return new WaitForSeconds(duration);
+        if (!this) {
+            yield break;
+        }
         switch (effect) {
             case StatusEffect.emp:
                 if (emp > 0) {
@@ -157,12 +161,12 @@ public abstract class EnemyTank : BaseTank {
 
     ///<summary>Stop moving on navmesh.</summary>
     public void StopMovement() {
-        agent.isStopped = true;
+        if (agent.enabled) agent.isStopped = true;
     }
 
     ///<summary>Continue moving on navmesh.</summary>
     public void ContinueMovement() {
-        agent.isStopped = false;
+        if (agent.enabled) agent.isStopped = false;
     }
 
     /// <summary>

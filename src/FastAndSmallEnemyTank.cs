@@ -173,7 +173,7 @@ public class FastAndSmallEnemyTank : EnemyTank
                 }
                 else
                 {
-                    yield return new WaitForSeconds( Time.time - nextShootTime );
+                    yield return new WaitForSeconds( nextShootTime - Time.time );
                 }
             }
             else

@@ -134,7 +134,7 @@ public class GameManager : MonoBehaviour
 
     public void SpawnPlayerFloatingDamageText(Vector3 position, int damage, bool crit = false)
     {
-        Text text = Instantiate(floatingTextPlayerPrefab, position + floatingTextPrefab.transform.position + new Vector3(Random.Range(-0.5f, 0.5f), 0f, 0f), floatingTextPrefab.transform.rotation).GetComponentInChildren<Text>();
+        Text text = Instantiate(floatingTextPlayerPrefab, position + floatingTextPlayerPrefab.transform.position + new Vector3(Random.Range(-0.5f, 0.5f), 0f, 0f), floatingTextPlayerPrefab.transform.rotation).GetComponentInChildren<Text>();
         text.text = damage.ToString();
     }
 

@@ -111,6 +111,7 @@ public class GeneralEnemyTankArena : EnemyTank
             else
             {
                 slaves.Remove(slaves[i]);
+                i--;
             }
         }
     }
@@ -288,7 +289,7 @@ public class GeneralEnemyTankArena : EnemyTank
                 }
                 else
                 {
-                    yield return new WaitForSeconds(Time.time - nextShootTime);
+                    yield return new WaitForSeconds(nextShootTime - Time.time);
                 }
             }
             else

@@ -85,6 +85,7 @@ public class HeroTank : AutoAim
 		targetMarker.position = Vector3.down;
 
 		currentHealth = heroParams.health;
+		lastRbPosition = rigidBody.position;
 
 		// Needs heroParams and gun already set, since it divides gun.reloadDuration by heroParams
 		// values.
@@ -217,7 +218,7 @@ public class HeroTank : AutoAim
 			// Out of energy: the timer restarts so the next try comes when the deficit is
 			// refilled. For example, cost 10, energy 4 and recovery 3/s wait 2 s.
 			CancelInvoke("ShootClosestVisible");
-			InvokeRepeating("ShootClosestVisible", (gun.energyOneShoot - heroParams.currentEnergy) / heroParams.energyRecoveryInSecond, reloadDuration);
+			InvokeRepeating("ShootClosestVisible", (gun.energyOneShoot - heroParams.currentEnergy) / heroParams.energyRecoveryInSecond, reloadDuration * heroParams.koefAttackSpeed);
 		}
 	}
 

@@ -172,7 +172,7 @@ public class HeroTanksManager : MonoBehaviour
     {
         foreach(var ch in chests)
         {
-            if (type == "Drop")
+            if (ch.typeChest.ToString() == type)
             {
                 return ch;
             }

@@ -12,6 +12,7 @@ public class HomingMissile : BaseBullet
     private float targetAngle;
     private Vector3 targetVect;
     public float aoeRadius = 1f;
+    private bool isExploded;
 
     void Start()
     {
@@ -97,6 +98,8 @@ public class HomingMissile : BaseBullet
 
     void ExplodeAoE()
     {
+        if (isExploded) return;
+        isExploded = true;
         var enemies = Physics.OverlapSphere(m_rb.position, aoeRadius, GameManager.enemyLayer);
         foreach(var col in enemies)
         {

@@ -86,10 +86,10 @@ public class Inventory : MonoBehaviour
         if (chestLoot)
         {
             chestLoot.gameObject.SetActive(true);
-        }
 
-        chestLoot.typeChest = typeChest;
-        chestLoot.RefreshGenerateLoot(chestLevel);
+            chestLoot.typeChest = typeChest;
+            chestLoot.RefreshGenerateLoot(chestLevel);
+        }
     }
 	
     private void AddCell(int i, Sprite s, int count, ButtonInventoryCell.TYPE type, int level = -1)

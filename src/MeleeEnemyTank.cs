@@ -148,6 +148,7 @@ public class MeleeEnemyTank : EnemyTank
         if (isDisoriented)
         {
             StopAllCoroutines();
+            laser.DeactivateLaser();
 
             if (agent.hasPath)
             {

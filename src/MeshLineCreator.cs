@@ -39,7 +39,7 @@ public class MeshLineCreator : MonoBehaviour {
             new Vector2(1, 0)
         };
 
-        mesh.triangles = new int[] { 0, 1, 2, 2, 0, 3 };
+        mesh.triangles = new int[] { 0, 1, 2, 2, 3, 0 };
         // Fixed large bounds stop the mesh being culled when its vertices move past the first
         // quad.
         mesh.bounds = new Bounds(Vector3.zero, new Vector3(20, 10, 20));

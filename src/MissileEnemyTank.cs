@@ -183,7 +183,10 @@ public class MissileEnemyTank : EnemyTank
             }
         }
 
-        StartCoroutine(MainState());
+        if (!isDisoriented)
+        {
+            StartCoroutine(MainState());
+        }
     }
 
     // DISORIENT
@@ -221,7 +224,7 @@ public class MissileEnemyTank : EnemyTank
                 }
                 else
                 {
-                    yield return new WaitForSeconds(Time.time - nextShootTime);
+                    yield return new WaitForSeconds(nextShootTime - Time.time);
                 }
             }
             else

@@ -136,10 +136,14 @@ public class PlayerManager : MonoBehaviour
 
     private void Init()
     {
+        bool isNewInventory = !File.Exists(GetSavedFilenameInventory());
         LoadInventory();
 
-        inventory.gems = 999888777; // FOR DEBUG
-        inventory.gold = 999888777; // FOR DEBUG
+        if (isNewInventory)
+        {
+            inventory.gems = 999888777; // FOR DEBUG
+            inventory.gold = 999888777; // FOR DEBUG
+        }
 
         SaveInventory();
 
@@ -168,6 +172,11 @@ public class PlayerManager : MonoBehaviour
             File.Delete(GetSavedFilenameGameProgress());
         }
 
+        if (File.Exists(Application.persistentDataPath + "/" + "Boosters" + ".gd"))
+        {
+            File.Delete(Application.persistentDataPath + "/" + "Boosters" + ".gd");
+        }
+
         RefreshView();
 
         UnityEngine.Application.Quit();
@@ -179,7 +188,7 @@ public class PlayerManager : MonoBehaviour
 		if (File.Exists(GetSavedFilenameInventory()))
 		{
 			BinaryFormatter bf = new BinaryFormatter();
-			FileStream file = File.Open(GetSavedFilenameInventory(), FileMode.Open);
+			using FileStream file = File.Open(GetSavedFilenameInventory(), FileMode.Open);
 			inventory = (InventoryData)bf.Deserialize(file);
 			file.Close();
 		}
@@ -210,7 +219,7 @@ public class PlayerManager : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/" + "Boosters" + ".gd"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/" + "Boosters" + ".gd", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/" + "Boosters" + ".gd", FileMode.Open);
             boosters = (BoostersData)bf.Deserialize(file);
             file.Close();
         }
@@ -229,7 +238,7 @@ public class PlayerManager : MonoBehaviour
 		if (File.Exists(GetSavedFilenameGarage()))
 		{
 			BinaryFormatter bf = new BinaryFormatter();
-			FileStream file = File.Open(GetSavedFilenameGarage(), FileMode.Open);
+			using FileStream file = File.Open(GetSavedFilenameGarage(), FileMode.Open);
 			garage = (GarageData)bf.Deserialize(file);
 			file.Close();
 		}
@@ -293,7 +302,7 @@ public class PlayerManager : MonoBehaviour
 		if (File.Exists(GetSavedFilenameGameProgress()))
 		{
 			BinaryFormatter bf = new BinaryFormatter();
-			FileStream file = File.Open(GetSavedFilenameGameProgress(), FileMode.Open);
+			using FileStream file = File.Open(GetSavedFilenameGameProgress(), FileMode.Open);
 			gameProgress = (GameProgressData)bf.Deserialize(file);
             Debug.Log("LoadGameProgress = " + gameProgress);
 			file.Close();
@@ -548,7 +557,9 @@ public class PlayerManager : MonoBehaviour
 
     public LevelInfo GetNextLevelInfo()
     {
+        int currentLevelIndex = CurrentLevelIndex;
         LevelInfo info = GetLevelInfo(gameProgress.currentLevel + 1);
+        CurrentLevelIndex = currentLevelIndex;
         if(info != null) return info;
 
         return GetLevelInfo(gameProgress.currentLevel);

@@ -15,7 +15,7 @@ public class PowerChargeEjector : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        fxMat = GetComponent<MeshRenderer>().sharedMaterial;
+        fxMat = GetComponent<MeshRenderer>().material;
         StartCoroutine(FXGrow());
     }
 

@@ -54,7 +54,7 @@ public class PowerChargeSkill : BaseSkill
 		var velocity = direction.normalized * speed;
 		rb.rotation = Quaternion.LookRotation(direction);
 		yield return new WaitForFixedUpdate();
-		var stopTime = Time.time + worldPoint.magnitude / speed;
+		var stopTime = Time.time + (worldPoint - rb.position).magnitude / speed;
 		var ejector = Instantiate(ejectorPrefab, transform);
 		print(velocity);
 		ejector.duration = stunDuration;

@@ -80,7 +80,7 @@ public class PowerWaveEjector : MonoBehaviour
         {
             var realVelocity = rb.position - lastRbPosition;
             lastRbPosition = rb.position;
-            if (realVelocity.normalized != startDirection)
+            if (Vector3.Dot(realVelocity.normalized, startDirection) < 0.999f)
             {
                 tank.AddStatusEffect(stunDuration, EnemyTank.StatusEffect.emp);
                 tank.TakeDamage(GameManager.instance.hero.heroParams.CalculateDamage(wallDamage), null);

@@ -135,7 +135,7 @@ public class SimpleTankEnemy : EnemyTank {
                     Shoot();
                     yield return new WaitForSeconds(reloadDuration);
                 } else {
-                    yield return new WaitForSeconds(Time.time - nextShootTime);
+                    yield return new WaitForSeconds(nextShootTime - Time.time);
                 }
             } else {
                 yield return new WaitForFixedUpdate();

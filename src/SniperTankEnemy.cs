@@ -162,7 +162,7 @@ public class SniperTankEnemy : EnemyTank {
                     StartCoroutine(ChargeAndShoot());
                     yield return new WaitForSeconds(reloadDuration);
                 } else {
-                    yield return new WaitForSeconds(Time.time - nextShootTime);
+                    yield return new WaitForSeconds(nextShootTime - Time.time);
                 }
             } else {
                 yield return new WaitForFixedUpdate();

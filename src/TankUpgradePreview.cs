@@ -20,12 +20,15 @@ public class TankUpgradePreview : MonoBehaviour
         // Any type other than body is treated as a head.
         if (type == ButtonTankPart.TypePart.body)
         {
-            // Destroying the old body also destroys any head parented under it.
+            // The head moves under the new body before the old one is destroyed at the end of
+            // the frame, which would take a head still parented under it along.
             if (body)
                 GameObject.Destroy(body);
 
             body = Instantiate(prefabPart);
             body.transform.parent = transform;
+            if (head)
+                head.transform.parent = body.transform;
         }
         else
         {

@@ -19,7 +19,7 @@ public class TeleportSkill : BaseSkill
 		Vector3 teleportVector = Vector3.zero;
 		for (int i = 0; i < TELEPORT_DISTANCE; i++)
 		{
-			if (NavMesh.SamplePosition (worldPos + Vector3.ClampMagnitude(direction, TELEPORT_DISTANCE - i), out var hit, 2 - i / TELEPORT_DISTANCE, 
+			if (NavMesh.SamplePosition (worldPos + Vector3.ClampMagnitude(direction, TELEPORT_DISTANCE - i), out var hit, 2 - (float)i / TELEPORT_DISTANCE, 
 				NavMesh.AllAreas))
 			{
 				teleportVector = hit.position;

@@ -41,7 +41,7 @@ public class TopPanelGoldGems : MonoBehaviour
 		textCountGems.GetComponent<RectTransform>().anchoredPosition = new Vector2(num5, 0f);
 		num5 += (float)textCountGems.preferredWidth + num3;
 		imgPlusGems.GetComponent<RectTransform>().anchoredPosition = new Vector2(num5, 0f);
-		num5 += (float)imgPlusGold.preferredWidth + num2;
+		num5 += (float)imgPlusGems.preferredWidth + num2;
 		RectTransform component = GetComponent<RectTransform>();
 		component.sizeDelta = new Vector2(num5, component.sizeDelta.y);
 	}

@@ -38,7 +38,8 @@ public class WavePreset : MonoBehaviour
             {
                 // Each slot adds tank weight times count: three tanks of weight 2 plus one of
                 // weight 5 give 11.
-                waveWeight += presetSlot.tank.weight * presetSlot.count;
+                if (presetSlot.tank)
+                    waveWeight += presetSlot.tank.weight * presetSlot.count;
             }
         }
     }

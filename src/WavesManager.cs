@@ -185,6 +185,12 @@ public class WavesManager : MonoBehaviour
                 }
                 continue;
             }
+
+            //no enemy left has a weight to be picked by
+            if (!enemies.Exists(e => (int)e.weightForSample > 0))
+            {
+                break;
+            }
         }
 
         return result;

@@ -90,6 +90,19 @@ public class BattleTests
 
         Play.More("release FireButton", "wait 2");
         Assert.Equal(Hero.heroParams.maxEnergy, Hero.heroParams.currentEnergy);
+
+        // An enemy behind a wall is not aimed at, though it is the only one near.
+        EnemyTank kind = All<EnemyTank>().First();
+        foreach (SuperWaveSpawner waves in All<SuperWaveSpawner>())
+            waves.StopAllCoroutines();
+        foreach (EnemyTank enemy in All<EnemyTank>())
+            Object.Destroy(enemy.gameObject);
+        Hero.transform.position = new Vector3(4, 0, -10);
+        EnemyTank hidden = Object.Instantiate(kind, new Vector3(18, 0, -10), Quaternion.identity);
+        Play.More("wait 0.1");
+        hidden.AddStatusEffect(5, EnemyTank.StatusEffect.emp);
+        Play.More("wait 1");
+        Assert.Null(Hero.closestTarget);
     }
 
     [Fact]
@@ -115,6 +128,24 @@ public class BattleTests
         Assert.Equal("1 GaussBullet", volleys["GaussCannonGun"]);
         Assert.Equal("1 TimeDelayGrenade", volleys["GrenadeLaucher"]);
         Assert.Equal("1 HomingMissile", volleys["SeekerRocketsGun"]);
+
+        // A missile that meets two tanks at once explodes once, and hurts each of them once.
+        EnemyTank kind = All<SuperWaveSpawner>().SelectMany(w => w.waves).SelectMany(w => w.randomWavesContainer).SelectMany(p => p.presetGroups).SelectMany(g => g.presetGroup).First().tank;
+        foreach (SuperWaveSpawner waves in All<SuperWaveSpawner>())
+            waves.StopAllCoroutines();
+        Play.More("release FireButton");
+        foreach (GameObject go in All<EnemyTank>().Select(e => e.gameObject).Concat(All<BaseBullet>().Select(b => b.gameObject)))
+            Object.Destroy(go);
+        EnemyTank[] pair = { Object.Instantiate(kind, new Vector3(0, 0, 10), Quaternion.identity), Object.Instantiate(kind, new Vector3(0, 0, 10), Quaternion.identity) };
+        Play.More("wait 0.1");
+        foreach (EnemyTank enemy in pair)
+        {
+            enemy.AddStatusEffect(5, EnemyTank.StatusEffect.emp);
+            enemy.currentHealth = 1000;
+        }
+        Object.Instantiate(Hero.gun.bulletPrefab, new Vector3(0, 1, 10), Quaternion.identity);
+        Play.More("wait 0.1");
+        Assert.All(pair, enemy => Assert.Equal(1000 - Hero.gun.bulletPrefab.damage, enemy.currentHealth));
     }
 
     [Fact]
@@ -235,6 +266,44 @@ public class BattleTests
         Assert.Equal("WAVE 2", label.text);
         Assert.Contains(" wave 2 of 5 ", Play.More("wait 3", "objects"));
         Assert.Equal(2, WavesManager.instance.currentWaveAnimator.setTriggers.Count(t => t == "Show"));
+    }
+
+    [Fact]
+    public void TheBossChargesItsWholeDistanceAndAgainAfterBlindness()
+    {
+        Battle(3, "Tank1");
+        foreach (MonoBehaviour spawner in All<SuperWaveSpawner>().Concat<MonoBehaviour>(All<tankSpawner>()).Concat(All<TankSpawnerZenmeza>()))
+            spawner.StopAllCoroutines();
+        foreach (RespawnEnemies respawn in All<RespawnEnemies>())
+            respawn.enabled = false;
+        foreach (EnemyTank enemy in All<EnemyTank>())
+            Object.Destroy(enemy.gameObject);
+        Hero.heroParams.isImmortal = true;
+        ChargeBoss prefab = All<RespawnEnemies>().Select(r => r.enemyPrefab).OfType<ChargeBoss>().First();
+        System.Func<ChargeBoss, bool> inCharge = b => (bool)typeof(ChargeBoss).GetField("inCharge", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(b);
+
+        // Away from the origin, rooted, it goes the whole charge distance.
+        Hero.transform.position = new Vector3(-10, 0, -20);
+        ChargeBoss boss = Object.Instantiate(prefab, new Vector3(-20, 0, -20), Quaternion.identity);
+        Play.More("wait 0.1");
+        boss.AddStatusEffect(5, EnemyTank.StatusEffect.emp);
+        boss.chargeSkill.Activate(new Vector2(1, 0));
+        Play.More("wait 2");
+        Assert.InRange(boss.transform.position.x, -20 + boss.chargeSkill.chargeDistance - 1, -20 + boss.chargeSkill.chargeDistance + 1);
+        Object.Destroy(boss.gameObject);
+
+        // Blinded in its wind-up, it moves and shoots again, and once it sees again it charges again.
+        Hero.transform.position = new Vector3(-8, 0, 0);
+        boss = Object.Instantiate(prefab, new Vector3(-14, 0, 0), Quaternion.identity);
+        WaitUntil(() => inCharge(boss), 10);
+        Assert.True(inCharge(boss));
+        boss.AddStatusEffect(2, EnemyTank.StatusEffect.blind);
+        Assert.False(inCharge(boss));
+        Assert.False(boss.agent.isStopped);
+        Play.More("wait 2.1");
+        Hero.transform.position = boss.transform.position + new Vector3(6, 0, 0);
+        WaitUntil(() => inCharge(boss), 10);
+        Assert.True(inCharge(boss));
     }
 
     [Fact]
@@ -379,6 +448,13 @@ public class BattleTests
             Assert.True(enemies.Sum(e => e.powerTank) <= budget);
             Assert.Equal(budget - enemies.Sum(e => e.powerTank), waves.GetPowerWave(), 2);
         }
+
+        // Enemies with no weight to be picked by end the choice instead of hanging it.
+        waves.GenerateWave(2, 1);
+        var weightless = new List<EnemyInfo> { new EnemyInfo { weightForSample = 0.5f, powerTank = 10, tankLimit = 1 } };
+        var choice = System.Threading.Tasks.Task.Run(() => waves.GetWaveEnemies(weightless));
+        Assert.True(choice.Wait(5000));
+        Assert.Empty(choice.Result);
     }
 
     [Fact]

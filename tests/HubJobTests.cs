@@ -101,6 +101,10 @@ public class HubJobTests
 
         Assert.Contains("bodyPart(Clone) [PointHeadConnect] at (0.0, 0.0, 0.0)", output);
         Assert.Contains("headPart(Clone) [PointHeadConnect] at (0.0, 1.2, 0.0)", output);
+
+        // A head chosen on a body stays on the next body.
+        output = Play.More("click HeadsTab", "wait 1", "click HeadCell(Clone) 2", "click BodiesTab", "wait 1", "click BodyButton", "wait 1", "objects");
+        Assert.Contains("headPart(Clone) [PointHeadConnect] at (0.0, 1.2, 0.0)", output.Substring(output.LastIndexOf("> objects")));
     }
 
     [Fact]
@@ -161,7 +165,9 @@ public class HubJobTests
         player.AddChestToInventory(TypeChest.Drop, 2, 0);
         int gold = player.inventory.gold;
 
-        string output = Play.More("click InventoryTab", "wait 2", "click InventoryCell(Clone)", "wait 1", "screen");
+        Play.More("click InventoryTab", "wait 2");
+        Assert.Same(HeroTanksManager.instance.chests.Single(c => c.typeChest == TypeChest.Drop).icon, UnityEngine.Object.FindObjectOfType<ButtonInventoryCell>().imageIcon.sprite);
+        string output = Play.More("click InventoryCell(Clone)", "wait 1", "screen");
         Assert.Equal(gold + 30, player.inventory.gold);
         Assert.Equal(1, player.inventory.chests.Single().count);
         Assert.Contains("[ChestLootCloseButton]", Play.LastScreen(output));

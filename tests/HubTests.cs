@@ -26,11 +26,13 @@ public class HubTests
         string save = Play.NewSaveFolder();
         string output = Play.Run("wait 5", "click PlayButton", "wait 1", "click BoostersButton", "wait 1", "click BuyExtraCash", "click BuyExtraCash", "click BoostersBackButton", "click PreGameBackButton", "screen");
         Assert.Contains("\"" + PlayerManager.instance.inventory.gems + "\"", Play.LastScreen(output));
+        int gems = PlayerManager.instance.inventory.gems;
         string timer = File.ReadAllText(Path.Combine(save, "PlayerPrefs.txt"));
 
         Play.Run("wait 5", "click PlayButton", "wait 1");
 
         Assert.Equal(2, PlayerManager.instance.boosters.extraCash);
+        Assert.Equal(gems, PlayerManager.instance.inventory.gems);
         Assert.Equal(1, PlayerManager.instance.GetCurrentLevel());
         Assert.Contains(Regex.Match(timer, "SmallChestTimeToGift=\\d+").Value, File.ReadAllText(Path.Combine(save, "PlayerPrefs.txt")));
     }

@@ -139,6 +139,32 @@ public class SkillTests
         Play.More("wait 2");
         Assert.False(Is(enemy, "isSilinced"));
         Assert.True(Fights(enemy, 10));
+        Object.Destroy(enemy.gameObject);
+        Hero.heroParams.isImmortal = true;
+
+        // Blinded while it deploys its gun, the artillery tank gives back the deploy's range.
+        ArtemisTankEnemy artemis = Enemy<ArtemisTankEnemy>(new Vector3(0, 0, -14));
+        for (int i = 0; i < 100 && !artemis.IsInvoking("GunDeployed"); i++)
+            Play.More("wait 0.1");
+        artemis.AddStatusEffect(1, EnemyTank.StatusEffect.blind);
+        Assert.Equal(artemis.attackRadius * artemis.attackRadius, (float)typeof(ArtemisTankEnemy).GetField("sqrAttakRadius", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(artemis), 2);
+        Object.Destroy(artemis.gameObject);
+
+        // A blinded missile tank's bursts leave its seeking to the end of the blindness, which starts it once.
+        MissileEnemyTank missile = Enemy<MissileEnemyTank>(new Vector3(0, 0, -10));
+        missile.AddStatusEffect(2, EnemyTank.StatusEffect.blind);
+        Play.More("wait 1");
+        Assert.Equal(0, Running(missile, "MainState"));
+        Play.More("wait 1.1");
+        Assert.Equal(1, Running(missile, "MainState"));
+    }
+
+    /// <summary>How many coroutines of that method the behaviour runs, as the engine stand-in keeps them.</summary>
+    static int Running(MonoBehaviour behaviour, string method)
+    {
+        var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+        var coroutines = (System.Collections.IEnumerable)typeof(MonoBehaviour).GetField("m_Coroutines", flags).GetValue(behaviour);
+        return coroutines.Cast<object>().Count(c => (string)c.GetType().GetField("name", flags).GetValue(c) == method);
     }
 
     [Fact]
@@ -153,6 +179,13 @@ public class SkillTests
         Assert.True(Is(enemy, "isRooted"));
         Play.More("wait 1");
         Assert.False(Is(enemy, "isRooted"));
+
+        // Blindness stops what the tank was doing, but not the EMP wearing off.
+        EnemyTank truck = Enemy<DynamiteTruckEnemy>(new Vector3(0, 0, 25));
+        truck.AddStatusEffect(1, EnemyTank.StatusEffect.emp);
+        truck.AddStatusEffect(2, EnemyTank.StatusEffect.blind);
+        Play.More("wait 1.1");
+        Assert.False(Is(truck, "isSilinced") || Is(truck, "isRooted"));
     }
 
     [Fact]
