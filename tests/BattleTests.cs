@@ -452,9 +452,11 @@ public class BattleTests
         // Enemies with no weight to be picked by end the choice instead of hanging it.
         waves.GenerateWave(2, 1);
         var weightless = new List<EnemyInfo> { new EnemyInfo { weightForSample = 0.5f, powerTank = 10, tankLimit = 1 } };
-        var choice = System.Threading.Tasks.Task.Run(() => waves.GetWaveEnemies(weightless));
-        Assert.True(choice.Wait(5000));
-        Assert.Empty(choice.Result);
+        List<EnemyInfo> chosen = null;
+        var choice = new System.Threading.Thread(() => chosen = waves.GetWaveEnemies(weightless)) { IsBackground = true };
+        choice.Start();
+        Assert.True(choice.Join(5000));
+        Assert.Empty(chosen);
     }
 
     [Fact]
