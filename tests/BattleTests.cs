@@ -22,6 +22,17 @@ public class BattleTests
 
     static T[] All<T>() where T : Object => Object.FindObjectsOfType<T>();
 
+    /// <summary>Stops the level's spawners and takes its enemies and bullets off the field.</summary>
+    static void ClearField()
+    {
+        foreach (MonoBehaviour spawner in All<SuperWaveSpawner>().Concat<MonoBehaviour>(All<tankSpawner>()).Concat(All<TankSpawnerZenmeza>()))
+            spawner.StopAllCoroutines();
+        foreach (RespawnEnemies respawn in All<RespawnEnemies>())
+            respawn.enabled = false;
+        foreach (GameObject go in All<EnemyTank>().Select(e => e.gameObject).Concat(All<BaseBullet>().Select(b => b.gameObject)))
+            Object.Destroy(go);
+    }
+
     /// <summary>Waits a second at a time, at most max seconds, until done.</summary>
     static string WaitUntil(System.Func<bool> done, int max)
     {
@@ -93,10 +104,7 @@ public class BattleTests
 
         // An enemy behind a wall is not aimed at, though it is the only one near.
         EnemyTank kind = All<EnemyTank>().First();
-        foreach (SuperWaveSpawner waves in All<SuperWaveSpawner>())
-            waves.StopAllCoroutines();
-        foreach (EnemyTank enemy in All<EnemyTank>())
-            Object.Destroy(enemy.gameObject);
+        ClearField();
         Hero.transform.position = new Vector3(4, 0, -10);
         EnemyTank hidden = Object.Instantiate(kind, new Vector3(18, 0, -10), Quaternion.identity);
         Play.More("wait 0.1");
@@ -131,11 +139,8 @@ public class BattleTests
 
         // A missile that meets two tanks at once explodes once, and hurts each of them once.
         EnemyTank kind = All<SuperWaveSpawner>().SelectMany(w => w.waves).SelectMany(w => w.randomWavesContainer).SelectMany(p => p.presetGroups).SelectMany(g => g.presetGroup).First().tank;
-        foreach (SuperWaveSpawner waves in All<SuperWaveSpawner>())
-            waves.StopAllCoroutines();
         Play.More("release FireButton");
-        foreach (GameObject go in All<EnemyTank>().Select(e => e.gameObject).Concat(All<BaseBullet>().Select(b => b.gameObject)))
-            Object.Destroy(go);
+        ClearField();
         EnemyTank[] pair = { Object.Instantiate(kind, new Vector3(0, 0, 10), Quaternion.identity), Object.Instantiate(kind, new Vector3(0, 0, 10), Quaternion.identity) };
         Play.More("wait 0.1");
         foreach (EnemyTank enemy in pair)
@@ -189,8 +194,7 @@ public class BattleTests
             }
             foreach (EnemyTank kind in kinds.Where(k => !hurt.Contains(k.GetType().Name)).Distinct())
             {
-                foreach (GameObject go in All<EnemyTank>().Select(e => e.gameObject).Concat(All<BaseBullet>().Select(b => b.gameObject)))
-                    Object.Destroy(go);
+                ClearField();
                 Play.More("wait 1");
                 Hero.currentHealth = Hero.heroParams.health;
                 EnemyTank enemy = Object.Instantiate(kind, new Vector3(0, 0, 16), Quaternion.identity);
@@ -272,12 +276,7 @@ public class BattleTests
     public void TheBossChargesItsWholeDistanceAndAgainAfterBlindness()
     {
         Battle(3, "Tank1");
-        foreach (MonoBehaviour spawner in All<SuperWaveSpawner>().Concat<MonoBehaviour>(All<tankSpawner>()).Concat(All<TankSpawnerZenmeza>()))
-            spawner.StopAllCoroutines();
-        foreach (RespawnEnemies respawn in All<RespawnEnemies>())
-            respawn.enabled = false;
-        foreach (EnemyTank enemy in All<EnemyTank>())
-            Object.Destroy(enemy.gameObject);
+        ClearField();
         Hero.heroParams.isImmortal = true;
         ChargeBoss prefab = All<RespawnEnemies>().Select(r => r.enemyPrefab).OfType<ChargeBoss>().First();
         System.Func<ChargeBoss, bool> inCharge = b => (bool)typeof(ChargeBoss).GetField("inCharge", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(b);
