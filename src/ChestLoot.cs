@@ -41,8 +41,7 @@ public class ChestLoot : MonoBehaviour
     {
         Dictionary<string, int> loot = new Dictionary<string, int>();
 
-        ChestInfo[] chests = HeroTanksManager.instance.chests;
-        foreach(ChestInfo tmpInfo in chests)
+        foreach(ChestInfo tmpInfo in HeroTanksManager.instance.chests)
         {
             if(tmpInfo.typeChest == typeChest)
             {
@@ -166,8 +165,7 @@ public class ChestLoot : MonoBehaviour
     {
         List<TankInfo> tmpTanks = new List<TankInfo>();
 
-        TankInfo[] tanks = HeroTanksManager.instance.tanks;
-        foreach(TankInfo info in tanks)
+        foreach(TankInfo info in HeroTanksManager.instance.tanks)
         {
             if(info.rarity == rarity)
             {
