@@ -17,25 +17,25 @@ public class ChieldScaleRandomizier : MonoBehaviour
 
     public void AlignToGrid()
     {
-        HashSet<Vector3> hs = new HashSet<Vector3>();
-        HashSet<GameObject> listOfObjects = new HashSet<GameObject>();
+        HashSet<Vector3> occupiedCells = new HashSet<Vector3>();
+        HashSet<GameObject> duplicates = new HashSet<GameObject>();
         for (int i = 0; i < transform.childCount; i++)
         {
             Vector3 pos = transform.GetChild(i).position;
-            int a = Mathf.RoundToInt(pos.x / grid.x);
-            int b = Mathf.CeilToInt(pos.z / grid.z);
-            Vector3 v3 = new Vector3(a * grid.x + Mathf.Abs(b) % 5 * 0.5f, pos.y, b * grid.z + Mathf.Abs(a) % 3);
-            if (hs.Add(v3))
+            int column = Mathf.RoundToInt(pos.x / grid.x);
+            int row = Mathf.CeilToInt(pos.z / grid.z);
+            Vector3 cellPosition = new Vector3(column * grid.x + Mathf.Abs(row) % 5 * 0.5f, pos.y, row * grid.z + Mathf.Abs(column) % 3);
+            if (occupiedCells.Add(cellPosition))
             {
-                transform.GetChild(i).position = v3;
+                transform.GetChild(i).position = cellPosition;
             } else
             {
-                listOfObjects.Add(transform.GetChild(i).gameObject);
+                duplicates.Add(transform.GetChild(i).gameObject);
             }
         }
-        foreach (GameObject obj in listOfObjects)
+        foreach (GameObject duplicate in duplicates)
         {
-            DestroyImmediate(obj);
+            DestroyImmediate(duplicate);
         }
     }
 }
