@@ -14,8 +14,8 @@ public class DebugDropDown : MonoBehaviour
         dd.options.Clear();
         for (int i = 1; i <= 50; i++)
         {
-            Dropdown.OptionData s = new Dropdown.OptionData("" + i);
-            dd.options.Add(s);
+            Dropdown.OptionData option = new Dropdown.OptionData("" + i);
+            dd.options.Add(option);
         }
     }
 }
