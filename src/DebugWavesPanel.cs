@@ -8,11 +8,11 @@ public class DebugWaveInfo
     public int count;
     public float power;
 
-    public DebugWaveInfo(string s, int c, float p)
+    public DebugWaveInfo(string tankName, int tankCount, float tankPower)
     {
-        name = s;
-        count = c;
-        power = p;
+        name = tankName;
+        count = tankCount;
+        power = tankPower;
     }
 }
 
@@ -35,83 +35,83 @@ public class DebugWavesPanel : MonoBehaviour
     public void GenerateWaves()
     {
         WavesManager.instance.GenerateWave(int.Parse(levelDropdown.options[levelDropdown.value].text), int.Parse(waveDropdown.options[waveDropdown.value].text));
-        string text = string.Empty;
-        text += "Level = " + WavesManager.instance.levelNumber + "    Wave = " + WavesManager.instance.waveNumber + "\n";
-        text += "Level power = " + WavesManager.instance.GetLevelPower() + "\n";
-        text += "Wave power = " + WavesManager.instance.GetPowerWave() + "\n";
+        string report = string.Empty;
+        report += "Level = " + WavesManager.instance.levelNumber + "    Wave = " + WavesManager.instance.waveNumber + "\n";
+        report += "Level power = " + WavesManager.instance.GetLevelPower() + "\n";
+        report += "Wave power = " + WavesManager.instance.GetPowerWave() + "\n";
 
-        text += "\n";
-        text += "TANKS LIMITS:\n";
+        report += "\n";
+        report += "TANKS LIMITS:\n";
 
         foreach (EnemyInfo e in EnemiesManager.instance.enemies)
         {
-            text += "name = " + e.name + "    weight limit = " + e.weightLimit + "    tank limit = " + e.tankLimit + "      power tank = " + e.powerTank + "\n";
+            report += "name = " + e.name + "    weight limit = " + e.weightLimit + "    tank limit = " + e.tankLimit + "      power tank = " + e.powerTank + "\n";
         }
 
-        text += "\n";
-        text += "AVAILABLE TANKS:\n";
+        report += "\n";
+        report += "AVAILABLE TANKS:\n";
         List<EnemyInfo> avaliableEnemies = WavesManager.instance.GetAvailableEnemies();
 
         foreach (EnemyInfo e in avaliableEnemies)
         {
-            text += "name = " + e.name + "\n";
+            report += "name = " + e.name + "\n";
         }
 
-        text += "\n";
-        text += "WAVE TANKS:\n";
+        report += "\n";
+        report += "WAVE TANKS:\n";
         List<EnemyInfo> waveEnemies = WavesManager.instance.GetWaveEnemies(avaliableEnemies);
-        List<DebugWaveInfo> lll = PostSort(waveEnemies);
+        List<DebugWaveInfo> waveTanks = PostSort(waveEnemies);
 
         string powerSum = "Power sum: ";
         float allPower = 0;
         int i = 0;
 
-        foreach (DebugWaveInfo ww in lll)
+        foreach (DebugWaveInfo waveTank in waveTanks)
         {
-            text += ww.name + " = " + ww.count + "\n";
+            report += waveTank.name + " = " + waveTank.count + "\n";
 
-            powerSum += ww.power + " * " + ww.count;
-            if (i < lll.Count - 1)
+            powerSum += waveTank.power + " * " + waveTank.count;
+            if (i < waveTanks.Count - 1)
             {
                 powerSum += " + ";
             }
-            allPower += ww.power * ww.count;
+            allPower += waveTank.power * waveTank.count;
             i++;
         }
 
         powerSum += " = " + allPower;
 
 
-        text += powerSum;
+        report += powerSum;
 
-        debugText.text = text;
+        debugText.text = report;
     }
 
     List<DebugWaveInfo> PostSort(List<EnemyInfo> enemies)
     {
-        List<DebugWaveInfo> lst = new List<DebugWaveInfo>();
+        List<DebugWaveInfo> tankCounts = new List<DebugWaveInfo>();
 
         foreach (EnemyInfo e in enemies)
         {
-            if (!IsFindStringInList(lst, e.name))
+            if (!IsFindStringInList(tankCounts, e.name))
             {
-                lst.Add(new DebugWaveInfo(e.name, 0, e.powerTank));
+                tankCounts.Add(new DebugWaveInfo(e.name, 0, e.powerTank));
             }
         }
 
         foreach (EnemyInfo e in enemies)
         {
-            IncValueInList(lst, e.name);
+            IncValueInList(tankCounts, e.name);
         }
 
-        return lst;
+        return tankCounts;
     }
 
-    bool IsFindStringInList(List<DebugWaveInfo> lst, string value)
+    bool IsFindStringInList(List<DebugWaveInfo> tankCounts, string value)
     {
-        foreach (DebugWaveInfo s in lst)
+        foreach (DebugWaveInfo tankCount in tankCounts)
         {
-            if (s.name == value)
+            if (tankCount.name == value)
             {
                 return true;
             }
@@ -119,13 +119,13 @@ public class DebugWavesPanel : MonoBehaviour
         return false;
     }
 
-    void IncValueInList(List<DebugWaveInfo> lst, string value)
+    void IncValueInList(List<DebugWaveInfo> tankCounts, string value)
     {
-        foreach (DebugWaveInfo s in lst)
+        foreach (DebugWaveInfo tankCount in tankCounts)
         {
-            if (s.name == value)
+            if (tankCount.name == value)
             {
-                s.count++;
+                tankCount.count++;
             }
         }
     }
