@@ -7,6 +7,6 @@ public class DefenseHexesFXGenerator : MonoBehaviour
     private void OnTriggerEnter(Collider other)
     {
         Vector3 dir = other.transform.position - transform.position;
-        ParticleSystem obj = Instantiate(fxPrefab, transform.position + Vector3.ClampMagnitude(dir, 2), Quaternion.LookRotation(dir), transform);
+        ParticleSystem hitFX = Instantiate(fxPrefab, transform.position + Vector3.ClampMagnitude(dir, 2), Quaternion.LookRotation(dir), transform);
     }
 }
