@@ -2,33 +2,33 @@ using UnityEngine;
 
 public class DestroyableWall : BaseTank
 {
-    private int health1;
-    private int health2;
-    private int health3;
+    private int threeQuartersHealth;
+    private int halfHealth;
+    private int quarterHealth;
 
     [SerializeField] private MeshFilter mf;
     [SerializeField] private Mesh[] meshes;
 
     private void Start()
     {
-        health1 = (int)(currentHealth * 0.75);
-        health2 = (int)(currentHealth * 0.5);
-        health3 = (int)(currentHealth * 0.25);
+        threeQuartersHealth = (int)(currentHealth * 0.75);
+        halfHealth = (int)(currentHealth * 0.5);
+        quarterHealth = (int)(currentHealth * 0.25);
     }
 
     public override void TakeDamage(int damage, BaseBullet bullet = null)
     {
         base.TakeDamage(damage);
 
-        if (currentHealth < health3)
+        if (currentHealth < quarterHealth)
         {
             mf.sharedMesh = meshes[2];
         }
-        else if (currentHealth < health2)
+        else if (currentHealth < halfHealth)
         {
             mf.sharedMesh = meshes[1];
         }
-        else if (currentHealth < health1)
+        else if (currentHealth < threeQuartersHealth)
         {
             mf.sharedMesh = meshes[0];
         }
