@@ -116,10 +116,10 @@ public class DropBonusesManager : MonoBehaviour
 
     private BaseDropBonus GetActiveBonus(TypeDropBonus type)
     {
-        foreach(var item in activeBonuses)
+        foreach(var activeBonus in activeBonuses)
         {
-            if (item.typeBonus == type)
-                return item;
+            if (activeBonus.typeBonus == type)
+                return activeBonus;
         }
 
         return null;
