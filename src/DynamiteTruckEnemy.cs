@@ -84,9 +84,9 @@ public class DynamiteTruckEnemy : EnemyTank
         shootFX.Play();
         Vector3 direction = agent.velocity;
         agent.enabled = false;
-        var m_rb = GetComponent<Rigidbody>();
-        m_rb.isKinematic = false;
-        m_rb.velocity = direction;
+        var rb = GetComponent<Rigidbody>();
+        rb.isKinematic = false;
+        rb.velocity = direction;
         yield return new WaitForSeconds( 2 );
         ExplodeDynamite();
         shootFX.Stop();
