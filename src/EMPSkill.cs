@@ -22,13 +22,13 @@ public class EMPSkill : BaseSkill
             var main = effect.main;
             main.duration = duration;
             effect.Play();
-            Destroy(effect.gameObject, (float)duration);
+            Destroy(effect.gameObject, duration);
         }
 
         Collider[] bullets = Physics.OverlapSphere(transform.position, radius, GameManager.enemyBullets);
-        foreach (var item in bullets)
+        foreach (var bullet in bullets)
         {
-            EnemyHomingMissile missile = item.gameObject.GetComponent<EnemyHomingMissile>();
+            EnemyHomingMissile missile = bullet.gameObject.GetComponent<EnemyHomingMissile>();
             if (missile != null)
             {
                 missile.DisableEngine();
