@@ -35,13 +35,13 @@ public class Explosion : MonoBehaviour
         }
     }
 
-    IEnumerator ExplosionDamage(ExplosionListener expl)
+    IEnumerator ExplosionDamage(ExplosionListener listener)
     {
         yield return new WaitForSeconds(delay);
 
-        if (expl != null)
+        if (listener != null)
         {
-            expl.ExplosionDamage(damage);
+            listener.ExplosionDamage(damage);
         }
         Destroy(gameObject, duration);
     }
