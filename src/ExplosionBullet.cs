@@ -11,8 +11,8 @@ public class ExplosionBullet : BaseBullet
         {
             col.gameObject.GetComponent<EnemyTank>().TakeDamage(damage, null);
         }
-        var explos = Instantiate(explosionFX, new Vector3(transform.position.x, 0, transform.position.z), Quaternion.identity);
-        explos.transform.localScale *= explosionRadius;
+        var explosion = Instantiate(explosionFX, new Vector3(transform.position.x, 0, transform.position.z), Quaternion.identity);
+        explosion.transform.localScale *= explosionRadius;
         Destroy(this.gameObject);
     }
 }
