@@ -13,7 +13,7 @@ public class FireRainDropBonus : BaseDropBonus
     public override void Activate()
     {
         typeBonus = DropBonusesManager.TypeDropBonus.FireRain;
-        var obj = GameObject.Instantiate(fxSpawner);
+        var spawner = GameObject.Instantiate(fxSpawner);
         StartCoroutine(FireRain());
     }
 
