@@ -70,11 +70,11 @@ public class FreeChestWithTimer : MonoBehaviour
 
     public static int GetCurrentTime()
     {
-        System.DateTime date1 = new System.DateTime(2010, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
-        double t = (System.DateTime.UtcNow - date1).TotalSeconds;
-        int ct = (int)t;
+        System.DateTime epoch = new System.DateTime(2010, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
+        double secondsSinceEpoch = (System.DateTime.UtcNow - epoch).TotalSeconds;
+        int currentTime = (int)secondsSinceEpoch;
 
-        return ct;
+        return currentTime;
     }
 
     public void IncTimer()
