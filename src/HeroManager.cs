@@ -20,7 +20,7 @@ public class HeroInfo
     /// <summary>
     /// Sets the numeric fields to zero; towerName and bodyName stay null.
     /// </summary>
-    public HeroInfo(string name2)
+    public HeroInfo(string name)
     {
         health = 0;
         armor = 0;
