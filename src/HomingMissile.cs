@@ -4,7 +4,7 @@ using UnityEngine.AI;
 public class HomingMissile : BaseBullet
 {
     private NavMeshAgent target;
-    private float frameCounter;
+    private float oscillationPhase;
     private bool lookingForTarget;
     [HideInInspector] public float speedKoef;
     public float maxSpeed;
@@ -16,7 +16,7 @@ public class HomingMissile : BaseBullet
 
     void Start()
     {
-        frameCounter = Random.Range(0, 2 * Mathf.PI);
+        oscillationPhase = Random.Range(0, 2 * Mathf.PI);
         m_rb.velocity = transform.forward * 3;
         Invoke("ExplodeAoE", radiusAttack / startSpeed);
         sqrMaxSpeed = Mathf.Pow(maxSpeed, 2);
@@ -53,8 +53,8 @@ public class HomingMissile : BaseBullet
         else
         {
             targetVect = new Vector3(transform.forward.x, dY, transform.forward.z);
-            sideForce = transform.right * Mathf.Sin(frameCounter) * 100 * speedKoef; //oscillate right and left
-            frameCounter += Time.deltaTime;
+            sideForce = transform.right * Mathf.Sin(oscillationPhase) * 100 * speedKoef; //oscillate right and left
+            oscillationPhase += Time.deltaTime;
             if (!lookingForTarget)
             {
                 lookingForTarget = true;
