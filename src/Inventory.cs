@@ -92,13 +92,13 @@ public class Inventory : MonoBehaviour
         }
     }
 	
-    private void AddCell(int i, Sprite s, int count, ButtonInventoryCell.TYPE type, int level = -1)
+    private void AddCell(int index, Sprite icon, int count, ButtonInventoryCell.TYPE type, int level = -1)
     {
-        int x = i % gridSize;
-        int y = i / gridSize;
+        int x = index % gridSize;
+        int y = index / gridSize;
 
         ButtonInventoryCell inventoryCell = Instantiate(buttonInventoryCellPrefab, scrollContent);
-        inventoryCell.SetData(s, count, type, level);
+        inventoryCell.SetData(icon, count, type, level);
 
         RectTransform tmpRect = inventoryCell.GetComponent<RectTransform>();
 
