@@ -12,10 +12,10 @@ public class LootGenerator : MonoBehaviour {
     public LootList[] lootList;
     
     public void DropLoot() {
-        foreach (LootList l in lootList) {
-            if (l.probability != 0 && l.probability >= Random.value) {
+        foreach (LootList loot in lootList) {
+            if (loot.probability != 0 && loot.probability >= Random.value) {
                 Vector2 dir = new Vector2(Random.Range(-1f, 1f), Random.Range(-1f, 1f)).normalized;
-                Instantiate(l.item, new Vector3(transform.position.x + dir.x, transform.position.y, transform.position.z + dir.y), Quaternion.identity);
+                Instantiate(loot.item, new Vector3(transform.position.x + dir.x, transform.position.y, transform.position.z + dir.y), Quaternion.identity);
             }
         }
     }
