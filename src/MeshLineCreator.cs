@@ -57,13 +57,13 @@ public class MeshLineCreator : MonoBehaviour {
         Vector3[] vertices = mesh.vertices;
         Vector2[] uv = mesh.uv;
 
-        Vector3 angle = Vector3.Cross(localLineEnd, camVect).normalized * halfWidht;
+        Vector3 sideOffset = Vector3.Cross(localLineEnd, camVect).normalized * halfWidht;
         float lineLength = localLineEnd.magnitude;
-        vertices[0] = -angle;
-        vertices[1] = angle;
+        vertices[0] = -sideOffset;
+        vertices[1] = sideOffset;
 
-        vertices[2] = localLineEnd + angle;
-        vertices[3] = localLineEnd - angle;
+        vertices[2] = localLineEnd + sideOffset;
+        vertices[3] = localLineEnd - sideOffset;
 
         // U runs to the line length so a repeating texture tiles once per unit, e.g. five times on
         // a 5 unit line.
