@@ -44,11 +44,11 @@ public class PassiveSkillsPanel : MonoBehaviour
 			}
 			ButtonPassiveSkillCell buttonPassiveSkillCell = UnityEngine.Object.Instantiate(cellPrefab, base.transform);
 			buttonPassiveSkillCell.gameObject.SetActive(value: true);
-			RectTransform component = buttonPassiveSkillCell.GetComponent<RectTransform>();
+			RectTransform cellRect = buttonPassiveSkillCell.GetComponent<RectTransform>();
 			buttonPassiveSkillCell.SetPassiveSkill(passiveSkill);
-			if ((bool)component)
+			if ((bool)cellRect)
 			{
-				component.anchoredPosition = new Vector2(x, y);
+				cellRect.anchoredPosition = new Vector2(x, y);
 			}
 			cells.Add(buttonPassiveSkillCell);
 		}
