@@ -35,8 +35,8 @@ public class PregameLevelsScroll : MonoBehaviour
 
 	private void AddedCells(int indexSelected)
 	{
-		ButtonSelectLevel buttonSelectLevel = null;
-		float num = startBorder;
+		ButtonSelectLevel selectedButton = null;
+		float cellX = startBorder;
 		NewMainMenu newMainMenu = Object.FindObjectOfType<NewMainMenu>();
 		if ((bool)newMainMenu)
 		{
@@ -44,37 +44,37 @@ public class PregameLevelsScroll : MonoBehaviour
 			{
 				if ((bool)prefabLevelCell)
 				{
-					RectTransform rectTransform = Object.Instantiate(prefabLevelCell, scrollRect.content);
-					rectTransform.anchoredPosition = new Vector2(num, rectTransform.anchoredPosition.y);
-					num += rectTransform.rect.width * rectTransform.localScale.x + spaceBetweenCells;
-					cells.Add(rectTransform);
-					ButtonSelectLevel component = rectTransform.GetComponent<ButtonSelectLevel>();
-					if ((bool)component)
+					RectTransform cell = Object.Instantiate(prefabLevelCell, scrollRect.content);
+					cell.anchoredPosition = new Vector2(cellX, cell.anchoredPosition.y);
+					cellX += cell.rect.width * cell.localScale.x + spaceBetweenCells;
+					cells.Add(cell);
+					ButtonSelectLevel levelButton = cell.GetComponent<ButtonSelectLevel>();
+					if ((bool)levelButton)
 					{
-						component.SetLevelNumber(i + 1);
+						levelButton.SetLevelNumber(i + 1);
 						if (i == indexSelected)
 						{
-							buttonSelectLevel = component;
+							selectedButton = levelButton;
 						}
 					}
 				}
 			}
 		}
-		scrollRect.content.sizeDelta = new Vector2(num - spaceBetweenCells + startBorder, scrollRect.content.sizeDelta.y);
+		scrollRect.content.sizeDelta = new Vector2(cellX - spaceBetweenCells + startBorder, scrollRect.content.sizeDelta.y);
 		Debug.Log("current level = " + PlayerManager.instance.GetCurrentLevel());
-		float num2 = (float)PlayerManager.instance.GetCurrentLevel() / (float)cells.Count;
-		if (num2 > 0.5f)
+		float scrollPosition = (float)PlayerManager.instance.GetCurrentLevel() / (float)cells.Count;
+		if (scrollPosition > 0.5f)
 		{
-			num2 += 1f / (float)cells.Count;
+			scrollPosition += 1f / (float)cells.Count;
 		}
 		else
 		{
-			num2 -= 1f / (float)cells.Count;
+			scrollPosition -= 1f / (float)cells.Count;
 		}
-		scrollRect.horizontalNormalizedPosition = num2;
-		if ((bool)buttonSelectLevel)
+		scrollRect.horizontalNormalizedPosition = scrollPosition;
+		if ((bool)selectedButton)
 		{
-			buttonSelectLevel.Click();
+			selectedButton.Click();
 		}
 	}
 
@@ -82,8 +82,8 @@ public class PregameLevelsScroll : MonoBehaviour
 	{
 		foreach (RectTransform cell in cells)
 		{
-			ButtonSelectLevel component = cell.GetComponent<ButtonSelectLevel>();
-			component.SetSelected(component == cellSelected);
+			ButtonSelectLevel levelButton = cell.GetComponent<ButtonSelectLevel>();
+			levelButton.SetSelected(levelButton == cellSelected);
 		}
 	}
 
@@ -91,10 +91,10 @@ public class PregameLevelsScroll : MonoBehaviour
 	{
 		foreach (RectTransform cell in cells)
 		{
-			ButtonSelectLevel component = cell.GetComponent<ButtonSelectLevel>();
-			if (component.IsSelected())
+			ButtonSelectLevel levelButton = cell.GetComponent<ButtonSelectLevel>();
+			if (levelButton.IsSelected())
 			{
-				return component;
+				return levelButton;
 			}
 		}
 		return null;
