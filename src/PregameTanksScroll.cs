@@ -27,41 +27,41 @@ public class PregameTanksScroll : MonoBehaviour
 
 	private void Update()
 	{
-		float num = startBorder;
+		float cellX = startBorder;
 		foreach (RectTransform cell in cells)
 		{
-			Vector2 target = new Vector2(num, cell.anchoredPosition.y);
+			Vector2 target = new Vector2(cellX, cell.anchoredPosition.y);
 			cell.anchoredPosition = Vector2.MoveTowards(cell.anchoredPosition, target, 3000f * Time.deltaTime);
-			num += cell.rect.width * cell.localScale.x + spaceBetweenCells;
+			cellX += cell.rect.width * cell.localScale.x + spaceBetweenCells;
 		}
-		scrollRect.content.sizeDelta = new Vector2(num - spaceBetweenCells + startBorder, scrollRect.content.sizeDelta.y);
+		scrollRect.content.sizeDelta = new Vector2(cellX - spaceBetweenCells + startBorder, scrollRect.content.sizeDelta.y);
 	}
 
 	private void AddedCells(int indexSelected)
 	{
-		ButtonPregameTankCell buttonPregameTankCell = null;
-		float num = startBorder;
+		ButtonPregameTankCell selectedButton = null;
+		float cellX = startBorder;
 		for (int i = 0; i < PlayerManager.instance.garage.tanks.Count; i++)
 		{
 			if ((bool)prefabTankCell && PlayerManager.instance.garage.tanks[i].level > 0)
 			{
-				RectTransform rectTransform = UnityEngine.Object.Instantiate(prefabTankCell, scrollRect.content);
-				cells.Add(rectTransform);
-				ButtonPregameTankCell component = rectTransform.GetComponent<ButtonPregameTankCell>();
-				if ((bool)component)
+				RectTransform cell = UnityEngine.Object.Instantiate(prefabTankCell, scrollRect.content);
+				cells.Add(cell);
+				ButtonPregameTankCell tankButton = cell.GetComponent<ButtonPregameTankCell>();
+				if ((bool)tankButton)
 				{
-					component.SetTankData(PlayerManager.instance.garage.tanks[i]);
+					tankButton.SetTankData(PlayerManager.instance.garage.tanks[i]);
 					if (i == indexSelected)
 					{
-						buttonPregameTankCell = component;
+						selectedButton = tankButton;
 					}
 				}
 			}
 		}
-		scrollRect.content.sizeDelta = new Vector2(num - spaceBetweenCells + startBorder, scrollRect.content.sizeDelta.y);
-		if ((bool)buttonPregameTankCell)
+		scrollRect.content.sizeDelta = new Vector2(cellX - spaceBetweenCells + startBorder, scrollRect.content.sizeDelta.y);
+		if ((bool)selectedButton)
 		{
-			buttonPregameTankCell.Click();
+			selectedButton.Click();
 		}
 	}
 
@@ -69,10 +69,10 @@ public class PregameTanksScroll : MonoBehaviour
 	{
 		foreach (RectTransform cell in cells)
 		{
-			ButtonPregameTankCell component = cell.GetComponent<ButtonPregameTankCell>();
-			if (component == selectedCell)
+			ButtonPregameTankCell tankButton = cell.GetComponent<ButtonPregameTankCell>();
+			if (tankButton == selectedCell)
 			{
-				component.SetSelected(value: true);
+				tankButton.SetSelected(value: true);
 				if (!viewTankContainer)
 				{
 					continue;
@@ -82,17 +82,17 @@ public class PregameTanksScroll : MonoBehaviour
 					UnityEngine.Object.Destroy(tankPreviewObject);
 					tankPreviewObject = null;
 				}
-				GameObject gameObject = UnityEngine.Object.Instantiate(component.tankPrefab, viewTankContainer.transform);
-				tankPreviewObject = gameObject;
-				PreviewGarageTank component2 = gameObject.GetComponent<PreviewGarageTank>();
-				if ((bool)component2)
+				GameObject tankPreview = UnityEngine.Object.Instantiate(tankButton.tankPrefab, viewTankContainer.transform);
+				tankPreviewObject = tankPreview;
+				PreviewGarageTank previewTank = tankPreview.GetComponent<PreviewGarageTank>();
+				if ((bool)previewTank)
 				{
-					component2.Enabled();
+					previewTank.Enabled();
 				}
 			}
 			else
 			{
-				component.SetSelected(value: false);
+				tankButton.SetSelected(value: false);
 			}
 		}
 	}
