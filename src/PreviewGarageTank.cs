@@ -10,24 +10,23 @@ public class PreviewGarageTank : MonoBehaviour
 
 	public void Enabled()
 	{
-		GameObject[] array = hideObjects;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject hideObject in hideObjects)
 		{
-			if ((bool)gameObject)
+			if ((bool)hideObject)
 			{
-				gameObject.SetActive(value: false);
+				hideObject.SetActive(value: false);
 			}
 		}
-		HeroParams componentInChildren = GetComponentInChildren<HeroParams>();
-		if ((bool)componentInChildren)
+		HeroParams heroParams = GetComponentInChildren<HeroParams>();
+		if ((bool)heroParams)
 		{
-			componentInChildren.enabled = false;
+			heroParams.enabled = false;
 		}
-		HeroTank componentInChildren2 = GetComponentInChildren<HeroTank>();
-		if ((bool)componentInChildren2)
+		HeroTank heroTank = GetComponentInChildren<HeroTank>();
+		if ((bool)heroTank)
 		{
-			componentInChildren2.enabled = false;
-            componentInChildren2.baseAnimator.enabled = false;
+			heroTank.enabled = false;
+            heroTank.baseAnimator.enabled = false;
 		}
 	}
 
