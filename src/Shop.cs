@@ -76,54 +76,54 @@ public class Shop : MonoBehaviour
 	{
 		PlayerManager.instance.IncGems(100);
 		string eventName = "ShopBuyFistfulOfGems";
-		Dictionary<string, string> dictionary = new Dictionary<string, string>();
-		dictionary.Add("gems", "100");
-		AnalyticsManager.LogEvent(eventName, dictionary, false);
+		Dictionary<string, string> parameters = new Dictionary<string, string>();
+		parameters.Add("gems", "100");
+		AnalyticsManager.LogEvent(eventName, parameters, false);
 	}
 
 	public void BuyPouchOfGems()
 	{
 		PlayerManager.instance.IncGems(625);
 		string eventName = "ShopBuyPouchOfGems";
-		Dictionary<string, string> dictionary = new Dictionary<string, string>();
-		dictionary.Add("gems", "625");
-		AnalyticsManager.LogEvent(eventName, dictionary, false);
+		Dictionary<string, string> parameters = new Dictionary<string, string>();
+		parameters.Add("gems", "625");
+		AnalyticsManager.LogEvent(eventName, parameters, false);
 	}
 
 	public void BuyBucketOfGems()
 	{
 		PlayerManager.instance.IncGems(1500);
 		string eventName = "ShopBuyBucketOfGems";
-		Dictionary<string, string> dictionary = new Dictionary<string, string>();
-		dictionary.Add("gems", "1500");
-		AnalyticsManager.LogEvent(eventName, dictionary, false);
+		Dictionary<string, string> parameters = new Dictionary<string, string>();
+		parameters.Add("gems", "1500");
+		AnalyticsManager.LogEvent(eventName, parameters, false);
 	}
 
 	public void BuyBarrelOfGems()
 	{
 		PlayerManager.instance.IncGems(3150);
 		string eventName = "ShopBuyBarrelOfGems";
-		Dictionary<string, string> dictionary = new Dictionary<string, string>();
-		dictionary.Add("gems", "3150");
-		AnalyticsManager.LogEvent(eventName, dictionary, false);
+		Dictionary<string, string> parameters = new Dictionary<string, string>();
+		parameters.Add("gems", "3150");
+		AnalyticsManager.LogEvent(eventName, parameters, false);
 	}
 
 	public void BuyWagonOfGems()
 	{
 		PlayerManager.instance.IncGems(8100);
 		string eventName = "ShopBuyWagonOfGems";
-		Dictionary<string, string> dictionary = new Dictionary<string, string>();
-		dictionary.Add("gems", "8100");
-		AnalyticsManager.LogEvent(eventName, dictionary, false);
+		Dictionary<string, string> parameters = new Dictionary<string, string>();
+		parameters.Add("gems", "8100");
+		AnalyticsManager.LogEvent(eventName, parameters, false);
 	}
 
 	public void BuyMountainOfGems()
 	{
 		PlayerManager.instance.IncGems(17500);
 		string eventName = "ShopBuyMountainOfGems";
-		Dictionary<string, string> dictionary = new Dictionary<string, string>();
-		dictionary.Add("gems", "17500");
-		AnalyticsManager.LogEvent(eventName, dictionary, false);
+		Dictionary<string, string> parameters = new Dictionary<string, string>();
+		parameters.Add("gems", "17500");
+		AnalyticsManager.LogEvent(eventName, parameters, false);
 	}
 
 	public void ShowChestLoot()
