@@ -336,17 +336,17 @@ public class PlayerManager : MonoBehaviour
         newChest.count = value;
         newChest.level = chestLevel;
 
-        foreach (var card in new List<ChestData>(inventory.chests))
+        foreach (var chest in new List<ChestData>(inventory.chests))
         {
-            if (card.level == chestLevel && card.name == name)
+            if (chest.level == chestLevel && chest.name == name)
             {
-                if (card.count > 0)
+                if (chest.count > 0)
                 {
-                    card.count += value;
+                    chest.count += value;
                     isAdd = true;
                 }
                 else {
-                    inventory.chests.Remove(card);
+                    inventory.chests.Remove(chest);
                 }
             }
         }
