@@ -15,14 +15,14 @@ public class PanelActiveBonuses : MonoBehaviour {
 	}
 
     void Update() {
-        int c = 0;
+        int row = 0;
         foreach(ActiveBonus panel in bonuses) {
             RectTransform rt = panel.GetComponent<RectTransform>();
             if (rt) {
-                Vector3 endAnchorPos = new Vector3(rt.anchoredPosition3D.x, -c * cellHeight, rt.anchoredPosition3D.z);
+                Vector3 endAnchorPos = new Vector3(rt.anchoredPosition3D.x, -row * cellHeight, rt.anchoredPosition3D.z);
                 rt.anchoredPosition3D = Vector3.MoveTowards(rt.anchoredPosition3D, endAnchorPos, scrollSpeed * Time.deltaTime);
             }
-            c++;
+            row++;
         }
     }
 
