@@ -25,24 +25,24 @@ public class TopPanelGoldGems : MonoBehaviour
 	{
 		textCountGold.text = string.Empty + PlayerManager.instance.inventory.gold;
 		textCountGems.text = string.Empty + PlayerManager.instance.inventory.gems;
-		float num = 65f;
-		float num2 = 75f;
-		float num3 = 20f;
-		float num4 = 100f;
-		float num5 = num;
-		imgIconGold.GetComponent<RectTransform>().anchoredPosition = new Vector2(num5, 0f);
-		num5 += (float)imgIconGold.preferredWidth + num3;
-		textCountGold.GetComponent<RectTransform>().anchoredPosition = new Vector2(num5, 0f);
-		num5 += (float)textCountGold.preferredWidth + num3;
-		imgPlusGold.GetComponent<RectTransform>().anchoredPosition = new Vector2(num5, 0f);
-		num5 += (float)imgPlusGold.preferredWidth + num4;
-		imgIconGems.GetComponent<RectTransform>().anchoredPosition = new Vector2(num5, 0f);
-		num5 += (float)imgIconGems.preferredWidth + num3;
-		textCountGems.GetComponent<RectTransform>().anchoredPosition = new Vector2(num5, 0f);
-		num5 += (float)textCountGems.preferredWidth + num3;
-		imgPlusGems.GetComponent<RectTransform>().anchoredPosition = new Vector2(num5, 0f);
-		num5 += (float)imgPlusGems.preferredWidth + num2;
-		RectTransform component = GetComponent<RectTransform>();
-		component.sizeDelta = new Vector2(num5, component.sizeDelta.y);
+		float leftMargin = 65f;
+		float rightMargin = 75f;
+		float spacing = 20f;
+		float groupSpacing = 100f;
+		float x = leftMargin;
+		imgIconGold.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, 0f);
+		x += imgIconGold.preferredWidth + spacing;
+		textCountGold.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, 0f);
+		x += textCountGold.preferredWidth + spacing;
+		imgPlusGold.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, 0f);
+		x += imgPlusGold.preferredWidth + groupSpacing;
+		imgIconGems.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, 0f);
+		x += imgIconGems.preferredWidth + spacing;
+		textCountGems.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, 0f);
+		x += textCountGems.preferredWidth + spacing;
+		imgPlusGems.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, 0f);
+		x += imgPlusGems.preferredWidth + rightMargin;
+		RectTransform panelRect = GetComponent<RectTransform>();
+		panelRect.sizeDelta = new Vector2(x, panelRect.sizeDelta.y);
 	}
 }
