@@ -97,8 +97,8 @@ public class SuperWaveSpawner : MonoBehaviour
 
     private IEnumerator SpawnAllWaves(float startWaitTime)
     {
-        var time = Timer();
-        StartCoroutine(time);
+        var timer = Timer();
+        StartCoroutine(timer);
         
         WavesProgressBar.MoveWaveProgressBarTo(currentWaveIndex);
         yield return new WaitForSeconds(startWaitTime);
@@ -125,7 +125,7 @@ public class SuperWaveSpawner : MonoBehaviour
         {
             yield return new WaitForSeconds(1f);
         }
-        StopCoroutine(time);
+        StopCoroutine(timer);
         if (canCallWin)
         {
             menu.ShowWin();
@@ -214,12 +214,12 @@ public class SuperWaveSpawner : MonoBehaviour
     private Vector3 RandomSpawnPoint()
     {
         int spawnTriangle = 0;
-        float r = 0;
-        float r0 = Random.value;
+        float cumulativeWeight = 0;
+        float roll = Random.value;
         for (int i = 0; i < spawnAreaTrianglesWeight.Count; i++)
         {
-            r += spawnAreaTrianglesWeight[i];
-            if (r >= r0)
+            cumulativeWeight += spawnAreaTrianglesWeight[i];
+            if (cumulativeWeight >= roll)
             {
                 spawnTriangle = spawnAreaTrianglesIndexes[i] * 3;
                 break;
@@ -253,31 +253,31 @@ public class SuperWaveSpawner : MonoBehaviour
                                   && Random.Range (0, 100) < instance.percentageDropChest1) {
             isGenerateFirstChest = true;
             if (DropBonusesManager.instance.chestInGamePrefab) {
-                var c = Instantiate(DropBonusesManager.instance.chestInGamePrefab);
-                c.transform.position = pos;
+                var chest = Instantiate(DropBonusesManager.instance.chestInGamePrefab);
+                chest.transform.position = pos;
                 return;
             }
         }
         if (!isGenerateSecondChest && currentWaveIndex == instance.lastWaveIndex) {
             isGenerateSecondChest = true;
             if (DropBonusesManager.instance && DropBonusesManager.instance.chestInGamePrefab) {
-                var c = Instantiate(DropBonusesManager.instance.chestInGamePrefab);
-                c.transform.position = pos;
+                var chest = Instantiate(DropBonusesManager.instance.chestInGamePrefab);
+                chest.transform.position = pos;
             }
         }
     }
 
     public static int GetCountChestDroped()
     {
-        var c = 0;
+        var count = 0;
         if (isGenerateFirstChest)
         {
-            c += 1;
+            count += 1;
         }
         if (isGenerateSecondChest)
         {
-            c += 1;
+            count += 1;
         }
-        return c;
+        return count;
     }
 }
