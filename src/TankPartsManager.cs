@@ -17,8 +17,8 @@ public class TankPartInfo
     public GameObject prefabObject;
 
 
-    public TankPartInfo(string name2){
-        name = name2;
+    public TankPartInfo(string partName){
+        name = partName;
         health = 0;
         armor = 0;
 
