@@ -16,13 +16,13 @@ public class TeleportSkill : BaseSkill
 		Destroy (Instantiate (teleportationPlaceFX, GameManager.instance.hero.rigidBody.position, teleportationPlaceFX.transform.rotation).gameObject, 1f);
 		direction = direction.normalized * TELEPORT_DISTANCE;
 		var worldPos = GameManager.instance.hero.rigidBody.position;
-		Vector3 teleportVector = Vector3.zero;
+		Vector3 teleportPosition = Vector3.zero;
 		for (int i = 0; i < TELEPORT_DISTANCE; i++)
 		{
 			if (NavMesh.SamplePosition (worldPos + Vector3.ClampMagnitude(direction, TELEPORT_DISTANCE - i), out var hit, 2 - (float)i / TELEPORT_DISTANCE, 
 				NavMesh.AllAreas))
 			{
-				teleportVector = hit.position;
+				teleportPosition = hit.position;
 				teleportationIsSucess = true;
 				break;
 			}
@@ -38,14 +38,14 @@ public class TeleportSkill : BaseSkill
 				trail.transform.SetParent(null);
 				trail.autodestruct = true;
 			}
-			GameManager.instance.hero.rigidBody.MovePosition(new Vector3(teleportVector.x, 0, teleportVector.z));
+			GameManager.instance.hero.rigidBody.MovePosition(new Vector3(teleportPosition.x, 0, teleportPosition.z));
 			foreach (var trail in trails)
 			{
 				trail.enabled = true;
 			}
-			Destroy(Instantiate(teleportationPlaceFX, teleportVector, teleportationPlaceFX.transform.rotation).gameObject, 1f);
+			Destroy(Instantiate(teleportationPlaceFX, teleportPosition, teleportationPlaceFX.transform.rotation).gameObject, 1f);
 
-			var dir = (teleportVector - worldPos)/2;
+			var dir = (teleportPosition - worldPos)/2;
 			var trailSkill = Instantiate(teleportationTrailFX, worldPos + dir, Quaternion.LookRotation(direction)).transform;
 			trailSkill.localScale = new Vector3(1f, 1f, dir.magnitude);
 			Destroy(trailSkill.gameObject, 1f);
