@@ -153,16 +153,16 @@ public class WavesManager : MonoBehaviour
         List<EnemyInfo> result = new List<EnemyInfo>();
 
         //Вычисление суммы всех весов вражеских танков для волны
-        int i = 0;
+        int sumWeights = 0;
         foreach (var enemy in enemies)
         {
-            i += (int)enemy.weightForSample;
+            sumWeights += (int)enemy.weightForSample;
         }
 
         while (enemies.Count > 0 && powerWave > 0)
         {
             //Выбор рандомного вражеского танка для волны 
-            EnemyInfo enemy = GetRandomEnemy(enemies, i);
+            EnemyInfo enemy = GetRandomEnemy(enemies, sumWeights);
 
             if (enemy != null)
             {
