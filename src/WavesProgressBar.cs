@@ -21,12 +21,12 @@ public class WavesProgressBar : MonoBehaviour {
         progressBarWavePointsAnimations.Clear();
         progressBarWavePointsAnimations.Add(menuInGame.waveProgressBarPoint.GetComponent<Animation>());
         wavesDurationPercantages = FindObjectOfType<SuperWaveSpawner>().waves.Select(wave => wave.waveDuration).ToList();
-        foreach (float wavePercantage in wavesDurationPercantages) {
-            totalDurationSeconds += wavePercantage;
+        foreach (float waveDuration in wavesDurationPercantages) {
+            totalDurationSeconds += waveDuration;
         }
-        float temp = 1f / totalDurationSeconds;
+        float inverseTotalDuration = 1f / totalDurationSeconds;
         for (int i = 0; i < wavesDurationPercantages.Count; i++) {
-            wavesDurationPercantages[i] = wavesDurationPercantages[i] * temp;
+            wavesDurationPercantages[i] = wavesDurationPercantages[i] * inverseTotalDuration;
         }
         float percantageSum = 0f;
         foreach (var percantage in wavesDurationPercantages) {
