@@ -7,21 +7,21 @@ public class CenteredUIElement : MonoBehaviour
 
 	private void Start()
 	{
-		RectTransform component = GetComponent<RectTransform>();
-		Text text = GetComponent<Text>();
-		if ((bool)component && (bool)text)
+		RectTransform rectTransform = GetComponent<RectTransform>();
+		Text label = GetComponent<Text>();
+		if ((bool)rectTransform && (bool)label)
 		{
-			float num = text.preferredWidth * 0.5f;
+			float halfWidth = label.preferredWidth * 0.5f;
 			float x = 0f;
-			if (text.alignment == TextAnchor.LowerLeft || text.alignment == TextAnchor.MiddleLeft || text.alignment == TextAnchor.UpperLeft)
+			if (label.alignment == TextAnchor.LowerLeft || label.alignment == TextAnchor.MiddleLeft || label.alignment == TextAnchor.UpperLeft)
 			{
-				x = 0f - num + border;
+				x = 0f - halfWidth + border;
 			}
-			else if (text.alignment == TextAnchor.LowerRight || text.alignment == TextAnchor.MiddleRight || text.alignment == TextAnchor.UpperRight)
+			else if (label.alignment == TextAnchor.LowerRight || label.alignment == TextAnchor.MiddleRight || label.alignment == TextAnchor.UpperRight)
 			{
-				x = num + border;
+				x = halfWidth + border;
 			}
-			text.rectTransform.anchoredPosition = new Vector2(x, text.rectTransform.anchoredPosition.y);
+			label.rectTransform.anchoredPosition = new Vector2(x, label.rectTransform.anchoredPosition.y);
 		}
 	}
 }
