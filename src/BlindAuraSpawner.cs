@@ -28,9 +28,9 @@ public class BlindAuraSpawner : MonoBehaviour
     {
         yield return new WaitForSeconds(time);
 
-        foreach (GameObject i in activeBlindIcons)
+        foreach (GameObject icon in activeBlindIcons)
         {
-            Destroy(i);
+            Destroy(icon);
         }
         Destroy(gameObject);
     }
