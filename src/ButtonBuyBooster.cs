@@ -27,37 +27,37 @@ public class ButtonBuyBooster : MonoBehaviour
 			PlayerManager.instance.IncGems(-costInGems);
 			PlayerManager.instance.IncBoosters(1, boosterType);
 			string eventName = "ShopBuyBooster";
-			Dictionary<string, string> dictionary = new Dictionary<string, string>();
-			dictionary.Add("Booster", boosterType.ToString());
-			AnalyticsManager.LogEvent(eventName, dictionary, false);
+			Dictionary<string, string> eventParams = new Dictionary<string, string>();
+			eventParams.Add("Booster", boosterType.ToString());
+			AnalyticsManager.LogEvent(eventName, eventParams, false);
 		}
 		RefreshCounter();
 	}
 
 	private void RefreshCounter()
 	{
-		int num = 0;
+		int boosterCount = 0;
 		switch (boosterType)
 		{
 		case BoosterType.FreeLevel:
-			num = PlayerManager.instance.boosters.freeLevel;
+			boosterCount = PlayerManager.instance.boosters.freeLevel;
 			break;
 		case BoosterType.LastChanse:
-			num = PlayerManager.instance.boosters.lastChanse;
+			boosterCount = PlayerManager.instance.boosters.lastChanse;
 			break;
 		case BoosterType.ExtraCash:
-			num = PlayerManager.instance.boosters.extraCash;
+			boosterCount = PlayerManager.instance.boosters.extraCash;
 			break;
 		case BoosterType.ExtraDrop:
-			num = PlayerManager.instance.boosters.extraDrop;
+			boosterCount = PlayerManager.instance.boosters.extraDrop;
 			break;
 		case BoosterType.ExtraChest:
-			num = PlayerManager.instance.boosters.extraChest;
+			boosterCount = PlayerManager.instance.boosters.extraChest;
 			break;
 		case BoosterType.RandomStartWeapon:
-			num = PlayerManager.instance.boosters.randomStartWeapon;
+			boosterCount = PlayerManager.instance.boosters.randomStartWeapon;
 			break;
 		}
-		counterText.text = num.ToString();
+		counterText.text = boosterCount.ToString();
 	}
 }

@@ -25,9 +25,9 @@ public class ButtonBuyChest : MonoBehaviour
 				shop.ShowChestLoot();
 			}
 			string eventName = "ShopBuyChest";
-			Dictionary<string, string> dictionary = new Dictionary<string, string>();
-			dictionary.Add("Gems", string.Empty + countGems);
-			AnalyticsManager.LogEvent(eventName, dictionary, false);
+			Dictionary<string, string> eventParams = new Dictionary<string, string>();
+			eventParams.Add("Gems", string.Empty + countGems);
+			AnalyticsManager.LogEvent(eventName, eventParams, false);
 		}
 	}
 

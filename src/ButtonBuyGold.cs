@@ -26,10 +26,10 @@ public class ButtonBuyGold : MonoBehaviour
 			PlayerManager.instance.IncGems(-countGems);
 			PlayerManager.instance.IncGold(countGold);
 			string eventName = "ShopBuyGold";
-			Dictionary<string, string> dictionary = new Dictionary<string, string>();
-			dictionary.Add("PriceGems", string.Empty + countGems);
-			dictionary.Add("RewardGold", string.Empty + countGold);
-			AnalyticsManager.LogEvent(eventName, dictionary, false);
+			Dictionary<string, string> eventParams = new Dictionary<string, string>();
+			eventParams.Add("PriceGems", string.Empty + countGems);
+			eventParams.Add("RewardGold", string.Empty + countGold);
+			AnalyticsManager.LogEvent(eventName, eventParams, false);
 		}
 	}
 
