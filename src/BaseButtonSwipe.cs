@@ -23,20 +23,20 @@ public abstract class BaseButtonSwipe : MonoBehaviour {
 
 		EventTrigger trigger = this.GetComponent<EventTrigger>();
 
-		EventTrigger.Entry entry = new EventTrigger.Entry();
-		entry.eventID = EventTriggerType.Drag;
-		entry.callback.AddListener((data) => { OnDrag((PointerEventData)data); });
-		trigger.triggers.Add(entry);
+		EventTrigger.Entry entryDrag = new EventTrigger.Entry();
+		entryDrag.eventID = EventTriggerType.Drag;
+		entryDrag.callback.AddListener((data) => { OnDrag((PointerEventData)data); });
+		trigger.triggers.Add(entryDrag);
 
-		EventTrigger.Entry entry2 = new EventTrigger.Entry();
-		entry2.eventID = EventTriggerType.PointerDown;
-		entry2.callback.AddListener((data) => { OnPointerDown((PointerEventData)data); });
-		trigger.triggers.Add(entry2);
+		EventTrigger.Entry entryPointerDown = new EventTrigger.Entry();
+		entryPointerDown.eventID = EventTriggerType.PointerDown;
+		entryPointerDown.callback.AddListener((data) => { OnPointerDown((PointerEventData)data); });
+		trigger.triggers.Add(entryPointerDown);
 
-		EventTrigger.Entry entry3 = new EventTrigger.Entry();
-		entry3.eventID = EventTriggerType.PointerUp;
-		entry3.callback.AddListener((data) => { OnPointerUp((PointerEventData)data); });
-		trigger.triggers.Add(entry3);
+		EventTrigger.Entry entryPointerUp = new EventTrigger.Entry();
+		entryPointerUp.eventID = EventTriggerType.PointerUp;
+		entryPointerUp.callback.AddListener((data) => { OnPointerUp((PointerEventData)data); });
+		trigger.triggers.Add(entryPointerUp);
 	}
 
 	public abstract void TouchBegan(Vector2 distance);
