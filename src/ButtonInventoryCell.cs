@@ -15,11 +15,11 @@ public class ButtonInventoryCell : MonoBehaviour
     {
     }
 
-    public void SetData(Sprite s, int count, TYPE newType, int level = -1)
+    public void SetData(Sprite icon, int count, TYPE newType, int level = -1)
     {
         if (imageIcon)
         {
-            imageIcon.sprite = s;
+            imageIcon.sprite = icon;
         }
         if (textCount)
         {
@@ -41,19 +41,19 @@ public class ButtonInventoryCell : MonoBehaviour
         if (type == TYPE.Chest)
         {
             Inventory inventory = FindObjectOfType<Inventory>();
-            string str = string.Empty;
+            string levelDigits = string.Empty;
             for (int i = 0; i < textLevel.text.Length; i++)
             {
                 if (char.IsDigit(textLevel.text[i]))
                 {
-                    str += textLevel.text[i];
+                    levelDigits += textLevel.text[i];
                 }
             }
 
-            inventory.ShowChestLoot(TypeChest.Drop, int.Parse(str)-1);
+            inventory.ShowChestLoot(TypeChest.Drop, int.Parse(levelDigits)-1);
 
             //удаление из инвентори
-            PlayerManager.instance.AddChestToInventory(TypeChest.Drop, -1, int.Parse(str)-1);
+            PlayerManager.instance.AddChestToInventory(TypeChest.Drop, -1, int.Parse(levelDigits)-1);
             if (int.Parse(textCount.text) - 1 > 0)
                 textCount.text = (int.Parse(textCount.text) - 1).ToString();
             else
