@@ -60,13 +60,13 @@ public class ButtonBuyTank : MonoBehaviour
         text1.text = "for " + (countCardsForUpgrade - countCardsInInventory) + " cards";
         textBuyPrice.text = "" + (priceCardInGems * (countCardsForUpgrade - countCardsInInventory));
 
-        bool b1 = countCardsInInventory >= countCardsForUpgrade;
-        bool b2 = PlayerManager.instance.inventory.gems >= (countCardsForUpgrade - countCardsInInventory) * priceCardInGems;
-        text1.gameObject.SetActive(!b1);
-        textBuyPrice.gameObject.SetActive(!b1);
-        textUnlock.gameObject.SetActive(b1);
+        bool hasAllCards = countCardsInInventory >= countCardsForUpgrade;
+        bool canPayMissingCards = PlayerManager.instance.inventory.gems >= (countCardsForUpgrade - countCardsInInventory) * priceCardInGems;
+        text1.gameObject.SetActive(!hasAllCards);
+        textBuyPrice.gameObject.SetActive(!hasAllCards);
+        textUnlock.gameObject.SetActive(hasAllCards);
 
-        SetIsActive(b1 || b2);
+        SetIsActive(hasAllCards || canPayMissingCards);
     }
 
     public void Click()
