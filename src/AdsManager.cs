@@ -65,9 +65,9 @@ public class AdsManager : MonoBehaviour {
             AdsManager.SetInterstitialAdsRestore(0);
         }
 
-        System.DateTime time1 = new System.DateTime(PlayerPrefs.GetInt("interyear"), PlayerPrefs.GetInt("intermonth"), PlayerPrefs.GetInt("interday"),
+        System.DateTime restoreTime = new System.DateTime(PlayerPrefs.GetInt("interyear"), PlayerPrefs.GetInt("intermonth"), PlayerPrefs.GetInt("interday"),
             PlayerPrefs.GetInt("interhour"), PlayerPrefs.GetInt("interminute"), PlayerPrefs.GetInt("intersecond"));
-        System.TimeSpan ts = time1.Subtract(System.DateTime.Now);
+        System.TimeSpan ts = restoreTime.Subtract(System.DateTime.Now);
         if (ts.TotalSeconds > 0) {
             return false;
         }
