@@ -240,17 +240,17 @@ public class ArtemisTankEnemy : EnemyTank
     private void TakeUpPositionRotate()
     {
         agent.speed = 3f;
-        float rotationVariable = Vector3.Dot(transform.right, GameManager.instance.enemyTarget.transform.position - transform.position);
-        agent.SetDestination(transform.position + transform.right * 2 * Mathf.Sign(rotationVariable));
+        float playerSide = Vector3.Dot(transform.right, GameManager.instance.enemyTarget.transform.position - transform.position);
+        agent.SetDestination(transform.position + transform.right * 2 * Mathf.Sign(playerSide));
     }
     private Vector3 EmergencyRun()
     {
-        Vector3 direction;
+        Vector3 randomPoint;
         for (int i = 0; i < 30; i++)
         {
-            direction = transform.position + Random.onUnitSphere * 30f;
+            randomPoint = transform.position + Random.onUnitSphere * 30f;
             NavMeshHit hit;
-            if (NavMesh.SamplePosition(direction, out hit, 1f, agent.areaMask))
+            if (NavMesh.SamplePosition(randomPoint, out hit, 1f, agent.areaMask))
             {
                 return hit.position;
             }
