@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class GeneralEnemyTankArena : EnemyTank
 {
-    private Vector3 distanceToPlayer;
+    private Vector3 headingToPlayer;
     private float sqrAttackRadius;
     private float nextShootTime;
     private bool isVisualContactWithPlayer = false;
@@ -37,15 +37,15 @@ public class GeneralEnemyTankArena : EnemyTank
     {
         if (!isSilinced && !isDisoriented)
         {
-            distanceToPlayer = GameManager.instance.enemyTarget.transform.position - transform.position;
+            headingToPlayer = GameManager.instance.enemyTarget.transform.position - transform.position;
 
             if (isVisualContactWithPlayer)
             {
-                turret.rotation = Quaternion.RotateTowards(turret.rotation, Quaternion.LookRotation(distanceToPlayer), Time.deltaTime * turretRotationSpeed);
+                turret.rotation = Quaternion.RotateTowards(turret.rotation, Quaternion.LookRotation(headingToPlayer), Time.deltaTime * turretRotationSpeed);
             }
             else
             {
-                turret.rotation = Quaternion.RotateTowards(turret.rotation, Quaternion.LookRotation(distanceToPlayer), Time.deltaTime * 90);
+                turret.rotation = Quaternion.RotateTowards(turret.rotation, Quaternion.LookRotation(headingToPlayer), Time.deltaTime * 90);
             }
         }
     }
@@ -132,7 +132,7 @@ public class GeneralEnemyTankArena : EnemyTank
 
                 while (isVisualContactWithPlayer && !isRooted)
                 {
-                    transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(distanceToPlayer), Time.deltaTime * 45);
+                    transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(headingToPlayer), Time.deltaTime * 45);
                     yield return null;
                 }
             }
@@ -156,7 +156,7 @@ public class GeneralEnemyTankArena : EnemyTank
         {
             if (!isSilinced && isVisualContactWithPlayer)
             {
-                float angle = (Vector3.Angle(distanceToPlayer, spawnerBulletTransform.forward));
+                float angle = (Vector3.Angle(headingToPlayer, spawnerBulletTransform.forward));
 
                 if (angle < 10)
                 {
@@ -177,7 +177,7 @@ public class GeneralEnemyTankArena : EnemyTank
         {
             if (!isSilinced && isVisualContactWithPlayer)
             {
-                float angle = (Vector3.Angle(distanceToPlayer, transform.forward));
+                float angle = (Vector3.Angle(headingToPlayer, transform.forward));
 
                 if (angle < 5)
                 {
@@ -193,14 +193,14 @@ public class GeneralEnemyTankArena : EnemyTank
     private void LookAroundForHero()
     {
         Vector3 playerPos = GameManager.instance.enemyTarget.transform.position;
-        distanceToPlayer = new Vector3(playerPos.x, 1, playerPos.z) - transform.position;
-        float distToHeroSqr = distanceToPlayer.sqrMagnitude;
+        headingToPlayer = new Vector3(playerPos.x, 1, playerPos.z) - transform.position;
+        float distToHeroSqr = headingToPlayer.sqrMagnitude;
 
         isVisualContactWithPlayer = false;
 
         if (distToHeroSqr < sqrAttackRadius)
         {
-            if (Physics.Raycast(transform.position, distanceToPlayer, out RaycastHit hitInfo, attackRadius, GameManager.maskEnemyAimRaycast) && hitInfo.collider.tag == "Hero")
+            if (Physics.Raycast(transform.position, headingToPlayer, out RaycastHit hitInfo, attackRadius, GameManager.maskEnemyAimRaycast) && hitInfo.collider.tag == "Hero")
             {
                 isVisualContactWithPlayer = true;
             }

@@ -5,7 +5,7 @@ using UnityEngine.AI;
 public class MissileEnemyTank : EnemyTank
 {
     // RIDE
-    private Vector3 distanceToPlayer;
+    private Vector3 headingToPlayer;
     private Vector3 ambushTargetPoint;
 
     // SHOOT
@@ -34,7 +34,7 @@ public class MissileEnemyTank : EnemyTank
         {
             if (!isInAmbush)
             {
-                turret.rotation = Quaternion.RotateTowards(turret.rotation, Quaternion.LookRotation(distanceToPlayer), Time.deltaTime * turretRotationSpeed);
+                turret.rotation = Quaternion.RotateTowards(turret.rotation, Quaternion.LookRotation(headingToPlayer), Time.deltaTime * turretRotationSpeed);
             }
             else
             {
@@ -82,7 +82,7 @@ public class MissileEnemyTank : EnemyTank
             // FOLLOW PLAYER
             if (!isRooted)
             {
-                Vector3 destination = Vector3.ClampMagnitude(distanceToPlayer, 5) + Random.insideUnitSphere * 5;
+                Vector3 destination = Vector3.ClampMagnitude(headingToPlayer, 5) + Random.insideUnitSphere * 5;
                 agent.SetDestination(transform.position + destination);
 
                 yield return new WaitForSeconds(Mathf.Clamp(agent.remainingDistance / agent.speed, 0.1f, 2f));
@@ -100,7 +100,7 @@ public class MissileEnemyTank : EnemyTank
     {
         // FIND A WAY TO THE TARGET
         var path = new NavMeshPath();
-        if (NavMesh.CalculatePath(transform.position, transform.position + distanceToPlayer, NavMesh.AllAreas, path))
+        if (NavMesh.CalculatePath(transform.position, transform.position + headingToPlayer, NavMesh.AllAreas, path))
         {
             ambushTargetPoint = path.corners[1] - transform.position;
             isInAmbush = true;
@@ -140,8 +140,8 @@ public class MissileEnemyTank : EnemyTank
     {
         // DISTANCE
         Vector3 playerPos = GameManager.instance.enemyTarget.rigidBody.position;
-        distanceToPlayer = new Vector3(playerPos.x, 1, playerPos.z) - transform.position;
-        float distToHeroSqr = distanceToPlayer.sqrMagnitude;
+        headingToPlayer = new Vector3(playerPos.x, 1, playerPos.z) - transform.position;
+        float distToHeroSqr = headingToPlayer.sqrMagnitude;
 
         isVisualContactWithPlayer = false;
         isPlayerInAttackRadius = false;
@@ -149,7 +149,7 @@ public class MissileEnemyTank : EnemyTank
         if (distToHeroSqr < sqrAttackRadius)
         {
             isPlayerInAttackRadius = true;
-            if (Physics.Raycast(transform.position, distanceToPlayer, out RaycastHit hitInfo, attackRadius, GameManager.maskEnemyAimRaycast) && hitInfo.collider.tag == "Hero")
+            if (Physics.Raycast(transform.position, headingToPlayer, out RaycastHit hitInfo, attackRadius, GameManager.maskEnemyAimRaycast) && hitInfo.collider.tag == "Hero")
             {
                 isVisualContactWithPlayer = true;
             }

@@ -15,7 +15,7 @@ public class SniperTankEnemy : EnemyTank {
     /// </summary>
     public LaserBeam laserScope;
 
-    private Vector3 distanceToPlayer;
+    private Vector3 headingToPlayer;
     private float sqrAttackRadius;
     private float nextShootTime;
     private bool isVisualContactWithPlayer;
@@ -49,8 +49,8 @@ public class SniperTankEnemy : EnemyTank {
             if (isLockRotation) {
                 turret.rotation = Quaternion.RotateTowards(turret.rotation, lockRotation, Time.deltaTime * turretRotationSpeed);
             } else {
-                distanceToPlayer = new Vector3(GameManager.instance.enemyTarget.transform.position.x, 1f, GameManager.instance.enemyTarget.transform.position.z) - turret.position;
-                turret.rotation = Quaternion.RotateTowards(turret.rotation, Quaternion.LookRotation(distanceToPlayer), Time.deltaTime * turretRotationSpeed);
+                headingToPlayer = new Vector3(GameManager.instance.enemyTarget.transform.position.x, 1f, GameManager.instance.enemyTarget.transform.position.z) - turret.position;
+                turret.rotation = Quaternion.RotateTowards(turret.rotation, Quaternion.LookRotation(headingToPlayer), Time.deltaTime * turretRotationSpeed);
             }
         }
 
@@ -86,7 +86,7 @@ public class SniperTankEnemy : EnemyTank {
                 }
             } else {
                 if (!isRooted) {
-                    Vector3 destination = Vector3.ClampMagnitude(distanceToPlayer, 5) + Random.insideUnitSphere * 5;
+                    Vector3 destination = Vector3.ClampMagnitude(headingToPlayer, 5) + Random.insideUnitSphere * 5;
                     agent.SetDestination(transform.position + destination);
                     yield return new WaitForSeconds(Mathf.Clamp(agent.remainingDistance / agent.speed, 0.1f, 2));
                 }
@@ -96,8 +96,8 @@ public class SniperTankEnemy : EnemyTank {
     }
 
     private void LookAroundForHero() {
-        distanceToPlayer = new Vector3(GameManager.instance.enemyTarget.turret.transform.position.x, 1f, GameManager.instance.enemyTarget.turret.transform.position.z) - turret.position;
-        float sqrDistance = distanceToPlayer.sqrMagnitude;
+        headingToPlayer = new Vector3(GameManager.instance.enemyTarget.turret.transform.position.x, 1f, GameManager.instance.enemyTarget.turret.transform.position.z) - turret.position;
+        float sqrDistance = headingToPlayer.sqrMagnitude;
 
         isVisualContactWithPlayer = false;
         isPlayerInAttackRadius = false;
@@ -106,7 +106,7 @@ public class SniperTankEnemy : EnemyTank {
             isPlayerInAttackRadius = true;
 
             RaycastHit hit;
-            if (Physics.Raycast(transform.position, distanceToPlayer, out hit, attackRadius, GameManager.maskEnemyAimRaycast)) {
+            if (Physics.Raycast(transform.position, headingToPlayer, out hit, attackRadius, GameManager.maskEnemyAimRaycast)) {
                 if (hit.collider.tag == "Hero") {
                     isVisualContactWithPlayer = true;
                 }
@@ -117,7 +117,7 @@ public class SniperTankEnemy : EnemyTank {
     private IEnumerator ChargeAndShoot() {
         if (!isVisualContactWithPlayer) { //look through closest nav-mesh corner
             NavMeshPath path = new NavMeshPath();
-            if (NavMesh.CalculatePath(transform.position, transform.position + distanceToPlayer, -1, path)) {
+            if (NavMesh.CalculatePath(transform.position, transform.position + headingToPlayer, -1, path)) {
                 lockRotation = Quaternion.LookRotation(path.corners[1] - transform.position);
                 isLockRotation = true;
             }
