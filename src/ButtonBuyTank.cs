@@ -14,7 +14,7 @@ public class ButtonBuyTank : MonoBehaviour
 
     private string selectedTankId;
 
-    private int countCardsForUpgrade;
+    private int countCardsForBuy;
     private int countCardsInInventory;
     private int priceCardInGems;
 
@@ -51,17 +51,17 @@ public class ButtonBuyTank : MonoBehaviour
     {
         selectedTankId = tankData.id;
         //сколько необходимо карт для покупки танка
-        countCardsForUpgrade = tankInfo.countCardsForBuy;
+        countCardsForBuy = tankInfo.countCardsForBuy;
         //сколько карт есть в инвентаре для выбранного танка
         countCardsInInventory = PlayerManager.instance.GetCountCardsForTank(selectedTankId);
 
         priceCardInGems = HeroTanksManager.instance.GetPriceCardInGems(tankInfo.rarity);
 
-        text1.text = "for " + (countCardsForUpgrade - countCardsInInventory) + " cards";
-        textBuyPrice.text = "" + (priceCardInGems * (countCardsForUpgrade - countCardsInInventory));
+        text1.text = "for " + (countCardsForBuy - countCardsInInventory) + " cards";
+        textBuyPrice.text = "" + (priceCardInGems * (countCardsForBuy - countCardsInInventory));
 
-        bool hasAllCards = countCardsInInventory >= countCardsForUpgrade;
-        bool canPayMissingCards = PlayerManager.instance.inventory.gems >= (countCardsForUpgrade - countCardsInInventory) * priceCardInGems;
+        bool hasAllCards = countCardsInInventory >= countCardsForBuy;
+        bool canPayMissingCards = PlayerManager.instance.inventory.gems >= (countCardsForBuy - countCardsInInventory) * priceCardInGems;
         text1.gameObject.SetActive(!hasAllCards);
         textBuyPrice.gameObject.SetActive(!hasAllCards);
         textUnlock.gameObject.SetActive(hasAllCards);
@@ -72,9 +72,9 @@ public class ButtonBuyTank : MonoBehaviour
     public void Click()
     {
         //если есть все карты
-        if (countCardsInInventory >= countCardsForUpgrade)
+        if (countCardsInInventory >= countCardsForBuy)
         {
-            PlayerManager.instance.IncCountCards(selectedTankId, -countCardsForUpgrade);
+            PlayerManager.instance.IncCountCards(selectedTankId, -countCardsForBuy);
             PlayerManager.instance.IncreaseTankLevel(PlayerManager.instance.garage.selectedGarageTankId);
             GarageTanksScroll garageTanksScroll = FindObjectOfType<GarageTanksScroll>();
             if (garageTanksScroll)
@@ -83,13 +83,13 @@ public class ButtonBuyTank : MonoBehaviour
             }
         }
         //если не достает карт и хватает гемов
-        else if (PlayerManager.instance.inventory.gems >= (countCardsForUpgrade - countCardsInInventory) * priceCardInGems)
+        else if (PlayerManager.instance.inventory.gems >= (countCardsForBuy - countCardsInInventory) * priceCardInGems)
         {
             //обнуляем количество карт.
             PlayerManager.instance.IncCountCards(selectedTankId, -countCardsInInventory);
 
             //списываем гемы необходимое для открытия танка
-            PlayerManager.instance.IncGems(-(countCardsForUpgrade - countCardsInInventory) * priceCardInGems);
+            PlayerManager.instance.IncGems(-(countCardsForBuy - countCardsInInventory) * priceCardInGems);
 
             //открываем танк
             PlayerManager.instance.IncreaseTankLevel(PlayerManager.instance.garage.selectedGarageTankId);
