@@ -3,12 +3,12 @@ using UnityEngine;
 public class WaveItem : MonoBehaviour {
 
     [System.Serializable]
-    public class MyClass {
+    public class EnemyItem {
         public int id;
 
         public string name;
         public Sprite sprite;
     }
 
-    public MyClass[] enemies;
+    public EnemyItem[] enemies;
 }
