@@ -10,7 +10,7 @@ public class ButtonBuy : MonoBehaviour
 	public void Click()
 	{
 		Shop shop = UnityEngine.Object.FindObjectOfType<Shop>();
-		if ((bool)shop)
+		if (shop)
 		{
 			shop.ClickButtonBuy(this);
 		}

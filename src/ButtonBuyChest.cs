@@ -20,7 +20,7 @@ public class ButtonBuyChest : MonoBehaviour
 		{
 			PlayerManager.instance.IncGems(-countGems);
 			Shop shop = Object.FindObjectOfType<Shop>();
-			if ((bool)shop)
+			if (shop)
 			{
 				shop.ShowChestLoot();
 			}

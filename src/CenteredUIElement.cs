@@ -9,7 +9,7 @@ public class CenteredUIElement : MonoBehaviour
 	{
 		RectTransform rectTransform = GetComponent<RectTransform>();
 		Text label = GetComponent<Text>();
-		if ((bool)rectTransform && (bool)label)
+		if (rectTransform && label)
 		{
 			float halfWidth = label.preferredWidth * 0.5f;
 			float x = 0f;

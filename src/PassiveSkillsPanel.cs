@@ -46,7 +46,7 @@ public class PassiveSkillsPanel : MonoBehaviour
 			buttonPassiveSkillCell.gameObject.SetActive(value: true);
 			RectTransform cellRect = buttonPassiveSkillCell.GetComponent<RectTransform>();
 			buttonPassiveSkillCell.SetPassiveSkill(passiveSkill);
-			if ((bool)cellRect)
+			if (cellRect)
 			{
 				cellRect.anchoredPosition = new Vector2(x, y);
 			}

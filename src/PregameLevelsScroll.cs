@@ -27,7 +27,7 @@ public class PregameLevelsScroll : MonoBehaviour
 		}
 		TankUpgradeMenu.RemoveAllChildren(scrollRect.content.transform);
 		cells.Clear();
-		if ((bool)PlayerManager.instance)
+		if (PlayerManager.instance)
 		{
 			AddedCells(PlayerManager.instance.GetCurrentLevel() - 1);
 		}
@@ -38,18 +38,18 @@ public class PregameLevelsScroll : MonoBehaviour
 		ButtonSelectLevel selectedButton = null;
 		float cellX = startBorder;
 		NewMainMenu newMainMenu = Object.FindObjectOfType<NewMainMenu>();
-		if ((bool)newMainMenu)
+		if (newMainMenu)
 		{
 			for (int i = 0; i < Mathf.Min(PlayerManager.instance.GetCountCompleteLevels() + 1, PlayerManager.instance.GetCountLevels()); i++)
 			{
-				if ((bool)prefabLevelCell)
+				if (prefabLevelCell)
 				{
 					RectTransform cell = Object.Instantiate(prefabLevelCell, scrollRect.content);
 					cell.anchoredPosition = new Vector2(cellX, cell.anchoredPosition.y);
 					cellX += cell.rect.width * cell.localScale.x + spaceBetweenCells;
 					cells.Add(cell);
 					ButtonSelectLevel levelButton = cell.GetComponent<ButtonSelectLevel>();
-					if ((bool)levelButton)
+					if (levelButton)
 					{
 						levelButton.SetLevelNumber(i + 1);
 						if (i == indexSelected)
@@ -72,7 +72,7 @@ public class PregameLevelsScroll : MonoBehaviour
 			scrollPosition -= 1f / (float)cells.Count;
 		}
 		scrollRect.horizontalNormalizedPosition = scrollPosition;
-		if ((bool)selectedButton)
+		if (selectedButton)
 		{
 			selectedButton.Click();
 		}

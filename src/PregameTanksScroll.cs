@@ -43,12 +43,12 @@ public class PregameTanksScroll : MonoBehaviour
 		float cellX = startBorder;
 		for (int i = 0; i < PlayerManager.instance.garage.tanks.Count; i++)
 		{
-			if ((bool)prefabTankCell && PlayerManager.instance.garage.tanks[i].level > 0)
+			if (prefabTankCell && PlayerManager.instance.garage.tanks[i].level > 0)
 			{
 				RectTransform cell = UnityEngine.Object.Instantiate(prefabTankCell, scrollRect.content);
 				cells.Add(cell);
 				ButtonPregameTankCell tankButton = cell.GetComponent<ButtonPregameTankCell>();
-				if ((bool)tankButton)
+				if (tankButton)
 				{
 					tankButton.SetTankData(PlayerManager.instance.garage.tanks[i]);
 					if (i == indexSelected)
@@ -59,7 +59,7 @@ public class PregameTanksScroll : MonoBehaviour
 			}
 		}
 		scrollRect.content.sizeDelta = new Vector2(cellX - spaceBetweenCells + startBorder, scrollRect.content.sizeDelta.y);
-		if ((bool)selectedButton)
+		if (selectedButton)
 		{
 			selectedButton.Click();
 		}
@@ -77,7 +77,7 @@ public class PregameTanksScroll : MonoBehaviour
 				{
 					continue;
 				}
-				if ((bool)tankPreviewObject)
+				if (tankPreviewObject)
 				{
 					UnityEngine.Object.Destroy(tankPreviewObject);
 					tankPreviewObject = null;
@@ -85,7 +85,7 @@ public class PregameTanksScroll : MonoBehaviour
 				GameObject tankPreview = UnityEngine.Object.Instantiate(tankButton.tankPrefab, viewTankContainer.transform);
 				tankPreviewObject = tankPreview;
 				PreviewGarageTank previewTank = tankPreview.GetComponent<PreviewGarageTank>();
-				if ((bool)previewTank)
+				if (previewTank)
 				{
 					previewTank.Enabled();
 				}

@@ -12,18 +12,18 @@ public class PreviewGarageTank : MonoBehaviour
 	{
 		foreach (GameObject hideObject in hideObjects)
 		{
-			if ((bool)hideObject)
+			if (hideObject)
 			{
 				hideObject.SetActive(value: false);
 			}
 		}
 		HeroParams heroParams = GetComponentInChildren<HeroParams>();
-		if ((bool)heroParams)
+		if (heroParams)
 		{
 			heroParams.enabled = false;
 		}
 		HeroTank heroTank = GetComponentInChildren<HeroTank>();
-		if ((bool)heroTank)
+		if (heroTank)
 		{
 			heroTank.enabled = false;
             heroTank.baseAnimator.enabled = false;

@@ -128,7 +128,7 @@ public class Shop : MonoBehaviour
 
 	public void ShowChestLoot()
 	{
-		if ((bool)chestLoot)
+		if (chestLoot)
 		{
 			chestLoot.gameObject.SetActive(value: true);
 			chestLoot.typeChest = TypeChest.Buy;
@@ -138,7 +138,7 @@ public class Shop : MonoBehaviour
 
 	public void HideChestLoot()
 	{
-		if ((bool)chestLoot)
+		if (chestLoot)
 		{
 			chestLoot.gameObject.SetActive(value: false);
 		}

@@ -15,7 +15,7 @@ public class SwitchSettingsElement : Button
 
     private void Start()
     {
-        if ((bool)SettingsManager.instance)
+        if (SettingsManager.instance)
         {
             switch (switchType)
             {

@@ -51,19 +51,19 @@ public class WinUI : MonoBehaviour
     {
         statsButton.SetActive(value: false);
         stats.SetActive(value: true);
-        if ((bool)chestsContentObject)
+        if (chestsContentObject)
         {
             chestsContentObject.SetActive(value: false);
         }
-        if ((bool)damageText)
+        if (damageText)
         {
             damageText.text = GameManager.instance.damageGiven.ToString();
         }
-        if ((bool)timeText)
+        if (timeText)
         {
             timeText.text = TimeSpan.FromSeconds(Mathf.Ceil(SuperWaveSpawner.instance.timeSpent)).ToString();
         }
-        if ((bool)killedEnemiesText)
+        if (killedEnemiesText)
         {
             killedEnemiesText.text = SuperWaveSpawner.killedEnemies.ToString();
         }
@@ -73,7 +73,7 @@ public class WinUI : MonoBehaviour
     {
         stats.SetActive(value: false);
         statsButton.SetActive(value: true);
-        if ((bool)chestsContentObject && (bool)stats && !chestsContentObject.activeInHierarchy && chestLoot.saveLoot.Count > 0)
+        if (chestsContentObject && stats && !chestsContentObject.activeInHierarchy && chestLoot.saveLoot.Count > 0)
         {
             stats.SetActive(value: false);
             chestsContentObject.SetActive(value: true);
