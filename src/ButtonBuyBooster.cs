@@ -27,9 +27,9 @@ public class ButtonBuyBooster : MonoBehaviour
 			PlayerManager.instance.IncGems(-costInGems);
 			PlayerManager.instance.IncBoosters(1, boosterType);
 			string eventName = "ShopBuyBooster";
-			Dictionary<string, string> eventParams = new Dictionary<string, string>();
-			eventParams.Add("Booster", boosterType.ToString());
-			AnalyticsManager.LogEvent(eventName, eventParams, false);
+			Dictionary<string, string> parameters = new Dictionary<string, string>();
+			parameters.Add("Booster", boosterType.ToString());
+			AnalyticsManager.LogEvent(eventName, parameters, false);
 		}
 		RefreshCounter();
 	}

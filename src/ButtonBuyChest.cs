@@ -25,9 +25,9 @@ public class ButtonBuyChest : MonoBehaviour
 				shop.ShowChestLoot();
 			}
 			string eventName = "ShopBuyChest";
-			Dictionary<string, string> eventParams = new Dictionary<string, string>();
-			eventParams.Add("Gems", string.Empty + countGems);
-			AnalyticsManager.LogEvent(eventName, eventParams, false);
+			Dictionary<string, string> parameters = new Dictionary<string, string>();
+			parameters.Add("Gems", string.Empty + countGems);
+			AnalyticsManager.LogEvent(eventName, parameters, false);
 		}
 	}
 

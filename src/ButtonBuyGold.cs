@@ -26,10 +26,10 @@ public class ButtonBuyGold : MonoBehaviour
 			PlayerManager.instance.IncGems(-countGems);
 			PlayerManager.instance.IncGold(countGold);
 			string eventName = "ShopBuyGold";
-			Dictionary<string, string> eventParams = new Dictionary<string, string>();
-			eventParams.Add("PriceGems", string.Empty + countGems);
-			eventParams.Add("RewardGold", string.Empty + countGold);
-			AnalyticsManager.LogEvent(eventName, eventParams, false);
+			Dictionary<string, string> parameters = new Dictionary<string, string>();
+			parameters.Add("PriceGems", string.Empty + countGems);
+			parameters.Add("RewardGold", string.Empty + countGold);
+			AnalyticsManager.LogEvent(eventName, parameters, false);
 		}
 	}
 
